@@ -1,0 +1,21 @@
+namespace AppsettingsHelper
+{
+    public class Sequence
+    {
+
+        /// <summary>
+        /// The counter lives for the process only and restarts at 0; the first value read is 1.
+        /// </summary>
+        private static int _qequenceNuber = 0;
+
+        /// <summary>
+        /// 序列号
+        /// </summary>
+        static public int SequenceNuber
+        {
+            // ++ on a static field is not atomic, so concurrent callers can get duplicate numbers;
+            // the value wraps negative after int.MaxValue.
+            get { return ++_qequenceNuber; }
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using Newtonsoft.Json;
+using NLog;
+using Selmevan.Amazon.Entity;
+using Selmevan.Amazon.Services.Processer;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AppsettingsHelper;
+using Selmevan.Amazon.Services;
+
+namespace Selmevan.Amazon.Processer.Order
+{
+    public class OrderSales
+    {
+        public void PublishSales()
+        {
+            var strNosku = new List<SalesInfo>();
+            var saleslist = new List<SalesInfo>();
+            List<string> statusList = new List<string>() { "Shipped", "Unshipped", "PartiallyShipped", "InvoiceUnconfirmed" };//未发货 ，部分发货
+
+            var endTime = Convert.ToDateTime("2022-08-01");
+            var start = Convert.ToDateTime("2022-08-19 09:30:00");
+            var list = new OrderService().GetSalesInfos(statusList, endTime, start);
+            // An empty result publishes nothing.
+            if (list.Count > 0)
+            {
+                foreach (var row in list)
+                {
+                    // Lines whose SKU parses to a positive int go to the queue; non-numeric,
+                    // empty, zero, negative or out-of-range SKUs fail the check and stay in the
+                    // other list.
+                    int sku = 0;
+                    int.TryParse(row.Sku, out sku);
+                    if (sku > 0)
+                    {
+                        strNosku.Add(row);
+                    }
+                    else
+                    {
+                        saleslist.Add(row);
+                    }
+                }
+
+                if (strNosku.Count > 0)
+                {
+                    // Ceiling division: 250 numeric-SKU lines give (250 + 99) / 100 = 3 batches of
+                    // 100, 100 and 50.
+                    for (int i = 0; i < (strNosku.Count + 99) / 100; i++)
+                    {
+                      var newlist =  strNosku.Skip(i * 100).Take(100).ToList();
+                        // Each batch is sent as one message to the sales queue on its own virtual
+                        // host.
+                        MQTaskService MQTaskService = new MQTaskService();
+                        MQTaskService.AddTaskInfoToMQForList(AppsettingsHelper.QueueNameConfig.AmazonMskuSales, newlist, AppsettingsHelper.QueueNameConfig.SalesVirtualHost);
+
+                    }
+                }
+
+            }
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using Newtonsoft.Json;
+using NLog;
+using Selmevan.Amazon.Entity;
+using Selmevan.Amazon.Services.Processer;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AppsettingsHelper;
+using Selmevan.Amazon.Services;
+using Selmevan.Amazon.Task.ProcesserBase;
+using Selmevan.Amazon.Service.RespApi;
+using Selmevan.Amazon.Task;
+
+
+namespace Selmevan.Amazon.Processer.Order
+{
+    public class PublishSales
+    {
+        public void Get()
+        {
+            var orderId = "112-5365395-9452230";
+
+            var list = new OrderService().GetOrderItems(orderId);
+
+            var strNosku = new List<SalesInfo>();
+            var saleslist = new List<SalesInfo>();
+            // An order with no items sends nothing to the queue or the ERP.
+            if (list.Count() > 0)
+            {
+                foreach (var row in list)
+                {
+                    // A SKU counts as numeric only if it parses to an int above zero; anything
+                    // else, including values too large for int, is sent to the ERP as an irregular
+                    // mapping.
+                    int sku = 0;
+                    int.TryParse(row.Sku, out sku);
+                    if (sku > 0)
+                    {
+                        strNosku.Add(row);
+                    }
+                    else
+                    {
+                        saleslist.Add(row);
+                    }
+                }
+                if (strNosku.Count > 0)
+                {
+                    // Batches of at most 100, for example 101 lines give two messages of 100 and
+                    // 1.
+                    for (int i = 0; i < (strNosku.Count + 99) / 100; i++)
+                    {
+                        var newlist = strNosku.Skip(i * 100).Take(100).ToList();
+                        MQTaskService MQTaskService = new MQTaskService();
+                        MQTaskService.AddTaskInfoToMQForList(AppsettingsHelper.QueueNameConfig.AmazonMskuSales, newlist, AppsettingsHelper.QueueNameConfig.SalesVirtualHost);
+                    }
+                }
+                // All non-numeric lines go to the ERP in one JSON call, after every queue batch is
+                // sent.
+                if (saleslist.Count > 0)
+                {
+                    var listss = JsonConvert.SerializeObject(saleslist);
+                    AppsettingsHelper.ErpApi.SetIrregularMapping(listss);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using AppsettingsHelper;
+using NLog;
+using Quartz;
+using Selmevan.Amazon.Processer.FBAIssuedList;
+using System;
+
+namespace Selmevan.Amazon.Runer.Processer.JobDetail
+{
+    /// <summary>
+    /// Quartz job that processes the FBAIssuedList queue, passing "/" as the processor's second
+    /// argument.
+    /// </summary>
+    public class FBAIssuedListProcesserJob : IJob
+    {
+        private readonly ILogger logger = LogManager.GetLogger("FBAIssuedListProcesserJob");
+
+        public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
+        {
+            // Started immediately so Execute hands Quartz a running task.
+            var tasksss = new System.Threading.Tasks.Task(() =>
+            {
+                try
+                {
+                    logger.Info("正在从队列获取FBA库存报告--步骤一数据");
+                    var processer = new FBAIssuedListProcesser(QueueNameConfig.FBAIssuedList, "/");
+                    processer.Process();
+                    logger.Info("成功从队列获取FBA库存报告--步骤一数据");
+                }
+                catch (Exception ex)
+                {
+                    // Failures are logged, including one level of inner exception. The returned
+                    // task still completes normally.
+                    logger.Info("名称:" + context.JobDetail.Key.Name + "的Job执行出现异常!");
+                    logger.Info(ex.Message);
+                    logger.Info(ex.StackTrace);
+                    if (ex.InnerException != null)
+                    {
+                        logger.Info(ex.InnerException.Message);
+                        logger.Info(ex.InnerException.StackTrace);
+                    }
+                }
+            });
+            tasksss.Start();
+            return tasksss;
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using AppsettingsHelper;
+using Selmevan.Amazon.Processers.ShipmentDataDetail;
+using NLog;
+using Quartz;
+
+namespace Selmevan.Amazon.Runer.Processer
+{
+    /// <summary>
+    /// Quartz job that drains the SHIPDATADETAILS queue through DetailProcesser each time it fires.
+    /// </summary>
+    public class SimpleProcesserDetailJob : IJob
+    {
+        private readonly ILogger logger = LogManager.GetLogger("SimpleProcesserDetailJob");
+
+        public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
+        {
+            // Started immediately so Execute hands Quartz a running task.
+            var tasksss = new System.Threading.Tasks.Task(() =>
+            {
+                try
+                {
+                    logger.Info("正在从队列获取详情数据");
+                    var processer = new DetailProcesser(QueueNameConfig.SHIPDATADETAILS);
+                    processer.Process();
+                    logger.Info("成功从队列获取详情数据");
+                }
+                catch (System.Exception ex)
+                {
+                    // Only the job name is written here; the exception text itself is not logged.
+                    logger.Info("名称:" + context.JobDetail.Key.Name + "的Job执行出现异常!");
+                    logger.Info("已将异常成功记录到数据库");
+                }
+            });
+            tasksss.Start();
+            return tasksss;
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using AppsettingsHelper;
+using Selmevan.Amazon.Processer.SettlementReport;
+using NLog;
+using Quartz;
+
+namespace Selmevan.Amazon.Runer.Processer
+{
+    /// <summary>
+    /// Quartz job that processes settlement report list messages from the SETTLEMENTREPORT queue.
+    /// </summary>
+    public class SimpleProcesserSettlementReportJob:IJob
+    {
+        private readonly ILogger logger = LogManager.GetLogger("SettlementReportJob");
+        public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
+        {
+            // Started immediately so Execute hands Quartz a running task.
+            var tasksss = new System.Threading.Tasks.Task(() =>
+            {
+                try
+                {
+                    logger.Info("正在从队列获取结算报告列表");
+                    var processer = new SimpleProcesserSettlementReport(QueueNameConfig.SETTLEMENTREPORT);
+                    processer.Process();
+                    logger.Info("成功从队列获取结算报告列表");
+                }
+                catch (System.Exception ex)
+                {
+                    // Failures are logged, including one level of inner exception. The returned
+                    // task still completes normally.
+                    logger.Info("名称:" + context.JobDetail.Key.Name + "的Job执行出现异常!");
+                    logger.Info(ex.Message);
+                    logger.Info(ex.StackTrace);
+                    if (ex.InnerException != null)
+                    {
+                        logger.Info(ex.InnerException.Message);
+                        logger.Info(ex.InnerException.StackTrace);
+                    }
+                }
+            });
+            tasksss.Start();
+            return tasksss;
+        }
+    }
+}

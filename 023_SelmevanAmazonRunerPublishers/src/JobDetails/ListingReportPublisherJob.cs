@@ -1,0 +1,39 @@
+using NLog;
+using Quartz;
+using Selmevan.Amazon.Publisher.Report;
+using Selmevan.Amazon.Task.PublisherBase;
+using System;
+using System.Threading.Tasks;
+
+namespace Selmevan.Amazon.Runer.Publishers.JobDetails
+{
+    public class ListingReportPublisherJob : IJob
+    {
+        private ILogger logger = LogManager.GetLogger("ListingReportPublisherJob");
+        public Task Execute(IJobExecutionContext context)
+        {
+            // Execute starts this task and returns it, so the Quartz thread never blocks on the
+            // publish.
+            Task thistask = new Task(() =>
+            {
+                try
+                {
+                    logger.Info("正在发布获取Listing报告到队列");
+                    TaskPublishBase publisher = new ListingReportPublisher();
+                    publisher.Publish();
+                    logger.Info("成功发布获取Listing报告到队列");
+
+
+                }
+                catch (Exception)
+                {
+
+                    logger.Info("名称:" + context.JobDetail.Key.Name + "的Job执行出现异常!");
+                }
+            });
+
+            thistask.Start();
+            return thistask;
+        }
+    }
+}

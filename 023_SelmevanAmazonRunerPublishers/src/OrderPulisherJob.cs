@@ -1,0 +1,37 @@
+using NLog;
+using Quartz;
+using Selmevan.Amazon.Publisher.Order;
+using Selmevan.Amazon.Task.PublisherBase;
+using System;
+using System.Threading.Tasks;
+using Quartz.Util;
+
+namespace Selmevan.Amazon.Runer.Publishers
+{
+    public class OrderPulisherJob : IJob
+    {
+        private ILogger logger = LogManager.GetLogger("OrderPulisherJob");
+        public Task Execute(IJobExecutionContext context)
+        {
+            // The work runs on a new thread-pool task so Quartz gets the returned Task at once;
+            // the job counts as finished when that task completes.
+            Task thistask = new Task(() => {
+                try
+                {
+                    logger.Info("正在发布获取订单到队列");
+                    TaskPublishBase publisher = new OrderPulisher();
+                    publisher.Publish();
+                    logger.Info("成功发布获取订单到队列");
+                }
+                catch (Exception)
+                {
+
+                    logger.Info("名称:" + context.JobDetail.Key.Name + "的Job执行出现异常!");
+                }
+            });
+
+            thistask.Start();
+            return thistask;
+        }
+    }
+}

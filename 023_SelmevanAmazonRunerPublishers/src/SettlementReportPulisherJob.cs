@@ -1,0 +1,39 @@
+using NLog;
+using Quartz;
+using Selmevan.Amazon.Publisher.Order;
+using Selmevan.Amazon.Publisher.SettlementReport;
+using Selmevan.Amazon.Task.PublisherBase;
+using System;
+using System.Threading.Tasks;
+using Quartz.Util;
+
+namespace Selmevan.Amazon.Runer.Publishers
+{
+    public class SettlementReportPulisherJob : IJob
+    {
+        private ILogger logger = LogManager.GetLogger("SettlementReportPulisherJob");
+        public Task Execute(IJobExecutionContext context)
+        {
+            // The publish runs inside a started task so Execute returns immediately with a Task
+            // Quartz can await.
+            Task thistask = new Task(() => {
+                try
+                {
+                    logger.Info("正在发布获取结算报告到队列");
+                    TaskPublishBase publisher = new SettlementReportPublisher();
+                    publisher.Publish();
+                    logger.Info("成功发布获取结算报告到队列");
+                }
+                catch (Exception)
+                {
+                    logger.Info("名称:" + context.JobDetail.Key.Name + "的Job执行出现异常!");
+
+                }
+            });
+
+            thistask.Start();
+            return thistask;
+
+        }
+    }
+}

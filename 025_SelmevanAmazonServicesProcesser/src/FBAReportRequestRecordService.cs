@@ -1,0 +1,36 @@
+using Selmevan.Amazon.Entity;
+using System;
+using System.Linq;
+
+namespace Selmevan.Amazon.Services.Processer
+{
+    public class FBAReportRequestRecordService:BaseWebService
+    {
+        /// <summary>
+        /// 添加缓冲队列
+        /// </summary>
+        /// <param name="item"></param>
+        public void AddFBAReportRequestRecord(FBAReportRequestRecord item)
+        {
+            // Keeps one record per shop name and report type; names are matched ignoring case, so
+            // a new request for the same pair overwrites the existing row instead of adding
+            // another.
+            var s = DbContext.FBAReportRequestRecords.Where(x => x.ShopName.ToUpper() == item.ShopName.ToUpper() && x.FBAReportType == item.FBAReportType).FirstOrDefault();
+            if (s == null)
+            {
+                DbContext.FBAReportRequestRecords.Add(item);
+            }
+            else
+            {
+                // Only these four fields are refreshed; other values of the stored record stay as
+                // they were.
+                s.Guid = item.Guid;
+                s.Status = item.Status;
+                s.SubmitDate = item.SubmitDate;
+                s.CompleteDate = item.CompleteDate;
+            }
+            DbContext.SaveChanges();
+        }
+    
+    }
+}
