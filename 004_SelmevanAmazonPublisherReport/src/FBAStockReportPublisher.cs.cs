@@ -1,4 +1,3 @@
-using Selmevan.Amazon.Services.Publisher.IServices;
 using Selmevan.Amazon.Task.PublisherBase;
 using AppsettingsHelper;
 namespace Selmevan.Amazon.Publisher.Report

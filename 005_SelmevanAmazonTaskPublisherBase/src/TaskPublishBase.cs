@@ -16,6 +16,18 @@ namespace Selmevan.Amazon.Task.PublisherBase
         }
 
         /// <summary>
+        /// 待发布的任务
+        /// </summary>
+        public List<MQTaskInfo> MQTaskInfoList { get; set; }
+
+        protected LocalTaskService localTaskService;
+
+        /// <summary>
+        /// 获取待发布的任务,填入MQTaskInfoList
+        /// </summary>
+        protected abstract void GetData();
+
+        /// <summary>
         /// 获取数据并发布任务
         /// </summary>
         /// <returns></returns>

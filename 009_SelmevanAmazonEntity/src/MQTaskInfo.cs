@@ -1,4 +1,3 @@
-using Selmevan.Amazon.Enums;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;

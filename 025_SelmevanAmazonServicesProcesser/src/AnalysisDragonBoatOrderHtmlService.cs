@@ -2,33 +2,18 @@ using AppsettingsHelper;
 using Microsoft.EntityFrameworkCore;
 using NLog;
 using Selmevan.Amazon.Entity;
-using Selmevan.Amazon.Entity.BIData;
-using Selmevan.Amazon.Entity.BIData.Lingxingapi;
-using Selmevan.Amazon.Entity.BlackList;
-using Selmevan.Amazon.Entity.Logistics;
 using Selmevan.Amazon.Entity.ViewData;
-using Selmevan.Amazon.Entity.ViewData.BIData.BulesFox;
-using Selmevan.Amazon.Entity.ViewData.Role;
-using Selmevan.Amazon.IServices.Processer;
-using Selmevan.Amazon.Services.Amazon.Api;
-using Selmevan.Amazon.Services.Amazon.Api.Models;
-using Selmevan.Amazon.Services.BIData;
-using Selmevan.Amazon.Services.Finance;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Reflection;
-using Amazon.Util;
 using SqlSugar;
 using Selmevan.Amazon.Entity.ERP;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using HtmlAgilityPack;
 using Selmevan.Amazon.Entity.DragonBoat;
-using Selmevan.Amazon.Entity.BIData.Richcore;
-using Selmevan.Amazon.Entity.ViewData.BIData.Lingxingerp;
-using GRC = Selmevan.Amazon.Entity.Amazon.GetReportModels.GRC;
 
 namespace Selmevan.Amazon.Services.Processer
 {
