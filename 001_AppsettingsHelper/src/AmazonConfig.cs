@@ -9,6 +9,7 @@ namespace AppsettingsHelper
         /// </summary>
         public readonly static string AppID = Appsettings.Instance.GetByKey("Amazon:AppID");
         public readonly static string ClientID = Appsettings.Instance.GetByKey("Amazon:ClientID");
+        public readonly static string TokenUrl = Appsettings.Instance.GetByKey("Amazon:TokenUrl");
         public readonly static string Client_Secret = Appsettings.Instance.GetByKey("Amazon:Client_Secret");
         public readonly static string AccessKeyID = Appsettings.Instance.GetByKey("Amazon:AccessKeyID");
         public readonly static string SecretKey = Appsettings.Instance.GetByKey("Amazon:SecretKey");

@@ -6,6 +6,7 @@ using Selmevan.Amazon.Services.Processer;
 using NLog;
 using Newtonsoft.Json;
 using Selmevan.Amazon.Task.ProcesserBase;
+using Selmevan.Amazon.Service.RespApi;
 
 namespace Selmevan.Amazon.Processer.Order
 {

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Selmevan.Amazon.Entity;
+using Selmevan.Amazon.Entity.Enums;
 using Selmevan.Amazon.Entity.AmazonApi.Report;
 using Selmevan.Amazon.Services.Processer;
 using Selmevan.Amazon.Services.Processer.Erp;
 using Selmevan.Amazon.Task.ProcesserBase;
 using CsvHelper;
-using Selmevan.Amazon.Entity.AnalysisViewModel;
 using CsvHelper.Configuration;
 using CsvHelper.Configuration.Attributes;
 using System.IO.Compression;
@@ -19,7 +19,6 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using Selmevan.Amazon.Entity.ERP;
 using Selmevan.Amazon.Service.RespApi;
-using Selmevan.Amazon.Entity.Warehouse;
 
 namespace Selmevan.Amazon.Processer.Report
 {

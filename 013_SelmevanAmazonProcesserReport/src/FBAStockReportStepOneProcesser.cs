@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Selmevan.Amazon.Entity;
+using Selmevan.Amazon.Entity.Enums;
 using Selmevan.Amazon.Entity.AmazonApi.Report;
 using Selmevan.Amazon.Services.Processer;
 using Selmevan.Amazon.Task.ProcesserBase;

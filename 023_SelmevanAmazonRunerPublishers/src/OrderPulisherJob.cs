@@ -8,6 +8,8 @@ using Quartz.Util;
 
 namespace Selmevan.Amazon.Runer.Publishers
 {
+    using Task = System.Threading.Tasks.Task;
+
     public class OrderPulisherJob : IJob
     {
         private ILogger logger = LogManager.GetLogger("OrderPulisherJob");

@@ -9,6 +9,8 @@ using System.Threading.Tasks;
 
 namespace Selmevan.Amazon.Runer.Publishers
 {
+    using Task = System.Threading.Tasks.Task;
+
     public class OrderRepairJob : IJob
     {
         private ILogger logger = LogManager.GetLogger("OrderRepairJob");

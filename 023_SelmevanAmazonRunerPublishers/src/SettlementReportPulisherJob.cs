@@ -9,6 +9,8 @@ using Quartz.Util;
 
 namespace Selmevan.Amazon.Runer.Publishers
 {
+    using Task = System.Threading.Tasks.Task;
+
     public class SettlementReportPulisherJob : IJob
     {
         private ILogger logger = LogManager.GetLogger("SettlementReportPulisherJob");

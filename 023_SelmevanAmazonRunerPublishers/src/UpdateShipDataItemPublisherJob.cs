@@ -7,6 +7,8 @@ using Selmevan.Amazon.Task.PublisherBase;
 
 namespace Selmevan.Amazon.Runer.Publishers
 {
+    using Task = System.Threading.Tasks.Task;
+
     /// <summary>
     /// 同步发货项目信息至队列
     /// </summary>

@@ -188,6 +188,37 @@ namespace Selmevan.Amazon.Services.Processer
             return list;
         }
 
+        /// <summary>
+        /// 店铺授权站点信息: one row per enabled shop and authorised marketplace, with the shop's
+        /// endpoint url and AWS region.
+        /// </summary>
+        public IEnumerable<AmazonShopItem> GetAmazonShopsInfo()
+        {
+            return from shop in DbContext.AmazonShops
+                   join shopMarketplace in DbContext.ShopMarketplaces on shop.ShopId equals shopMarketplace.ShopId
+                   join marketplace in DbContext.AmazonMarketplaces on shopMarketplace.MarketplaceId equals marketplace.Id
+                   join endpoint in DbContext.AmazonEndpoints on shop.EndpointId equals endpoint.EndpointId
+                   where shop.IsEnable
+                   select new AmazonShopItem
+                   {
+                       shopId = shop.ShopId,
+                       region = endpoint.AWSArea,
+                       url = endpoint.EndpointUrl,
+                       shopName = shop.ShopName,
+                       sellerID = shop.SellerID,
+                       marketplaceId = marketplace.MarketplaceId,
+                       refreshToken = shop.RefreshToken
+                   };
+        }
+
+        /// <summary>
+        /// 单个店铺的授权站点信息
+        /// </summary>
+        public IEnumerable<AmazonShopItem> GetAmazonShopInfo(string shopName)
+        {
+            return GetAmazonShopsInfo().Where(x => x.shopName == shopName);
+        }
+
         public void SaveChanges()
         {
             // Saves whatever is pending on the shared context, such as shops changed after

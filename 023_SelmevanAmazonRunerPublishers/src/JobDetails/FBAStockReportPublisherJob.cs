@@ -7,6 +7,8 @@ using Selmevan.Amazon.Task.PublisherBase;
 
 namespace Selmevan.Amazon.Runer.Publishers.JobDetails
 {
+    using Task = System.Threading.Tasks.Task;
+
     public class FBAStockReportPublisherJob : IJob
     {
         private ILogger logger = LogManager.GetLogger("FBAStockReportPublisherJob");

@@ -7,6 +7,8 @@ using System.Threading.Tasks;
 
 namespace Selmevan.Amazon.Runer.Publishers.JobDetails
 {
+    using Task = System.Threading.Tasks.Task;
+
     public class ReportPublisherJob : IJob
     {
         private ILogger logger = LogManager.GetLogger("ReportPublisherJob");

@@ -6,6 +6,8 @@ using Selmevan.Amazon.Service.RespApi;
 
 namespace Selmevan.Amazon.Runer.Publishers.JobDetails
 {
+    using Task = System.Threading.Tasks.Task;
+
     public class SettlementReportV2PublisherJob : IJob
     {
         private ILogger logger = LogManager.GetLogger("SettlementReportV2PublisherJob");

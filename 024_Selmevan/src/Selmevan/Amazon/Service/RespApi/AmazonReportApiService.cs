@@ -63,7 +63,7 @@ namespace Selmevan.Amazon.Service.RespApi
 
                     // The refresh-token grant is posted to the Login with Amazon token endpoint as
                     // form fields.
-                    var request = new RestRequest("https://api.amazon.com/auth/o2/token", Method.POST);
+                    var request = new RestRequest(AmazonConfig.TokenUrl, Method.POST);
                     request.AddHeader("Content-Type", "application/x-www-form-urlencoded");
                     request.AddParameter("grant_type", "refresh_token");
                     request.AddParameter("client_id", AmazonConfig.ClientID);
@@ -77,10 +77,9 @@ namespace Selmevan.Amazon.Service.RespApi
                         JObject res = JObject.Parse(response.Content);
                         string accessToken = res.GetValue("access_token").ToString();
                         int expiresIn = (int)res.GetValue("expires_in");
-                        // The token is cached in Redis under "amazon_{DisplayName}_{SellerID}".
-                        // The queue consumers rebuild the key from shopName, so the two values
-                        // have to agree for the token to be found.
-                        string redisKey = "amazon_" + shop.DisplayName + "_" + shop.SellerID;
+                        // The token is cached in Redis under "amazon_{ShopName}_{SellerID}", the
+                        // key the queue consumers rebuild from the shop name.
+                        string redisKey = "amazon_" + shop.ShopName + "_" + shop.SellerID;
                         // The expiry is computed from the local clock. For example, an expires_in
                         // of 3600 returned at 10:00 gives 11:00.
                         DateTime expiresTime = DateTime.Now.AddSeconds(expiresIn);

@@ -36,7 +36,7 @@ namespace Selmevan.Amazon.Service.RespApi
         {
             var client = new RestClient();
 
-            var request = new RestRequest("https://api.amazon.com/auth/o2/token", Method.POST);
+            var request = new RestRequest(AmazonConfig.TokenUrl, Method.POST);
             request.AddHeader("Content-Type", "application/x-www-form-urlencoded");
             request.AddParameter("grant_type", "authorization_code");
             request.AddParameter("code", code);

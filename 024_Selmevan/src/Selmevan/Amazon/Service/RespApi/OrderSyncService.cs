@@ -31,7 +31,7 @@ namespace Selmevan.Amazon.Service.RespApi
         /// forward, then recurses with the next page token. When the task has no parameters nothing
         /// is fetched and the window is left as it is.
         /// </summary>
-        public void GetList(MQTaskInfo qTaskInfo, string accessToken, string serverName, string nextToken)
+        public void GetList(MQTaskInfo qTaskInfo, string accessToken, string serverName, string nextToken, int pageCount)
         {
             logger = LogManager.GetLogger("order_" + qTaskInfo.Shop.ShopName);
             logger.Info(qTaskInfo.Shop.ShopName + "查询订单开始");
@@ -86,7 +86,7 @@ namespace Selmevan.Amazon.Service.RespApi
                     var maxTime = list.Max(x => x.LastUpdateDate);
                     UpdateTaskInfo(maxTime, qTaskInfo);
                 }
-                if (!string.IsNullOrEmpty(apiOrder.Payload.NextToken))
+                if (!string.IsNullOrEmpty(apiOrder.Payload.NextToken) && pageCount > 1)
                 {
                     // Each page re-reads the access token from the cache instead of reusing the
                     // one passed in, since a long paged run can outlive a token. If the cache
@@ -96,7 +96,7 @@ namespace Selmevan.Amazon.Service.RespApi
                     {
                         logger.Info(qTaskInfo.Shop.ShopName + "第0步 取accessToken");
                         var accessTokenResp = JsonConvert.DeserializeObject<AmazonAccessTokenItem>(store);
-                        GetList(qTaskInfo, accessTokenResp.AccessToken, serverName, apiOrder.Payload.NextToken);
+                        GetList(qTaskInfo, accessTokenResp.AccessToken, serverName, apiOrder.Payload.NextToken, pageCount - 1);
                     }
                 }
             }
