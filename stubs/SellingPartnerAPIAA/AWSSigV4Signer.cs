@@ -137,7 +137,8 @@ namespace Amazon.SellingPartnerAPIAA
 
         /// <summary>
         /// The bytes RestSharp sends as the body: a string or byte array as it is, any other object
-        /// through the request's JSON serializer; no body is the empty payload.
+        /// through the request's JSON serializer (RestSharp's own when the request sets none); no
+        /// body is the empty payload.
         /// </summary>
         private static byte[] Body(IRestRequest request)
         {
@@ -154,7 +155,8 @@ namespace Amazon.SellingPartnerAPIAA
             {
                 return Encoding.UTF8.GetBytes(text);
             }
-            return Encoding.UTF8.GetBytes(request.JsonSerializer.Serialize(body.Value));
+            var serializer = request.JsonSerializer ?? new RestSharp.Serialization.Json.JsonSerializer();
+            return Encoding.UTF8.GetBytes(serializer.Serialize(body.Value));
         }
 
         private static byte[] Sha256(byte[] data)
