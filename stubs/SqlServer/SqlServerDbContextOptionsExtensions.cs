@@ -8,6 +8,7 @@ namespace Microsoft.EntityFrameworkCore
     {
         private static readonly SqlServerCommandInterceptor CommandInterceptor = new SqlServerCommandInterceptor();
         private static readonly SqlServerTableCreator TableCreator = new SqlServerTableCreator();
+        private static readonly SqlServerTransactionRegistry TransactionRegistry = new SqlServerTransactionRegistry();
 
         /// <summary>
         /// Uses SQLite for the given database file, runs the callers' T-SQL through
@@ -16,8 +17,8 @@ namespace Microsoft.EntityFrameworkCore
         public static DbContextOptionsBuilder UseSqlServer(this DbContextOptionsBuilder optionsBuilder, string connectionString)
         {
             return optionsBuilder
-                .UseSqlite(connectionString)
-                .AddInterceptors(new IInterceptor[] { CommandInterceptor, TableCreator });
+                .UseSqlite(SqlServerConnectionString.Resolve(connectionString))
+                .AddInterceptors(new IInterceptor[] { CommandInterceptor, TableCreator, TransactionRegistry });
         }
     }
 }

@@ -75,6 +75,8 @@ namespace Microsoft.Data.SqlClient
                 for (int i = 0; i < sources.Count; i++)
                     command.Parameters.Add(new SqliteParameter("@p" + i, DBNull.Value));
 
+                // A DbContext transaction open on the same file holds its write lock: write through it.
+                var shared = Microsoft.EntityFrameworkCore.SqlServerTransactionRegistry.Find(connection.DataSource);
                 SqliteTransaction batchTransaction = null;
                 int rowsInBatch = 0;
                 try
@@ -83,7 +85,12 @@ namespace Microsoft.Data.SqlClient
                     {
                         if (row.RowState == DataRowState.Deleted)
                             continue;
-                        if (externalTransaction != null)
+                        if (shared != null)
+                        {
+                            command.Connection = (SqliteConnection)shared.Connection;
+                            command.Transaction = (SqliteTransaction)shared;
+                        }
+                        else if (externalTransaction != null)
                         {
                             command.Transaction = externalTransaction.Inner;
                         }

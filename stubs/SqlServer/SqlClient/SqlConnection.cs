@@ -7,7 +7,7 @@ namespace Microsoft.Data.SqlClient
     public class SqlConnection : SqliteConnection
     {
         public SqlConnection(string connectionString)
-            : base(connectionString)
+            : base(Microsoft.EntityFrameworkCore.SqlServerConnectionString.Resolve(connectionString))
         {
         }
 
@@ -16,7 +16,8 @@ namespace Microsoft.Data.SqlClient
         /// </summary>
         public new SqlTransaction BeginTransaction()
         {
-            return new SqlTransaction(this, base.BeginTransaction());
+            // Deferred, so the transaction takes the file's write lock only when it first writes.
+            return new SqlTransaction(this, base.BeginTransaction(true));
         }
     }
 }
