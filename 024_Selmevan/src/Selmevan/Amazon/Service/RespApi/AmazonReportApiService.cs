@@ -198,7 +198,7 @@ namespace Selmevan.Amazon.Service.RespApi
                                 // "amazon_" + name + "_" + sellerID, or the lookup finds nothing.
                                 var redisKey = "amazon_" + item.shopName + "_" + item.sellerID;
 
-                                var accessInfo = redisHelper.Get(redisKey);
+                                var accessInfo = redisHelper.Get(redisKey) ?? string.Empty;
 
                                 var accessInfoItem = JsonConvert.DeserializeObject<AmazonAccessTokenItem>(accessInfo);
 
@@ -322,7 +322,7 @@ namespace Selmevan.Amazon.Service.RespApi
                                 msgData = data.reportDocumentId;
                                 var redisKey = "amazon_" + data.shopName + "_" + data.sellerID;
 
-                                var accessInfo = redisHelper.Get(redisKey);
+                                var accessInfo = redisHelper.Get(redisKey) ?? string.Empty;
 
                                 var accessInfoItem = JsonConvert.DeserializeObject<AmazonAccessTokenItem>(accessInfo);
 
