@@ -68,7 +68,7 @@ namespace Selmevan.Amazon.Processer.Report.Report
                             case "GET_FBA_ESTIMATED_FBA_FEES_TXT_DATA"://FBA配送预估费用
                                 SaveFBAFeePreview(mqTaskInfo.Shop.ShopId, GetFBAFeePreviewContent(resp.url, resp.compressionAlgorithm, mqTaskInfo.Shop.ShopId, mqTaskInfo.Shop.ShopName));
                                 break;
-                            case "GET_LEDGER_DETAIL_VIEW_DATA"://日库存账本商品每日细分的报告
+                            case "GET_LEDGER_SUMMARY_VIEW_DATA"://日库存账本商品汇总的报告
                                 SaveInventoryLedger(mqTaskInfo.Shop.ShopId, GetInventoryLedgerContent(resp.url, resp.compressionAlgorithm, mqTaskInfo.Shop.ShopId, mqTaskInfo.Shop.ShopName));
                                 break;
                         }

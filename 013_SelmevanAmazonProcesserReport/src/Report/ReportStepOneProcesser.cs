@@ -31,8 +31,8 @@ namespace Selmevan.Amazon.Processer.Report.Report
             "GET_MERCHANT_LISTINGS_ALL_DATA",
             //FBA配送预估费用
             "GET_FBA_ESTIMATED_FBA_FEES_TXT_DATA",
-            //日库存账本商品每日细分的报告
-            "GET_LEDGER_DETAIL_VIEW_DATA",          
+            //日库存账本商品汇总的报告
+            "GET_LEDGER_SUMMARY_VIEW_DATA",          
         };
 
         public ReportStepOneProcesser(string queueName) : base(queueName)
@@ -64,8 +64,8 @@ namespace Selmevan.Amazon.Processer.Report.Report
                          marketplaceIds = mqTaskInfo.AmazonMarketplaces.Select(s => s.MarketplaceId).ToArray(),
                      };
 
-                     // Sets the date range and options for types that need them. None of the
-                     // listed types match a case, so these requests go out without dates.
+                     // Sets the date range and options for types that need them (the ledger
+                     // summary asks for last month by country).
                      RequestProcess(requestModel, perType);
 
                      var resp = amazonReportApiService.CreateReport(requestModel);
