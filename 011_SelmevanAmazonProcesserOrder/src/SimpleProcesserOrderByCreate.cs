@@ -100,6 +100,8 @@ namespace Selmevan.Amazon.Processer.Order
                 Url = mqTaskInfo.Endpoint.EndpointUrl,
                 Region = mqTaskInfo.Endpoint.AWSArea,
                 AccessToken = AccessToken,
+                SellerId = mqTaskInfo.Shop.SellerID,
+                ShopName = mqTaskInfo.Shop.ShopName,
             };
 
             if (!string.IsNullOrEmpty(NextToken))
@@ -365,7 +367,9 @@ namespace Selmevan.Amazon.Processer.Order
                 NextToken = this.ItemNextToken,
                 AmazonOrderId = param.AmazonOrderId,
                 Url = mqTaskInfo.Endpoint.EndpointUrl,
-                Region = mqTaskInfo.Endpoint.AWSArea
+                Region = mqTaskInfo.Endpoint.AWSArea,
+                SellerId = mqTaskInfo.Shop.SellerID,
+                ShopName = mqTaskInfo.Shop.ShopName
             });
 
             if (results != null && results.Payload != null)

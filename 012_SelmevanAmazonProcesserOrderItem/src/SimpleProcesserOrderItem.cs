@@ -156,6 +156,8 @@ namespace Selmevan.Amazon.Processer.OrderItem
             orderParam.AmazonOrderId = param.AmazonOrderId;
             orderParam.Url = model.Endpoint.EndpointUrl;
             orderParam.Region = model.Endpoint.AWSArea;
+            orderParam.SellerId = model.Shop.SellerID;
+            orderParam.ShopName = model.Shop.ShopName;
             var result = amazonRestApiService.GetOrderItems(orderParam);
             if (result != null && result.Payload != null)
             {

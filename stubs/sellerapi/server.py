@@ -13,6 +13,7 @@
 #   POST /auth/o2/token                      form grant_type=refresh_token, refresh_token, client_id, client_secret
 #   GET  /orders/v0/orders                   LastUpdatedAfter/Before or CreatedAfter/Before, MarketplaceIds,
 #                                            OrderStatuses, MaxResultsPerPage, NextToken -> {"payload": {Orders, NextToken}}
+#   GET  /orders/v0/orders/{id}              -> {"payload": the order}
 #   GET  /orders/v0/orders/{id}/orderItems   NextToken -> {"payload": {AmazonOrderId, OrderItems, NextToken}}
 #   GET  /fba/inbound/v0/shipments           QueryType SHIPMENT|DATE_RANGE|NEXT_TOKEN, ShipmentIdList,
 #                                            ShipmentStatusList, LastUpdatedAfter/Before, MarketplaceId, NextToken
@@ -226,6 +227,8 @@ class Handler(BaseHTTPRequestHandler):
             if method == "GET" and parts[:3] == ["orders", "v0", "orders"]:
                 if len(parts) == 3:
                     return self.orders()
+                if len(parts) == 4:
+                    return self.order(parts[3])
                 if len(parts) == 5 and parts[4] == "orderItems":
                     return self.order_items(parts[3])
             if method == "GET" and parts[:4] == ["fba", "inbound", "v0", "shipments"]:
@@ -436,6 +439,16 @@ class Handler(BaseHTTPRequestHandler):
         if token:
             payload["NextToken"] = token
         self.answer(200, {"payload": payload})
+
+    def order(self, order_id):
+        seller = self.seller()
+        if seller is None:
+            return
+        found = next((o for o in load("orders.json", [])
+                      if o.get("AmazonOrderId") == order_id and o.get("SellerId") == seller), None)
+        if found is None:
+            return self.error(404, "NotFound", "Order " + order_id + " not found.")
+        self.answer(200, {"payload": without(found, ("SellerId",))})
 
     def order_items(self, order_id):
         seller = self.seller()

@@ -51,7 +51,9 @@ namespace Selmevan.Amazon.Service.RespApi
                 MarketplaceIds = string.Join(',', qTaskInfo.AmazonMarketplaces.Select(x => x.MarketplaceId).ToList()),
                 Url = qTaskInfo.Endpoint.EndpointUrl,
                 Region = qTaskInfo.Endpoint.AWSArea,
-                AccessToken = accessToken
+                AccessToken = accessToken,
+                SellerId = qTaskInfo.Shop.SellerID,
+                ShopName = qTaskInfo.Shop.ShopName
             };
             // An empty token means the first page, so the request only carries a token for later
             // pages.
@@ -330,7 +332,9 @@ namespace Selmevan.Amazon.Service.RespApi
                 NextToken = param.NextToken,
                 AmazonOrderId = param.AmazonOrderId,
                 Url = model.Endpoint.EndpointUrl,
-                Region = model.Endpoint.AWSArea
+                Region = model.Endpoint.AWSArea,
+                SellerId = model.Shop.SellerID,
+                ShopName = model.Shop.ShopName
             };
             var result = api.GetOrderItems(requestParam);
             if (result != null && result.Payload != null)
