@@ -11,13 +11,15 @@ namespace Selmevan.Amazon.Services.Processer
     public class ShipmentDataService : BaseWebService
     {
         /// <summary>
-        /// FBA shipment codes of the ERP's stock-out plans that are neither ended nor invalid.
+        /// Shipment ids (plan numbers) of the ERP's stock-out plans that are neither ended nor
+        /// invalid. FBAWarehouseCode holds the fulfilment centre (024 FBAPlanStockOutService fills it
+        /// from DestinationFulfillmentCenterId and a plan's detail PlanNo from the shipment id).
         /// </summary>
         public List<string> GetErpShipmentList()
         {
             return ErpDbContext.FBAPlanStockOuts
-                .Where(x => x.Status != FBAStatusType.End && x.Status != FBAStatusType.Invalid && x.FBAWarehouseCode != null && x.FBAWarehouseCode != "")
-                .Select(x => x.FBAWarehouseCode).Distinct().ToList();
+                .Where(x => x.Status != FBAStatusType.End && x.Status != FBAStatusType.Invalid)
+                .Select(x => x.PlanNo).ToList();
         }
 
         /// <summary>
