@@ -95,8 +95,8 @@ namespace Backend.Tests
             using (var erp = new ErpDatabaseContext())
             {
                 for (int i = 0; i < 7; i++)
-                    erp.FBAPlanStockOuts.Add(PlanStockOut("P" + i, "FBA" + i, FBAStatusType.OnTheWay));
-                erp.FBAPlanStockOuts.Add(PlanStockOut("P9", "FBA9", FBAStatusType.End));
+                    erp.FBAPlanStockOuts.Add(PlanStockOut("FBA" + i, FBAStatusType.OnTheWay));
+                erp.FBAPlanStockOuts.Add(PlanStockOut("FBA9", FBAStatusType.End));
                 erp.SaveChanges();
             }
             for (int i = 0; i < 10; i++)
@@ -124,9 +124,9 @@ namespace Backend.Tests
             return new ShipmentData { ShipmentId = id, ShipmentStatus = status, ShopName = TestHost.ShopName, CreateTime = DateTime.Now, UpdateTime = DateTime.Now, ServerName = "test" };
         }
 
-        private static FBAPlanStockOut PlanStockOut(string planNo, string fbaCode, FBAStatusType status)
+        private static FBAPlanStockOut PlanStockOut(string shipmentId, FBAStatusType status)
         {
-            return new FBAPlanStockOut { PlanNo = planNo, StockOutNo = planNo, AccountNo = TestHost.ShopName, FBAWarehouseCode = fbaCode, Status = status, CreateUser = "test", CreateDate = DateTime.Now, PlanDeliveryDate = DateTime.Today };
+            return new FBAPlanStockOut { PlanNo = shipmentId, StockOutNo = shipmentId, AccountNo = TestHost.ShopName, FBAWarehouseCode = "ONT8", Status = status, CreateUser = "test", CreateDate = DateTime.Now, PlanDeliveryDate = DateTime.Today };
         }
     }
 }
