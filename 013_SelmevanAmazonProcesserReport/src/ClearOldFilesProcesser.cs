@@ -18,7 +18,7 @@ namespace Selmevan.Amazon.Processer.Report
             // The folder name is the date SaveDay days back, so only that one day's folder is
             // removed. With SaveDay 3, only the folder for three days ago goes, and any older
             // folder left by a missed run stays.
-            string targetPath = Appsettings.Instance.GetByKey("Report:filePath") + "\\" + deleteDate.ToString("yyyyMMdd");
+            string targetPath = System.IO.Path.Combine(Appsettings.Instance.GetByKey("Report:filePath"), deleteDate.ToString("yyyyMMdd"));
             if (System.IO.Directory.Exists(targetPath))
             {
                 DelectDir(targetPath);

@@ -110,8 +110,8 @@ namespace Selmevan.Amazon.Processer.SettlementReport
         private string GetFilePath(string shopName)
         {
             // Reports are grouped in one folder per day under the configured Report:Path, for
-            // example <Report:Path>\20210305.
-            string filePath = Appsettings.Instance.GetByKey("Report:Path") + "\\" + DateTime.Now.ToString("yyyyMMdd");
+            // example <Report:Path>/20210305.
+            string filePath = Path.Combine(Appsettings.Instance.GetByKey("Report:Path"), DateTime.Now.ToString("yyyyMMdd"));
             if (!Directory.Exists(filePath))
             {
                 Directory.CreateDirectory(filePath);
@@ -119,7 +119,7 @@ namespace Selmevan.Amazon.Processer.SettlementReport
             // The name includes the shop and the time to the second, e.g.
             // Shop__20210305143000.txt. Two downloads for the same shop in the same second would
             // share one file.
-            string fileName = filePath+"\\" + shopName + "__" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + ".txt";
+            string fileName = Path.Combine(filePath, shopName + "__" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + ".txt");
             return fileName;
         }
         protected override void SetMQData()

@@ -228,16 +228,15 @@ namespace Selmevan.Amazon.Processer.Report.Listing
         private string GetFilePath(string shopName)
         {
 
-            // Files are grouped into one folder per day under the configured Report:filePath. The
-            // path is joined with a backslash, so it assumes Windows-style paths.
-            string dirPath = Appsettings.Instance.GetByKey("Report:filePath") + "\\" + DateTime.Now.ToString("yyyyMMdd");
+            // Files are grouped into one folder per day under the configured Report:filePath.
+            string dirPath = Path.Combine(Appsettings.Instance.GetByKey("Report:filePath"), DateTime.Now.ToString("yyyyMMdd"));
             if (!Directory.Exists(dirPath))
             {
                 Directory.CreateDirectory(dirPath);
             }
             // For example, shop "A" at 2021-03-04 05:06:07 gives
             // "A__ListingReport__20210304050607.txt".
-            var fileName = dirPath + "\\" + shopName + "__ListingReport__" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".txt";
+            var fileName = Path.Combine(dirPath, shopName + "__ListingReport__" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".txt");
             return fileName;
         }
 
