@@ -115,7 +115,7 @@ namespace Backend.Tests
         {
             var task = TestHost.SeedTask(TestHost.SeedShop(), queue, "");
             TestHost.Purge(queue);
-            typeof(TestHost).GetMethod(nameof(TestHost.RunJob)).MakeGenericMethod(job).Invoke(null, null);
+            TestHost.RunJob(job);
             Assert.Equal(task.TaskInfoId, Single(queue).Task.TaskInfoId);
         }
 

@@ -210,7 +210,7 @@ namespace Backend.Tests
             TestHost.Publish("ListingReportStatusV2", Item(shop, "7004"));
             // The job class is internal: run it through its type.
             var job = typeof(SendListingReportItemMQJob).Assembly.GetType("Selmevan.Amazon.Runer.Processer.JobDetail.GetListingReportStatusJob");
-            typeof(TestHost).GetMethod("RunJob").MakeGenericMethod(job).Invoke(null, null);
+            TestHost.RunJob(job);
             var item = JsonConvert.DeserializeObject<SettlementReportItem>(Assert.Single(TestHost.Drain("ListingReportInfoV2")));
             Assert.Equal(("7004", DocId), (item.reportId, item.reportDocumentId));
             Assert.Empty(TestHost.Drain("ListingReportStatusV2"));

@@ -35,7 +35,7 @@ namespace Backend.Tests
         {
             var shop = TestHost.SeedShop();
             TestHost.Purge(queue);
-            typeof(TestHost).GetMethod(nameof(TestHost.RunJob)).MakeGenericMethod(job).Invoke(null, null);
+            TestHost.RunJob(job);
             var item = JsonConvert.DeserializeObject<SettlementReportItem>(TestHost.Drain(queue).Single());
             Assert.Equal(shop.ShopId, item.shopId);
             Assert.Equal(TestHost.MarketplaceId, item.marketplaceIds);

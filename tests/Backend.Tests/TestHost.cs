@@ -165,15 +165,20 @@ namespace Backend.Tests
         /// </summary>
         public static void RunJob<TJob>() where TJob : IJob
         {
+            RunJob(typeof(TJob));
+        }
+
+        public static void RunJob(Type jobType)
+        {
             var factory = new StdSchedulerFactory(new NameValueCollection { { "quartz.scheduler.instanceName", "test-" + Guid.NewGuid() } });
             var scheduler = factory.GetScheduler().Result;
             var listener = new DoneListener();
             scheduler.ListenerManager.AddJobListener(listener);
-            scheduler.ScheduleJob(JobBuilder.Create<TJob>().WithIdentity(typeof(TJob).Name).UsingJobData("IsFull", 0).Build(), TriggerBuilder.Create().StartNow().Build()).Wait();
+            scheduler.ScheduleJob(JobBuilder.Create(jobType).WithIdentity(jobType.Name).UsingJobData("IsFull", 0).Build(), TriggerBuilder.Create().StartNow().Build()).Wait();
             scheduler.Start().Wait();
             try
             {
-                Assert.True(listener.Done.Task.Wait(TimeSpan.FromMinutes(2)), typeof(TJob).Name + " did not finish");
+                Assert.True(listener.Done.Task.Wait(TimeSpan.FromMinutes(2)), jobType.Name + " did not finish");
             }
             finally
             {
