@@ -31,7 +31,7 @@ namespace Selmevan.Amazon.Services.Processer
             });
 
             // amazon 平台下的sku
-            List<string> mskus = ErpDbContext.PlatformChannelSkus.Where(x => x.Platform == "Amazon" && skus.Contains(x.MSKU)).Select(s => s.MSKU.ToUpper()).ToList();
+            List<string> mskus = ErpDbContext.PlatformChannelSkus.Where(x => x.Platform == "Amazon" && skus.Contains(x.MSKU) && x.SKU != null && x.SKU != "").Select(s => s.MSKU.ToUpper()).ToList();
 
             var anomalySkus = DbContext.AnomalySKURecords.Where(w => skus.Contains(w.SKU)).ToList();
 
@@ -81,7 +81,7 @@ namespace Selmevan.Amazon.Services.Processer
             {
                 List<string> skus = DbContext.AnomalySKURecords.Select(x => x.SKU).ToList();
 
-                List<string> mSkus = ErpDbContext.PlatformChannelSkus.Where(x => x.Platform == "Amazon" && skus.Contains(x.MSKU)).Select(s => s.MSKU).ToList();//amazon 平台下的sku
+                List<string> mSkus = ErpDbContext.PlatformChannelSkus.Where(x => x.Platform == "Amazon" && skus.Contains(x.MSKU) && x.SKU != null && x.SKU != "").Select(s => s.MSKU).ToList();//amazon 平台下的sku
 
                 var loginNameList = DbContext.AnomalySKURecords.Where(w => !mSkus.Contains(w.SKU)).GroupBy(g => g.LoginName).Select(s => s.Key).ToList();
 
