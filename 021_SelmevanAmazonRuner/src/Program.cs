@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.InteropServices;
 using System.Threading;
 
@@ -6,7 +7,8 @@ namespace Selmevan.Amazon.Runer
     class Program
     {
         /// <summary>
-        /// Starts the scheduler service and runs until Ctrl+C or SIGTERM.
+        /// Starts the scheduler service and runs until Ctrl+C or SIGTERM. The process then ends even
+        /// while the FreeRedis clients' scan threads (foreground threads) are still running.
         /// </summary>
         static void Main(string[] args)
         {
@@ -17,6 +19,7 @@ namespace Selmevan.Amazon.Runer
             runer.OnStart();
             stop.Wait();
             runer.OnStop();
+            Environment.Exit(0);
         }
     }
 }

@@ -1,13 +1,19 @@
 using System;
 using System.Collections.Specialized;
+using System.Diagnostics;
+using System.IO;
+using Microsoft.Data.Sqlite;
+using Newtonsoft.Json.Linq;
 using Quartz;
 using Quartz.Impl;
 using Selmevan.Amazon.Entity;
+using Selmevan.Amazon.Runer.Publishers.JobDetails;
+using Selmevan.Amazon.Services;
 using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>The Runer's two job managers schedule the enabled job rows of their table.</summary>
+    /// <summary>The Runer's two job managers schedule the enabled job rows of their table; the Runer ends on SIGTERM.</summary>
     public class SchedulingTests
     {
         private static IScheduler NewScheduler()
@@ -53,6 +59,66 @@ namespace Backend.Tests
             var scheduler = Selmevan.Amazon.Runer.Processer.JobManager.Instance.AddJobToScheduler(NewScheduler());
             Assert.Equal("DelLogJob", scheduler.GetJobDetail(new JobKey("dellog")).Result.JobType.Name);
             Assert.False(scheduler.CheckExists(new JobKey("noclass")).Result);
+        }
+    
+        [Fact]
+        public void RunerEndsOnSigtermAfterAJobThatReadsAToken()
+        {
+            var shop = TestHost.SeedShop();
+            TestHost.RefreshShopToken();
+            TestHost.Purge("FBAStockReportStepOne");
+            TestHost.Purge("FBAStockReportStepTwo");
+            TestHost.SeedTask(shop, "FBAStockReportStepOne", "");
+            TestHost.RunJob<FBAStockReportPublisherJob>();
+            TestHost.Clear("SyncJobProcess");
+            TestHost.Save(new SyncJob { JobName = "fbaone", JobDescription = "fbaone", JobDetailClassName = "Selmevan.Amazon.Runer.Processer.JobDetail.FBAStockReportStepOneProcesserJob", CronString = "* * * * * ?", Enable = 1, CreateDate = DateTime.Now });
+
+            // The Runer in processer mode from a copy of this folder, on the tests' own databases.
+            string folder = Path.Combine(Path.GetTempPath(), "runer-" + Guid.NewGuid());
+            foreach (string file in Directory.GetFiles(AppContext.BaseDirectory, "*", SearchOption.AllDirectories))
+            {
+                string relative = Path.GetRelativePath(AppContext.BaseDirectory, file);
+                if (relative.StartsWith("data") || relative.StartsWith("logs"))
+                    continue;
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(folder, relative)));
+                File.Copy(file, Path.Combine(folder, relative));
+            }
+            var settings = JObject.Parse(File.ReadAllText(Path.Combine(folder, "appsettings.json")));
+            settings["TaskRunner"]["Coumter"] = "Processer";
+            foreach (var connection in ((JObject)settings["ConnectionStrings"]).Properties())
+            {
+                var builder = new SqliteConnectionStringBuilder((string)connection.Value);
+                builder.DataSource = Path.GetFullPath(builder.DataSource, AppContext.BaseDirectory);
+                connection.Value = builder.ToString();
+            }
+            File.WriteAllText(Path.Combine(folder, "appsettings.json"), settings.ToString());
+
+            var runer = Process.Start(new ProcessStartInfo("dotnet", "SelmevanAmazonRuner.dll") { WorkingDirectory = folder, RedirectStandardOutput = true });
+            string output = "";
+            runer.OutputDataReceived += (sender, e) => output += e.Data + "\n";
+            runer.BeginOutputReadLine();
+            try
+            {
+                using (var connection = RabbitMqClientFactory.getConnectionFactory("/"))
+                using (var channel = connection.CreateModel())
+                {
+                    var deadline = DateTime.Now.AddMinutes(1);
+                    while (channel.MessageCount("FBAStockReportStepOne") > 0 && DateTime.Now < deadline)
+                        System.Threading.Thread.Sleep(500);
+                }
+                System.Threading.Thread.Sleep(2000);
+                Process.Start("kill", "-TERM " + runer.Id).WaitForExit();
+                Assert.True(runer.WaitForExit(20000), "the Runer did not end after SIGTERM");
+                Assert.Contains("结束成功", output);
+                // The step-one job asked for its reports with the shop's cached token.
+                Assert.NotEmpty(TestHost.Drain("FBAStockReportStepTwo"));
+            }
+            finally
+            {
+                if (!runer.HasExited)
+                    runer.Kill();
+                Directory.Delete(folder, true);
+            }
         }
     }
 }
