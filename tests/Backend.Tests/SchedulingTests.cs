@@ -60,7 +60,7 @@ namespace Backend.Tests
             Assert.Equal("DelLogJob", scheduler.GetJobDetail(new JobKey("dellog")).Result.JobType.Name);
             Assert.False(scheduler.CheckExists(new JobKey("noclass")).Result);
         }
-    
+
         [Fact]
         public void RunerEndsOnSigtermAfterAJobThatReadsAToken()
         {
@@ -103,15 +103,15 @@ namespace Backend.Tests
                 using (var channel = connection.CreateModel())
                 {
                     var deadline = DateTime.Now.AddMinutes(1);
-                    while (channel.MessageCount("FBAStockReportStepOne") > 0 && DateTime.Now < deadline)
+                    while (channel.MessageCount("FBAStockReportStepTwo") == 0 && DateTime.Now < deadline)
                         System.Threading.Thread.Sleep(500);
+                    // The step-one job asked for its reports with the shop's cached token.
+                    Assert.NotEqual(0u, channel.MessageCount("FBAStockReportStepTwo"));
                 }
-                System.Threading.Thread.Sleep(2000);
                 Process.Start("kill", "-TERM " + runer.Id).WaitForExit();
                 Assert.True(runer.WaitForExit(20000), "the Runer did not end after SIGTERM");
+                runer.WaitForExit();
                 Assert.Contains("结束成功", output);
-                // The step-one job asked for its reports with the shop's cached token.
-                Assert.NotEmpty(TestHost.Drain("FBAStockReportStepTwo"));
             }
             finally
             {
