@@ -1,7 +1,9 @@
 // stubs/SqlServer stands in for SQL Server on SQLite: SQL Server lets a second connection write
 // other tables while a DbContext's transaction is open; SQLite allows one writer per file. So the
-// open EF transactions are recorded per database file, and SqlBulkCopy writes through the one open
-// on its file instead of waiting on it.
+// open EF transactions are recorded per database file and thread, and SqlBulkCopy writes through
+// the one its own thread has open on its file instead of waiting on it. Other threads' transactions
+// are waited on as SQL Server's locks would be.
+using System;
 using System.Collections.Concurrent;
 using System.Data.Common;
 using Microsoft.EntityFrameworkCore.Diagnostics;
@@ -10,16 +12,19 @@ namespace Microsoft.EntityFrameworkCore
 {
     internal class SqlServerTransactionRegistry : DbTransactionInterceptor
     {
-        private static readonly ConcurrentDictionary<string, DbTransaction> Open = new ConcurrentDictionary<string, DbTransaction>();
+        private static readonly ConcurrentDictionary<(string, int), DbTransaction> Open = new ConcurrentDictionary<(string, int), DbTransaction>();
 
+        /// <summary>
+        /// The EF transaction that the calling thread has open on the database file, or null.
+        /// </summary>
         internal static DbTransaction Find(string dataSource)
         {
-            return Open.TryGetValue(dataSource, out var transaction) && transaction.Connection != null ? transaction : null;
+            return Open.TryGetValue((dataSource, Environment.CurrentManagedThreadId), out var transaction) && transaction.Connection != null ? transaction : null;
         }
 
         public override DbTransaction TransactionStarted(DbConnection connection, TransactionEndEventData eventData, DbTransaction result)
         {
-            Open[connection.DataSource] = result;
+            Open[(connection.DataSource, Environment.CurrentManagedThreadId)] = result;
             return result;
         }
 

@@ -75,7 +75,8 @@ namespace Microsoft.Data.SqlClient
                 for (int i = 0; i < sources.Count; i++)
                     command.Parameters.Add(new SqliteParameter("@p" + i, DBNull.Value));
 
-                // A DbContext transaction open on the same file holds its write lock: write through it.
+                // A DbContext transaction this thread has open on the same file holds its write lock:
+                // write through it.
                 var shared = Microsoft.EntityFrameworkCore.SqlServerTransactionRegistry.Find(connection.DataSource);
                 SqliteTransaction batchTransaction = null;
                 int rowsInBatch = 0;

@@ -16,8 +16,11 @@ namespace Microsoft.Data.SqlClient
         /// </summary>
         public new SqlTransaction BeginTransaction()
         {
-            // Deferred, so the transaction takes the file's write lock only when it first writes.
-            return new SqlTransaction(this, base.BeginTransaction(true));
+            // The file's write lock is taken at once, as a later upgrade from a read could wait on
+            // another writer that waits on this one. Inside this thread's own open EF transaction,
+            // which holds that lock and which a bulk copy writes through, it stays deferred.
+            bool deferred = Microsoft.EntityFrameworkCore.SqlServerTransactionRegistry.Find(DataSource) != null;
+            return new SqlTransaction(this, base.BeginTransaction(deferred));
         }
     }
 }
