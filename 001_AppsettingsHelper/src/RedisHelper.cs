@@ -118,7 +118,7 @@ namespace AppsettingsHelper
             {
                 // task.Result blocks until each reply arrives. Results stay in the same order as
                 // keys; a missing key gives a null value, so that entry in the list is null.
-                T model = JsonConvert.DeserializeObject<T>(task.Result);
+                T model = task.Result.IsNull ? null : JsonConvert.DeserializeObject<T>(task.Result);
                 list.Add(model);
             }
             return list;
@@ -161,7 +161,8 @@ namespace AppsettingsHelper
             batch.Execute();
             foreach (var task in taskList)
             {
-                T model = JsonConvert.DeserializeObject<T>(task.Result);
+                // A field missing from the hash gives a null entry, as in BatchGet.
+                T model = task.Result.IsNull ? null : JsonConvert.DeserializeObject<T>(task.Result);
                 list.Add(model);
             }
             return list;

@@ -1,15 +1,16 @@
 using FreeRedis;
 using Newtonsoft.Json;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace AppsettingsHelper
 {
     /// <summary>
-    /// Built on FreeRedis, where each instance creates its own client. The default database is 4,
-    /// unlike RedisHelper's 2.
+    /// Built on FreeRedis, where each instance creates its own client, released by Dispose. The
+    /// default database is 4, unlike RedisHelper's 2.
     /// </summary>
-    public class RedisHelperNew
+    public class RedisHelperNew : IDisposable
     {
         private string redisServerIp;
 
@@ -29,8 +30,8 @@ namespace AppsettingsHelper
         }
 
         /// <summary>
-        /// Calling this replaces the instance's client, so later calls on this helper use the new
-        /// database.
+        /// Calling this replaces the instance's client, disposing the old one, so later calls on
+        /// this helper use the new database.
         /// </summary>
         public RedisClient GetDB(int dbName = 4)
         {
@@ -38,8 +39,14 @@ namespace AppsettingsHelper
             cb.Database = dbName;
             cb.Host = redisServerIp + ":" + redisServerPort;
             cb.Password = redisPassword;
+            db?.Dispose();
             db = new RedisClient(cb);
             return db;
+        }
+
+        public void Dispose()
+        {
+            db.Dispose();
         }
 
         public string GetStringKey(string key)

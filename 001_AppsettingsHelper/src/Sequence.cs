@@ -13,9 +13,9 @@ namespace AppsettingsHelper
         /// </summary>
         static public int SequenceNuber
         {
-            // ++ on a static field is not atomic, so concurrent callers can get duplicate numbers;
+            // Interlocked makes the increment atomic, so concurrent callers get distinct numbers;
             // the value wraps negative after int.MaxValue.
-            get { return ++_qequenceNuber; }
+            get { return System.Threading.Interlocked.Increment(ref _qequenceNuber); }
         }
     }
 }

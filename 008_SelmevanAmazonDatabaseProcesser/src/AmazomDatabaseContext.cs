@@ -223,6 +223,7 @@ namespace Selmevan.Amazon.Database.Processer {
         protected override void OnModelCreating(ModelBuilder modelBuilder) {
             modelBuilder.ApplyConfiguration(new ShipFromAddressMap());
             modelBuilder.ApplyConfiguration(new TaskTypeMap());
+            modelBuilder.ApplyConfiguration(new TaskInfoMap());
             modelBuilder.ApplyConfiguration(new ShipmentDataDetailsMap());
             modelBuilder.ApplyConfiguration(new OperationsLogsMap());
             modelBuilder.ApplyConfiguration(new SyncJobMap());

@@ -27,8 +27,8 @@ namespace Selmevan.Amazon.Processer.Order
                 foreach (var row in list)
                 {
                     // Lines whose SKU parses to a positive int go to the queue; non-numeric,
-                    // empty, zero, negative or out-of-range SKUs fail the check and stay in the
-                    // other list.
+                    // empty, zero, negative or out-of-range SKUs fail the check and go to the ERP
+                    // for remapping.
                     int sku = 0;
                     int.TryParse(row.Sku, out sku);
                     if (sku > 0)
@@ -54,6 +54,10 @@ namespace Selmevan.Amazon.Processer.Order
                         MQTaskService.AddTaskInfoToMQForList(AppsettingsHelper.QueueNameConfig.AmazonMskuSales, newlist, AppsettingsHelper.QueueNameConfig.SalesVirtualHost);
 
                     }
+                }
+                if (saleslist.Count > 0)
+                {
+                    AppsettingsHelper.ErpApi.SetIrregularMapping(JsonConvert.SerializeObject(saleslist));
                 }
 
             }

@@ -123,8 +123,7 @@ namespace Selmevan.Amazon.Processer.Order
 
                 }
                 // A missing or empty token clears NextToken, which is the only way the loop in
-                // SaveData stops. A null result or payload leaves NextToken untouched, so a
-                // failing call with a token still set would be requested again without end.
+                // SaveData stops; a null result or payload clears it too.
                 if (!string.IsNullOrEmpty(result.Payload.NextToken))
                 {
                     NextToken = result.Payload.NextToken;
@@ -137,16 +136,20 @@ namespace Selmevan.Amazon.Processer.Order
                 }
 
             }
+            else
+            {
+                NextToken = "";
+            }
 
 
             if (list != null && list.Count > 0)
             {
                 // The window start advances to the newest LastUpdateDate on this page, and it is
-                // written before the page's orders are saved. If saving then fails, the next run
-                // starts after this page and its orders are not fetched again.
+                // written only after the page's orders are saved. If saving fails, the next run
+                // fetches this page again.
                 var start = list.Max(x => x.LastUpdateDate);
-                UpdateTaskInfo(start);
                 SaveShipmentData(list);
+                UpdateTaskInfo(start);
             }
         }
 
@@ -333,8 +336,8 @@ namespace Selmevan.Amazon.Processer.Order
 
                     // Item paging uses the shared ItemNextToken field. The first call sends
                     // whatever value it holds, which is empty only because the previous order's
-                    // loop ran until the token cleared. If an item request fails while a token is
-                    // set, the loop repeats without end.
+                    // loop ran until the token cleared; a request that returns no payload clears
+                    // it too.
                     SaveOrderItem(orderViewData);
                     // The 100 ms pause throttles item requests, one per page per order.
                     System.Threading.Thread.Sleep(100);
@@ -391,6 +394,10 @@ namespace Selmevan.Amazon.Processer.Order
                 {
                     ItemNextToken = "";
                 }
+            }
+            else
+            {
+                ItemNextToken = "";
             }
             logger.Info("=======请求亚马索结束=======");
 
@@ -565,7 +572,7 @@ namespace Selmevan.Amazon.Processer.Order
                         OrderItemId = item.OrderItemId,
 
                         PointsNumber = points,
-                        PromotionIds = string.Join(',', item.PromotionIds),
+                        PromotionIds = string.Join(',', item.PromotionIds ?? new List<string>()),
                         QuantityOrdered = item.QuantityOrdered,
                         QuantityShipped = item.QuantityShipped,
                         ResponsibleParty = item.TaxCollection == null ? "" : item.TaxCollection.ResponsibleParty,

@@ -31,17 +31,25 @@ namespace Selmevan.Amazon.Processer.Order
                 foreach (var item in taskInfoList)
                 {
                     // Each task syncs on its own thread with its own Redis helper, so one slow
-                    // shop does not hold back the others.
+                    // shop does not hold back the others, and one shop's failure is logged on its
+                    // thread instead of ending the process.
                     new Thread(new ThreadStart(delegate ()
                     {
-                        var redisHelper = new RedisHelperNew(4);
-                        var atRedisKey = "amazon_" + item.Shop.ShopName + "_" + item.Shop.SellerID;
-                        var ati=redisHelper.GetStringKey(atRedisKey);
-                        // A shop with no cached token in Redis is skipped silently.
-                        if (!String.IsNullOrEmpty(ati))
+                        try
                         {
-                            var amazonToken = Newtonsoft.Json.JsonConvert.DeserializeObject<AmazonAccessTokenItem>(ati);
-                            new OrderSyncService().GetList(item, amazonToken.AccessToken, Appsettings.Instance.GetByKey("Servers:ServerName"), "", int.MaxValue);
+                            using var redisHelper = new RedisHelperNew(4);
+                            var atRedisKey = "amazon_" + item.Shop.ShopName + "_" + item.Shop.SellerID;
+                            var ati=redisHelper.GetStringKey(atRedisKey);
+                            // A shop with no cached token in Redis is skipped silently.
+                            if (!String.IsNullOrEmpty(ati))
+                            {
+                                var amazonToken = Newtonsoft.Json.JsonConvert.DeserializeObject<AmazonAccessTokenItem>(ati);
+                                new OrderSyncService().GetList(item, amazonToken.AccessToken, Appsettings.Instance.GetByKey("Servers:ServerName"), "", int.MaxValue);
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            LogManager.GetLogger("order_" + item.Shop.ShopName).Error(ex);
                         }
                     })).Start();
                 }

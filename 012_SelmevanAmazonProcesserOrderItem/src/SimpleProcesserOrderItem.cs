@@ -28,6 +28,7 @@ namespace Selmevan.Amazon.Processer.OrderItem
         private List<OrderViewData> paramList = new List<OrderViewData>();
         private PlatformChannelSKUService platformChannelSKUService = new PlatformChannelSKUService();
         private List<Entity.OrderItem> listDetails = new List<Entity.OrderItem>();
+        private List<Entity.OrderItem> listStored = new List<Entity.OrderItem>();
 
         /// <summary>
         /// Entry point per queued task. An empty ParamsString ends the task before any API call,
@@ -53,12 +54,15 @@ namespace Selmevan.Amazon.Processer.OrderItem
         }
 
         /// <summary>
-        /// Line items and sales records collect in instance fields across every order in the task.
-        /// The database write and the queueing each happen once, after all orders have been
-        /// fetched.
+        /// Line items and sales records collect in instance fields across every order in the task,
+        /// starting empty for each task. The database write and the queueing each happen once,
+        /// after all orders have been fetched.
         /// </summary>
         public void Save(List<OrderViewData> paramList, MQTaskInfo model)
         {
+            listDetails.Clear();
+            listStored.Clear();
+            salesInfoList.Clear();
             List<MarketplaceWebServiceOrders.Model.OrderItem> listModelOrderItem = new List<MarketplaceWebServiceOrders.Model.OrderItem>();
             List<SalesInfo> listAdd = new List<SalesInfo>();
             List<SalesInfo> listNo = new List<SalesInfo>();
@@ -70,11 +74,16 @@ namespace Selmevan.Amazon.Processer.OrderItem
                 GetOrderItemsFromApi(param, model, listModelOrderItem);
                 SaveDetails(listModelOrderItem, param);
             }
-            // This is the only point where items are written. SaveDetails has already deleted the
-            // stored rows for these item ids, so the old rows are gone before the new ones go in.
+            // This is the only point where items are written. The stored rows SaveDetails found
+            // for these item ids are deleted here, once every order was fetched, so a failed
+            // request leaves them in place.
             if(listDetails.Count>0)
             {
                 logger.Info("=======开始保存数据=======");
+                if (listStored.Count > 0)
+                {
+                    service.DelOrderItem(listStored);
+                }
                 service.SaveOrderItem(listDetails);
                 logger.Info("=======结束保存数据=======");
             }
@@ -116,7 +125,7 @@ namespace Selmevan.Amazon.Processer.OrderItem
                 if(listAdd.Count>0)
                 {
                     ///=====批量添加到队列中=========
-                    for (int i = 0; i < (listAdd.Count / 100) + 1; i++)
+                    for (int i = 0; i < (listAdd.Count + 99) / 100; i++)
                     {
                         // Sends batches of at most 100. For example, 250 records give passes 0 to
                         // 2, with sizes 100, 100 and 50.
@@ -203,8 +212,8 @@ namespace Selmevan.Amazon.Processer.OrderItem
 
         /// <summary>
         /// Replaces stored items for this order. Existing rows with the same OrderItemId are
-        /// deleted here, and the new rows are only buffered in listDetails. An empty or null list
-        /// does nothing.
+        /// buffered in listStored for deletion, and the new rows in listDetails. An empty or null
+        /// list does nothing.
         /// </summary>
         private void SaveDetails(List<MarketplaceWebServiceOrders.Model.OrderItem> list, OrderViewData param)
         {
@@ -220,7 +229,7 @@ namespace Selmevan.Amazon.Processer.OrderItem
                 if (listOrderItem != null && listOrderItem.Count > 0)
                 {
                     logger.Info("=======删除已存在数据=======");
-                    service.DelOrderItem(listOrderItem);
+                    listStored.AddRange(listOrderItem);
                     logger.Info("=======删除已存在数据结束=======");
                 }
 
@@ -292,7 +301,7 @@ namespace Selmevan.Amazon.Processer.OrderItem
                         NumberOfItems = model.ProductInfo!= null ? model.ProductInfo.NumberOfItems:null,
                         OrderItemId = model.OrderItemId,
                         PointsNumber = pointsNumber,
-                        PromotionIds = String.Join(',', model.PromotionIds),
+                        PromotionIds = String.Join(',', model.PromotionIds ?? new List<string>()),
                         QuantityOrdered = model.QuantityOrdered,
                         QuantityShipped = model.QuantityShipped,
                         ResponsibleParty =  model.TaxCollection != null ? model.TaxCollection.ResponsibleParty : "",

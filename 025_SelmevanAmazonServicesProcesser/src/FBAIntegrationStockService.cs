@@ -350,7 +350,7 @@ namespace Selmevan.Amazon.Services.Processer
         private void AssignmentFBAStockList(List<FBAIntegrationStockViewData> fBAIntegrationStockList, List<FBAStockViewData> fBAStockList, List<FBAStockViewData> fBAShippingStockList)
         {
             // Bundle details come from the cache in a single batch read for all base codes.
-            AppsettingsHelper.RedisHelperNew redisHelperNew = new AppsettingsHelper.RedisHelperNew(1);
+            using AppsettingsHelper.RedisHelperNew redisHelperNew = new AppsettingsHelper.RedisHelperNew(1);
             //获取sku的套装组和单品
             var skuList = fBAIntegrationStockList.Select(s => s.Sku).ToList();
             Dictionary<string, List<SkuRelationDetail>> skuRelationDetailDic = redisHelperNew.BatchGet<List<SkuRelationDetail>>(skuList);

@@ -29,8 +29,8 @@ namespace Selmevan.Amazon.Database.Processer.Map
             builder.Property(w => w.Price).IsRequired(false).HasMaxLength(50);
             builder.Property(w => w.Quantity).IsRequired(false).HasMaxLength(50);
             builder.Property(w => w.OpenDate).IsRequired(false).HasMaxLength(50);
-            // Image addresses longer than 50 characters will not fit this column.
-            builder.Property(w => w.ImageUrl).IsRequired(false).HasMaxLength(50);
+            // Image addresses run well past 50 characters, so this column takes up to 500.
+            builder.Property(w => w.ImageUrl).IsRequired(false).HasMaxLength(500);
             builder.Property(w => w.ItemIsMarketplace).IsRequired(false).HasMaxLength(50);
             builder.Property(w => w.ProductIdType).IsRequired(false).HasMaxLength(50);
             builder.Property(w => w.ZshopShippingFee).IsRequired(false).HasMaxLength(50);

@@ -14,10 +14,11 @@ namespace Selmevan.Amazon.Database.Processer.Map
         public void Configure(EntityTypeBuilder<FBAManageInventoryHealthReport> builder)
         {
             builder.ToTable("FBAManageInventoryHealthReports");
-            // Composite key of Sku, Fnsku and Asin, so only one row per product combination can
-            // exist; a second snapshot for the same trio updates or conflicts rather than adding
-            // history, and ShopID is not part of the key.
+            // Composite key of ShopID, Sku, Fnsku and Asin, so each shop holds one row per product
+            // combination; a second snapshot for the same trio of one shop updates or conflicts
+            // rather than adding history.
             builder.HasKey(w => new {
+                                     ShopID = w.ShopID,
                                      Sku = w.Sku,
                                      Fnsku = w.Fnsku,
                                      Asin = w.Asin});

@@ -10,16 +10,16 @@ namespace Selmevan.Amazon.Database.Processer.Map
         public void Configure(EntityTypeBuilder<InventoryLedgerReport> builder)
         {
             builder.ToTable("InventoryLedgerReports");
-            // The key leaves out Date, so a shop keeps one ledger row per MSKU, FNSKU and ASIN. A
-            // report for another date with the same item collides with the existing row.
-            builder.HasKey(w => new { w.ShopID, w.MSKU, w.FNSKU, w.ASIN });
+            // The key includes Date, so a shop keeps one ledger row per MSKU, FNSKU and ASIN for
+            // each date, and a report for another date adds to the history.
+            builder.HasKey(w => new { w.ShopID, w.MSKU, w.FNSKU, w.ASIN, w.Date });
             builder.Property(w => w.ShopID).IsRequired(true);
             builder.Property(w => w.MSKU).IsRequired(true).HasMaxLength(50);
             builder.Property(w => w.FNSKU).IsRequired(true).HasMaxLength(50);
             builder.Property(w => w.ASIN).IsRequired(true).HasMaxLength(50);
             // Date is stored as text of at most 20 characters, not as a date column, so ordering
             // and comparison follow string rules.
-            builder.Property(w => w.Date).IsRequired(false).HasMaxLength(20);
+            builder.Property(w => w.Date).IsRequired(true).HasMaxLength(20);
             builder.Property(w => w.Title).IsRequired(false).HasMaxLength(500);
             builder.Property(w => w.Disposition).IsRequired(false).HasMaxLength(50);
             // The balance and movement quantities are stored as text up to 50 characters, so any

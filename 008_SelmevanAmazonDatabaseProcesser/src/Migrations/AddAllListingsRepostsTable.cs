@@ -1,4 +1,5 @@
 using System;
+using Microsoft.EntityFrameworkCore.Metadata;
 using Microsoft.EntityFrameworkCore.Migrations;
 
 #nullable disable
@@ -55,7 +56,7 @@ namespace Selmevan.Amazon.Database.Processer.Migrations
                     {
                         Id = table.Column<ulong>(type: "bigint unsigned", nullable: false, comment: "Id")
                             .Annotation("Relational:ColumnOrder", 0)
-                            .Annotation("SqlServer:Identity", "1, 1"),
+                            .Annotation("MySql:ValueGenerationStrategy", MySqlValueGenerationStrategy.IdentityColumn),
                         CreateTime = table.Column<DateTime>(type: "datetime(6)", precision: 6, nullable: true, comment: "创建时间")
                             .Annotation("Relational:ColumnOrder", 1),
                         UpdateTime = table.Column<DateTime>(type: "datetime(6)", precision: 6, nullable: true, comment: "更新时间")
@@ -142,7 +143,7 @@ namespace Selmevan.Amazon.Database.Processer.Migrations
                     {
                         Id = table.Column<ulong>(type: "bigint unsigned", nullable: false, comment: "Id")
                             .Annotation("Relational:ColumnOrder", 0)
-                            .Annotation("SqlServer:Identity", "1, 1"),
+                            .Annotation("MySql:ValueGenerationStrategy", MySqlValueGenerationStrategy.IdentityColumn),
                         CreateTime = table.Column<DateTime>(type: "datetime(6)", precision: 6, nullable: true, comment: "创建时间")
                             .Annotation("Relational:ColumnOrder", 1),
                         StoreId = table.Column<ulong>(type: "bigint unsigned", nullable: false, comment: "Store")

@@ -18,8 +18,8 @@ namespace Selmevan.Amazon.Database.Processer.Migrations
             {
                 ShopID = table.Column<int>(nullable: false),
                 MSKU = table.Column<string>(maxLength: 64, nullable: false),
-                FNSKU = table.Column<string>(maxLength: 64, nullable: true),
-                Asin = table.Column<string>(maxLength: 64, nullable: true),
+                FNSKU = table.Column<string>(maxLength: 64, nullable: false),
+                Asin = table.Column<string>(maxLength: 64, nullable: false),
             }, constraints: table => { table.PrimaryKey("PK_FBAManageExcessInventorys", x => new { x.ShopID, x.MSKU, x.FNSKU, x.Asin }); });
         }
     }

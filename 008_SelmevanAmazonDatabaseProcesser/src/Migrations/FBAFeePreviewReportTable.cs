@@ -13,11 +13,6 @@ namespace Selmevan.Amazon.Database.Processer.Migrations
             // data is not restored by Up.
             migrationBuilder.DropTable(
                 name: "FBAFeePreviewReports");
-
-            // Table name is used exactly as spelled; it must match the name the matching Up
-            // created.
-            migrationBuilder.DropTable(
-                name: "FBAManageExcessInventorys");
         }
     }
 }
