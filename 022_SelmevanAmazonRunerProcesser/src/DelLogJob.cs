@@ -57,10 +57,13 @@ namespace Selmevan.Amazon.Runer.Processer
                         //删除记录日志
                         FileLogService fileLogService = new FileLogService();
                         // Servers:DelTaskLog is read only inside this branch. It works the same
-                        // way as the database log setting.
-                        DateTime fileDate = DateTime.Now.AddDays(-Convert.ToInt32(Appsettings.Instance.GetByKey("Servers:DelTaskLog")));
-                        fileLogService.Del(fileDate);
-                        logger.Info("--删除记录日志成功--");
+                        // way as the database log setting: without a value no task log is deleted.
+                        if (!string.IsNullOrEmpty(Appsettings.Instance.GetByKey("Servers:DelTaskLog")))
+                        {
+                            DateTime fileDate = DateTime.Now.AddDays(-Convert.ToInt32(Appsettings.Instance.GetByKey("Servers:DelTaskLog")));
+                            fileLogService.Del(fileDate);
+                            logger.Info("--删除记录日志成功--");
+                        }
                     }
 
 

@@ -101,7 +101,9 @@ namespace Selmevan.Amazon.Runer.Processer
 
                             var trigger = TriggerFactory.Instance.GetCronTrigger(jobs[i]);
 
-                            scheduler.ScheduleJob(job, trigger);
+                            // Waited for, so a job the scheduler refuses (a repeated name, a
+                            // trigger that never fires) throws here instead of going missing.
+                            scheduler.ScheduleJob(job, trigger).GetAwaiter().GetResult();
 
                         }
                         else

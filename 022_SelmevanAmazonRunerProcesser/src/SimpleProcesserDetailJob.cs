@@ -26,8 +26,10 @@ namespace Selmevan.Amazon.Runer.Processer
                 }
                 catch (System.Exception ex)
                 {
-                    // Only the job name is written here; the exception text itself is not logged.
+                    // The job name, the exception's message and its stack are written here.
                     logger.Info("名称:" + context.JobDetail.Key.Name + "的Job执行出现异常!");
+                    logger.Info(ex.Message);
+                    logger.Info(ex.StackTrace);
                     logger.Info("已将异常成功记录到数据库");
                 }
             });

@@ -86,10 +86,11 @@ namespace Selmevan.Amazon.Runer.Publishers
                             // this assembly.
                             Type jobClassType = Type.GetType(syncjob.JobDetailClassName);
                             // JobName becomes the job key, so two enabled rows with the same name
-                            // make ScheduleJob fail on the duplicate.
+                            // make ScheduleJob fail on the duplicate; it is waited for, so that
+                            // failure throws here.
                             IJobDetail job = JobBuilder.Create(jobClassType).WithDescription(syncjob.JobDescription).WithIdentity(syncjob.JobName).UsingJobData("IsFull", syncjob.IsFull).Build();
                             ITrigger trigger = TriggerFactory.Instance.GetCronTrigger(jobList[i]);
-                            scheduler.ScheduleJob(job, trigger);
+                            scheduler.ScheduleJob(job, trigger).GetAwaiter().GetResult();
                         }
                         else
                         {

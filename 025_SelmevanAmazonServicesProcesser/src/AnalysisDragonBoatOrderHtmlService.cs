@@ -74,8 +74,10 @@ namespace Selmevan.Amazon.Services.Processer
             doc.LoadHtml(item.Content);
             HtmlAgilityPack.HtmlNode node = doc.DocumentNode;
             //提单编号
+            // SelectNodes gives null when the page has no such element, as a partial or error
+            // page may not; an empty collection then stands in for it.
             HtmlNodeCollection divhtmlnodes = node.SelectNodes("//div");
-            foreach (var htmlnode in divhtmlnodes)
+            foreach (var htmlnode in divhtmlnodes ?? new HtmlNodeCollection(node))
             {
                 var BLNO = GetStr(htmlnode, "提货单编号");
                 if (!string.IsNullOrEmpty(BLNO))
@@ -160,15 +162,15 @@ namespace Selmevan.Amazon.Services.Processer
             
             //空箱时间
             divhtmlnodes = node.SelectNodes("//kat-label");
-            foreach (var htmlnode in divhtmlnodes)
+            foreach (var htmlnode in divhtmlnodes ?? new HtmlNodeCollection(node))
             {
                 var returnTimeStr = GetStr(htmlnode, "空箱退回Empty return");
                 if (!string.IsNullOrEmpty(returnTimeStr))
                 {
-                    // "—" marks a date that is not yet known. Any other value is cut to its first
-                    // token and converted with Convert.ToDateTime, which throws on bad text and
-                    // aborts the whole batch.
-                    if (returnTimeStr != "—")
+                    // "—", with any whitespace around it, marks a date that is not yet known. Any
+                    // other value is cut to its first token and converted with Convert.ToDateTime,
+                    // which throws on bad text and aborts the whole batch.
+                    if (returnTimeStr.Trim() != "—")
                     {
                         returnTimeStr = returnTimeStr.Trim().Split(' ')[0];
                         dragonBoatOrder.ArriveWarehouseTime = Convert.ToDateTime(returnTimeStr);
@@ -226,7 +228,6 @@ namespace Selmevan.Amazon.Services.Processer
             }
             //仓库编号
             divhtmlnodes = node.SelectNodes("//kat-section-header");
-            // Only this lookup guards against a null collection.
             if (divhtmlnodes!=null)
             {
                 foreach (var htmlnode in divhtmlnodes)

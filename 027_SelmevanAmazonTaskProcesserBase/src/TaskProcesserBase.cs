@@ -73,9 +73,8 @@ namespace Selmevan.Amazon.Task.ProcesserBase
                                     {
                                         AmazonAccessTokenItem amazonAccessTokenItem = JsonConvert.DeserializeObject<AmazonAccessTokenItem>(accessToken);
                                         this.AccessToken = amazonAccessTokenItem.AccessToken;
-                                        // An expired token skips the work but still falls through
-                                        // to the ack, so the message is consumed without being
-                                        // processed.
+                                        // An expired token throws like a missing one, so the
+                                        // message is not acked and waits for a refreshed token.
                                         if (amazonAccessTokenItem.AccessTokenExpiresData > System.DateTime.Now)
                                         {
                                             this.SaveData();
@@ -83,6 +82,10 @@ namespace Selmevan.Amazon.Task.ProcesserBase
                                             this.SaveTaskLog();
 
 
+                                        }
+                                        else
+                                        {
+                                            throw new Exception("token已过期");
                                         }
 
                                     }
@@ -109,17 +112,17 @@ namespace Selmevan.Amazon.Task.ProcesserBase
                                 channel.BasicAck(result.DeliveryTag, false);
                             }
                             // mqTaskInfo still holds the constructor's empty instance if
-                            // deserialization failed, so its Shop, TaskType or Task may be null
-                            // here.
+                            // deserialization failed, or is null, so its Shop, TaskType or Task
+                            // may be null here; those columns are then left empty.
                             OperationsLogs operationsLogs = new OperationsLogs()
                             {
                                 Content = ex.Message+ex.StackTrace,
 
                                 CreateTime = System.DateTime.Now,
-                                ShopName = this.mqTaskInfo.Shop.ShopName,
+                                ShopName = this.mqTaskInfo?.Shop?.ShopName,
                                 Type = Entity.Enums.LogType.采集信息.GetHashCode(),
-                                TaskName = mqTaskInfo.TaskType.TaskName,
-                                TaskParam = mqTaskInfo.Task.ParamsString
+                                TaskName = mqTaskInfo?.TaskType?.TaskName,
+                                TaskParam = mqTaskInfo?.Task?.ParamsString
                             };
                             this.DatabaseLogService.Save(operationsLogs);
                         }
@@ -131,17 +134,17 @@ namespace Selmevan.Amazon.Task.ProcesserBase
                 loggers.Error(ex.Message);
                 loggers.Error(ex.StackTrace);
                 // This runs for connection failures too, before any message was read, so
-                // mqTaskInfo may still be the empty default.
-                loggers.Error("参数为：店铺ID:" + this.mqTaskInfo.Shop.SellerID + "ParamsString:" + this.mqTaskInfo.Task.ParamsString);
+                // mqTaskInfo may still be the empty default; its missing parts are left empty.
+                loggers.Error("参数为：店铺ID:" + this.mqTaskInfo?.Shop?.SellerID + "ParamsString:" + this.mqTaskInfo?.Task?.ParamsString);
                 OperationsLogs operationsLogs = new OperationsLogs()
                 {
                     Content = ex.Message + ex.StackTrace,
 
                     CreateTime = System.DateTime.Now,
-                    ShopName = this.mqTaskInfo.Shop.ShopName,
+                    ShopName = this.mqTaskInfo?.Shop?.ShopName,
                     Type = Entity.Enums.LogType.采集信息.GetHashCode(),
-                    TaskName = this.mqTaskInfo.TaskType.TaskName,
-                    TaskParam = this.mqTaskInfo.Task.ParamsString
+                    TaskName = this.mqTaskInfo?.TaskType?.TaskName,
+                    TaskParam = this.mqTaskInfo?.Task?.ParamsString
                 };
                 this.DatabaseLogService.Save(operationsLogs);
             }

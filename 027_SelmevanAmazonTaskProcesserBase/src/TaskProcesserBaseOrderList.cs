@@ -92,17 +92,17 @@ namespace Selmevan.Amazon.Task.ProcesserBase
                                     channel.BasicAck(result.DeliveryTag, false);
                                 }
                                 
-                            // If deserialization failed, Shop may be null here and building this
-                            // log entry throws out to the outer catch.
+                            // If deserialization failed, Shop may be null here; its columns are
+                            // then left empty.
                             OperationsLogs operationsLogs = new OperationsLogs()
                             {
                                 Content = ex.Message + ex.StackTrace,
 
                                 CreateTime = System.DateTime.Now,
-                                ShopName = this.mqTaskInfo.Shop.ShopName,
+                                ShopName = this.mqTaskInfo?.Shop?.ShopName,
                                 Type = Entity.Enums.LogType.采集信息.GetHashCode(),
-                                TaskName = mqTaskInfo.TaskType.TaskName,
-                                TaskParam = mqTaskInfo.Task.ParamsString
+                                TaskName = mqTaskInfo?.TaskType?.TaskName,
+                                TaskParam = mqTaskInfo?.Task?.ParamsString
                             };
                             this.DatabaseLogService.Save(operationsLogs);
                         }

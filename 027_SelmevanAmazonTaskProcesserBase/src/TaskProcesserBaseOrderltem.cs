@@ -74,9 +74,12 @@ namespace Selmevan.Amazon.Task.ProcesserBase
                                 var accessToken = redisHelper.Get(key);
                                 if (!string.IsNullOrEmpty(accessToken))
                                 {
-                                    // The read and the later Set are two separate calls, so two
-                                    // workers can both see the flag unset and both run.
-                                    var isRunning = redis_Helper.Get(key);
+                                    // One GETSET sets the flag and reads the one before it, so
+                                    // of two workers only one can see it unset and run.
+                                    string isRunning = redis_Helper.GetDB().StringGetSet(key, JsonConvert.SerializeObject(new AmazonOrderRunStatus()
+                                    {
+                                        IsRunning = true
+                                    }));
                                     if (!string.IsNullOrEmpty(isRunning))
                                     {
                                         AmazonOrderRunStatus amazonOrderRunStatus = JsonConvert.DeserializeObject<AmazonOrderRunStatus>(isRunning);
@@ -89,10 +92,6 @@ namespace Selmevan.Amazon.Task.ProcesserBase
                                         }
                                     }
 
-                                    redis_Helper.Set(key, JsonConvert.SerializeObject(new AmazonOrderRunStatus()
-                                    {
-                                        IsRunning = true
-                                    }));
                                     lockTaken = true;
                                     AmazonAccessTokenItem amazonAccessTokenItem = JsonConvert.DeserializeObject<AmazonAccessTokenItem>(accessToken);
                                     this.AccessToken = amazonAccessTokenItem.AccessToken;
@@ -114,18 +113,18 @@ namespace Selmevan.Amazon.Task.ProcesserBase
             {
                 loggers.Error(ex.Message);
                 loggers.Error(ex.StackTrace);
-                // If the failure happened before a message was read, Shop may still be null and
-                // this line throws from inside the catch.
-                loggers.Error("参数为：店铺ID:" + this.mqTaskInfo.Shop.SellerID + "ParamsString:" + this.mqTaskInfo.Task.ParamsString);
+                // If the failure happened before a message was read, or the message has no shop,
+                // its missing parts are left empty here.
+                loggers.Error("参数为：店铺ID:" + this.mqTaskInfo?.Shop?.SellerID + "ParamsString:" + this.mqTaskInfo?.Task?.ParamsString);
                 OperationsLogs operationsLogs = new OperationsLogs()
                 {
                     Content = ex.Message + ex.StackTrace,
 
                     CreateTime = System.DateTime.Now,
-                    ShopName = this.mqTaskInfo.Shop.ShopName,
+                    ShopName = this.mqTaskInfo?.Shop?.ShopName,
                     Type = Entity.Enums.LogType.采集信息.GetHashCode(),
-                    TaskName = this.mqTaskInfo.TaskType.TaskName,
-                    TaskParam = this.mqTaskInfo.Task.ParamsString
+                    TaskName = this.mqTaskInfo?.TaskType?.TaskName,
+                    TaskParam = this.mqTaskInfo?.Task?.ParamsString
                 };
                 this.DatabaseLogService.Save(operationsLogs);
             }

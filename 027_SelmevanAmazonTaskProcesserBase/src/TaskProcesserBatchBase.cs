@@ -14,14 +14,14 @@ using System.Text;
 namespace Selmevan.Amazon.Task.ProcesserBase
 {
     /// <summary>
-    /// Collects deserialized messages of type T and their delivery tags; each Process call reads at
-    /// most one message and acks every collected tag.
+    /// Collects deserialized messages of type T and their delivery tags; each Process call starts
+    /// empty, reads at most one message and acks its tag.
     /// </summary>
     public abstract class TaskProcesserBatchBase<T> : TaskBase
     {
         /// <summary>
-        /// The list is never cleared here, so items build up across Process calls on the same
-        /// instance.
+        /// Cleared at the start of each Process call, like Tag, whose delivery tags belong to that
+        /// call's channel.
         /// </summary>
         protected List<T> mqTaskInfo;
 
@@ -45,6 +45,8 @@ namespace Selmevan.Amazon.Task.ProcesserBase
             try
             {
                 logger.Info("开始获取数据" + this.QueueName + "主机名" + this.VirtualHost);
+                this.mqTaskInfo.Clear();
+                this.Tag.Clear();
                 using (IConnection conn = RabbitMqClientFactory.getConnectionFactory(this.VirtualHost))
                 {
                     using (IModel channel = RabbitMqClientFactory.CreateModel(conn))
@@ -58,20 +60,17 @@ namespace Selmevan.Amazon.Task.ProcesserBase
                             IBasicProperties properties = result.BasicProperties;
                             byte[] body = result.Body.ToArray();
                             string jsonMQTaskInfo = Encoding.UTF8.GetString(body);
+                            // The tag is kept for an empty body too, so that message is acked
+                            // and consumed below rather than fetched again on every poll.
+                            this.Tag.Add(result.DeliveryTag);
                             if (!string.IsNullOrEmpty(jsonMQTaskInfo))
                             {
                                 // Adds a null entry if the body is the JSON literal null.
                                 this.mqTaskInfo.Add(JsonConvert.DeserializeObject<T>(jsonMQTaskInfo));
-                                this.Tag.Add(result.DeliveryTag);
-                                // SaveData sees the whole list, including items from earlier
-                                // calls, not only the message just read.
                                 this.SaveData();
 
                             }
                             logger.Info("结束！获取到" + this.mqTaskInfo.Count);
-                            // Tag is never cleared either, so tags from earlier calls are acked
-                            // again on this new channel; delivery tags are scoped to a channel,
-                            // and acking an unknown tag closes the channel with an error.
                             foreach (var tag in Tag)
                             {
                                 channel.BasicAck(tag, false);

@@ -352,8 +352,9 @@ namespace Selmevan.Amazon.Service.RespApi
 
                                 var serverName = Appsettings.Instance.GetByKey("Servers:ServerName");
 
-                                // This returns an empty list when CSV parsing throws, so a badly
-                                // formed file still reaches the delete-then-add step below.
+                                // A badly formed file throws here, before the delete-then-add
+                                // step below, so the stored rows stay and the message is queued
+                                // again.
                                 var reportData = DownloadAnalysis<SettlementReportV2ViewData>(url, compressionAlgorithm);
 
                                 // Stored rows for this reportId are deleted before the parsed rows
@@ -373,8 +374,11 @@ namespace Selmevan.Amazon.Service.RespApi
                 {
                     // The failed message is acknowledged before a copy is queued again. The retry
                     // is therefore a new message at the tail of the queue, not a redelivery of
-                    // this one.
-                    channel.BasicAck(result.DeliveryTag, false);
+                    // this one. When taking the message failed, there is nothing to acknowledge.
+                    if (result != null)
+                    {
+                        channel.BasicAck(result.DeliveryTag, false);
+                    }
                     //出现异常，将数据重新加入队列
                     MQTaskService mQTaskService = new MQTaskService();
                     // The whole deserialized item is requeued, including its reportId and
@@ -418,12 +422,10 @@ namespace Selmevan.Amazon.Service.RespApi
             }
             else
             {
-                // On failure, the message of the first API error is thrown. If the error list is
-                // empty, the transport error message is thrown instead.
+                // On failure, the message of the first API error is thrown. If the body holds no
+                // error list, or an empty one, the transport error message is thrown instead.
                 ErrorResponse errorResponse = JsonConvert.DeserializeObject<ErrorResponse>(response.Content);
-                // This indexes into errors, so it assumes the error body deserializes into an
-                // object with a non-null list.
-                if (errorResponse.errors.Count > 0)
+                if (errorResponse?.errors?.Count > 0)
                 {
                     throw new Exception(errorResponse.errors[0].message);
                 }
@@ -595,7 +597,7 @@ namespace Selmevan.Amazon.Service.RespApi
             else
             {
                 ErrorResponse errorResponse = JsonConvert.DeserializeObject<ErrorResponse>(response.Content);
-                if (errorResponse.errors.Count > 0)
+                if (errorResponse?.errors?.Count > 0)
                 {
                     throw new Exception(errorResponse.errors[0].message);
                 }
@@ -647,7 +649,7 @@ namespace Selmevan.Amazon.Service.RespApi
             else
             {
                 ErrorResponse errorResponse = JsonConvert.DeserializeObject<ErrorResponse>(response.Content);
-                if (errorResponse.errors.Count > 0)
+                if (errorResponse?.errors?.Count > 0)
                 {
                     throw new Exception(errorResponse.errors[0].message);
                 }
@@ -698,7 +700,7 @@ namespace Selmevan.Amazon.Service.RespApi
             else
             {
                 ErrorResponse errorResponse = JsonConvert.DeserializeObject<ErrorResponse>(response.Content);
-                if (errorResponse.errors.Count > 0)
+                if (errorResponse?.errors?.Count > 0)
                 {
                     throw new Exception(errorResponse.errors[0].message);
                 }
@@ -756,15 +758,15 @@ namespace Selmevan.Amazon.Service.RespApi
                     // 由标题行缺少所需的字段触发
                     reader.Configuration.MissingFieldFound = null;
                     // GetRecords is lazy, so ToList forces the whole file to be read and parsed
-                    // inside this try block. Any parse error then gives an empty list rather than
-                    // partial results.
+                    // inside this try block. Any parse error is thrown to the caller rather than
+                    // giving an empty list, which the callers would store in place of their rows.
                     try
                     {
                         list = reader.GetRecords<T>().ToList();
                     }
                     catch (Exception)
                     {
-                        return new List<T>();
+                        throw;
                     }
                 }
 
@@ -819,7 +821,7 @@ namespace Selmevan.Amazon.Service.RespApi
             else
             {
                 ErrorResponse errorResponse = JsonConvert.DeserializeObject<ErrorResponse>(response.Content);
-                if (errorResponse.errors.Count > 0)
+                if (errorResponse?.errors?.Count > 0)
                 {
                     throw new Exception(errorResponse.errors[0].message);
                 }

@@ -25,6 +25,12 @@ namespace Selmevan.Amazon.Service.RespApi
     public class AmazonRestApiService
     {
         NLog.ILogger logger = NLog.LogManager.GetLogger("AmazonRestApiService");
+
+        /// <summary>
+        /// How many times a failed order, order-item or single-order request is sent again before
+        /// the call throws.
+        /// </summary>
+        private const int MaxRetryCount = 5;
         #region 获取订单
 
         /// <summary>
@@ -50,7 +56,7 @@ namespace Selmevan.Amazon.Service.RespApi
         /// 获取订单列表
         /// </summary>
         /// <returns></returns>
-        public OrderPayload<AmazonOrderViewData> GetOrders(GetOrdersParam param)
+        public OrderPayload<AmazonOrderViewData> GetOrders(GetOrdersParam param, int retry = 0)
         {
             var path = "/orders/v0/orders";
             var client = new RestClient(param.Url);
@@ -111,10 +117,14 @@ namespace Selmevan.Amazon.Service.RespApi
                 }
 
                 // Any other non-OK status, including 429 and transport errors with status 0, is
-                // retried after 500 ms by recursion with no attempt limit, so a persistent failure
-                // keeps this thread busy and deepens the call stack on every try.
-                Thread.Sleep(500);
-                return GetOrders(param);
+                // retried after 500 ms, up to MaxRetryCount times; a persistent failure then
+                // throws like a rejected token.
+                if (retry < MaxRetryCount)
+                {
+                    Thread.Sleep(500);
+                    return GetOrders(param, retry + 1);
+                }
+                throw new Exception("店铺：" + param.ShopName + ",GetOrders" + response.StatusCode.ToString() + response.Content + (response.ErrorException != null ? response.ErrorMessage : ""));
             }
         }
 
@@ -160,9 +170,9 @@ namespace Selmevan.Amazon.Service.RespApi
 
         /// <summary>
         /// Fetches one order by id, taken from param.ShipmentId. On a non-OK status it waits 500 ms
-        /// and then calls GetOrders with the same param rather than this method.
+        /// and asks again, up to MaxRetryCount times, then throws.
         /// </summary>
-        public OrderPayload<AmazonOrderViewData> GetOrder(ShipDataItemParam param)
+        public OrderPayload<AmazonOrderViewData> GetOrder(ShipDataItemParam param, int retry = 0)
         {
             var path = "/orders/v0/orders/"+param.ShipmentId;
             var client = new RestClient(param.Url);
@@ -187,10 +197,12 @@ namespace Selmevan.Amazon.Service.RespApi
             {
 
                 logger.Info("GetOrders" + response.StatusCode.ToString() + response.Content + (response.ErrorException != null ? response.ErrorMessage : ""));
-                Thread.Sleep(500);
-                // The result of this call is a page from the date-range order listing, not the
-                // single order requested.
-                return GetOrders(param);
+                if (retry < MaxRetryCount)
+                {
+                    Thread.Sleep(500);
+                    return GetOrder(param, retry + 1);
+                }
+                throw new Exception("GetOrder" + param.ShipmentId + response.StatusCode.ToString() + response.Content + (response.ErrorException != null ? response.ErrorMessage : ""));
             }
         }
 
@@ -200,7 +212,7 @@ namespace Selmevan.Amazon.Service.RespApi
         /// </summary>
         /// <param name="param"></param>
         /// <returns></returns>
-        public OrderPayload<OrderItemViewData> GetOrderItems(OrderItemParam param)
+        public OrderPayload<OrderItemViewData> GetOrderItems(OrderItemParam param, int retry = 0)
         {
             var path = $"/orders/v0/orders/"+param.AmazonOrderId+"/orderItems";
             var client = new RestClient(param.Url);
@@ -237,11 +249,11 @@ namespace Selmevan.Amazon.Service.RespApi
             {
                 logger.Info("店铺：" + param.ShopName + ",GetOrderItems" + param.AmazonOrderId + response.StatusCode.ToString() + response.Content + (response.ErrorException != null ? response.ErrorMessage : ""));
                 // Throttled calls wait 5 s before retrying, longer than the 600 ms used for other
-                // failures, and have no retry limit.
-                if (response.StatusCode == HttpStatusCode.TooManyRequests)
+                // failures; both count towards MaxRetryCount, after which the call throws.
+                if (response.StatusCode == HttpStatusCode.TooManyRequests && retry < MaxRetryCount)
                 {
                     Thread.Sleep(5000);
-                    return GetOrderItems(param);
+                    return GetOrderItems(param, retry + 1);
                 }
                 if (response.StatusCode == HttpStatusCode.Forbidden)
                 {
@@ -258,8 +270,12 @@ namespace Selmevan.Amazon.Service.RespApi
                     }
                     throw new Exception("店铺：" + param.ShopName + ",GetOrderItems" + param.AmazonOrderId + response.StatusCode.ToString() + response.Content + (response.ErrorException != null ? response.ErrorMessage : ""));
                 }
-                Thread.Sleep(600);
-                return GetOrderItems(param);
+                if (retry < MaxRetryCount)
+                {
+                    Thread.Sleep(600);
+                    return GetOrderItems(param, retry + 1);
+                }
+                throw new Exception("店铺：" + param.ShopName + ",GetOrderItems" + param.AmazonOrderId + response.StatusCode.ToString() + response.Content + (response.ErrorException != null ? response.ErrorMessage : ""));
             }
         }
 
@@ -319,11 +335,11 @@ namespace Selmevan.Amazon.Service.RespApi
             }
             else
             {
-                // Assumes the error body is JSON with an errors array. An "Unauthorized" code is
+                // An error body that is JSON with an errors array may carry an "Unauthorized" code,
                 // rethrown as its own message so callers can tell it apart from other failures;
-                // anything else throws with the transport error message.
+                // anything else, an empty body included, throws with the transport error message.
                 var errres = Newtonsoft.Json.JsonConvert.DeserializeObject<ErrorResponse>(response.Content);
-                if (errres.errors.Count > 0 && errres.errors[0].code == "Unauthorized")
+                if (errres?.errors?.Count > 0 && errres.errors[0].code == "Unauthorized")
                 {
                     throw new Exception(errres.errors[0].code);
                 }
@@ -408,7 +424,7 @@ namespace Selmevan.Amazon.Service.RespApi
         /// </summary>
         public string GetToken(string key)
         {
-            RedisHelperNew radishelper = new RedisHelperNew(4);
+            using RedisHelperNew radishelper = new RedisHelperNew(4);
             
             string str = radishelper.GetStringKey(key);
             if (!string.IsNullOrEmpty(str))

@@ -48,9 +48,9 @@ namespace Selmevan.Amazon.Service.RespApi
                 // shop, so the token read here is the one stored under that same pattern.
                 string key = "amazon_" + shopInfoOne.shopName + "_" + shopInfoOne.sellerID;
                 string token = redisHelper.Get(key);
-                // A missing cache entry deserializes to null and makes the method return null
+                // A missing cache entry gives a null token item and makes the method return null
                 // rather than calling the API without a token.
-                var amazonToken = JsonConvert.DeserializeObject<AmazonAccessTokenItem>(token);
+                var amazonToken = token == null ? null : JsonConvert.DeserializeObject<AmazonAccessTokenItem>(token);
                 if (amazonToken == null)
                 {
                     return null;
@@ -96,7 +96,7 @@ namespace Selmevan.Amazon.Service.RespApi
                 string key = "amazon_" + shopInfoOne.shopName + "_" + shopInfoOne.sellerID;
 
                 string token = redisHelper.Get(key);
-                var amazonToken = JsonConvert.DeserializeObject<AmazonAccessTokenItem>(token);
+                var amazonToken = token == null ? null : JsonConvert.DeserializeObject<AmazonAccessTokenItem>(token);
                 if (amazonToken == null)
                 {
                     return null;
@@ -144,7 +144,7 @@ namespace Selmevan.Amazon.Service.RespApi
                 string key = "amazon_" + shopInfoOne.shopName + "_" + shopInfoOne.sellerID;
 
                 string token = redisHelper.Get(key);
-                var amazonToken = JsonConvert.DeserializeObject<AmazonAccessTokenItem>(token);
+                var amazonToken = token == null ? null : JsonConvert.DeserializeObject<AmazonAccessTokenItem>(token);
                 if (amazonToken == null)
                 {
                     return null;

@@ -92,13 +92,18 @@ namespace Selmevan.Amazon.Service.RespApi
                 {
                     // Each page re-reads the access token from the cache instead of reusing the
                     // one passed in, since a long paged run can outlive a token. If the cache
-                    // entry is missing, paging stops silently after this page.
-                    var store = new RedisHelperNew(4).GetStringKey("amazon_" + qTaskInfo.Shop.ShopName + "_" + qTaskInfo.Shop.SellerID);
+                    // entry is missing, paging goes on with the token passed in.
+                    using var redisHelper = new RedisHelperNew(4);
+                    var store = redisHelper.GetStringKey("amazon_" + qTaskInfo.Shop.ShopName + "_" + qTaskInfo.Shop.SellerID);
                     if (!string.IsNullOrEmpty(store))
                     {
                         logger.Info(qTaskInfo.Shop.ShopName + "第0步 取accessToken");
                         var accessTokenResp = JsonConvert.DeserializeObject<AmazonAccessTokenItem>(store);
                         GetList(qTaskInfo, accessTokenResp.AccessToken, serverName, apiOrder.Payload.NextToken, pageCount - 1);
+                    }
+                    else
+                    {
+                        GetList(qTaskInfo, accessToken, serverName, apiOrder.Payload.NextToken, pageCount - 1);
                     }
                 }
             }
@@ -459,7 +464,7 @@ namespace Selmevan.Amazon.Service.RespApi
                         AmazonOrderId = param.AmazonOrderId,
                         OrderItemId = item.OrderItemId,
                         PointsNumber = pointsNumber,
-                        PromotionIds = string.Join(',', item.PromotionIds),
+                        PromotionIds = string.Join(',', item.PromotionIds ?? new List<string>()),
                         QuantityOrdered = item.QuantityOrdered,
                         QuantityShipped = item.QuantityShipped,
                         ResponsibleParty = item.TaxCollection == null ? "" : item.TaxCollection.ResponsibleParty,
