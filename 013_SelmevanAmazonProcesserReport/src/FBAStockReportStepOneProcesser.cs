@@ -48,9 +48,8 @@ namespace Selmevan.Amazon.Processer.Report
 
                     try
                     {
-                        // Types are split on commas without trimming, so "A, B" sends " B" with
-                        // its leading space.
-                        var fbaReportTypeList = fbaReportTypeStr.Split(',');
+                        // Types are split on commas and trimmed, so "A, B" sends "A" and "B".
+                        var fbaReportTypeList = fbaReportTypeStr.Split(',', StringSplitOptions.TrimEntries);
                         Service.RespApi.AmazonAccessTokenService accessTokenService = new Service.RespApi.AmazonAccessTokenService();
                         string accessToken = accessTokenService.GetAccessToken(info.Shop.ShopName, info.Shop.SellerID);
 

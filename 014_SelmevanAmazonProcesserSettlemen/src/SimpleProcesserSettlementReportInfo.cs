@@ -52,10 +52,17 @@ namespace Selmevan.Amazon.Processer.SettlementReport
                         ReportId = paramsData.ReportId,
                         Report = File.Open(filePath, FileMode.Create, FileAccess.ReadWrite)
                     };
-                    GetReportResponse response = MWSReportService.GetReport(request);
-                    // The write handle is closed before the same path is reopened for reading
-                    // below.
-                    request.Report.Close();
+                    GetReportResponse response;
+                    try
+                    {
+                        response = MWSReportService.GetReport(request);
+                    }
+                    finally
+                    {
+                        // The write handle is closed before the same path is reopened for
+                        // reading below, and also when GetReport throws.
+                        request.Report.Close();
+                    }
                     if (null != response)
                     {
                         if (response.IsSetGetReportResult())
@@ -74,8 +81,8 @@ namespace Selmevan.Amazon.Processer.SettlementReport
                                 csv.Configuration.HeaderValidated = null;
                                 csv.Configuration.MissingFieldFound = null;
                                 var dataObj = csv.GetRecords<SettlementReportV2ViewData>().ToList();
-                                // 删除最后三行
-                                dataObj.RemoveRange(dataObj.Count - 3,3);
+                                // 删除最后三行 (all rows when there are fewer)
+                                dataObj.RemoveRange(Math.Max(dataObj.Count - 3, 0), Math.Min(dataObj.Count, 3));
 
                         settlementReportService.AddList(dataObj, mqTaskInfo.Shop.ShopId, request.ReportId, ServerName);
                             }

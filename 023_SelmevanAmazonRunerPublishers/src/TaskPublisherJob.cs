@@ -27,10 +27,11 @@ namespace Selmevan.Amazon.Runer.Publishers
                     publisher.Publish();
                     logger.Info("成功发布数据到队列");
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
 
                     logger.Info("名称:" + context.JobDetail.Key.Name + "的Job执行出现异常!");
+                    logger.Info("异常信息:" + ex.Message + ex.StackTrace);
 
                 }
             });

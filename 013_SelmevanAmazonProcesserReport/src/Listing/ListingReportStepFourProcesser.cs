@@ -72,10 +72,17 @@ namespace Selmevan.Amazon.Processer.Report.Listing
 
 
                 // The service writes the report body into the stream passed as Report.
-                var response = MWSReportService.GetReport(request);
-                // The stream must be closed before GetContent opens the same path for reading. If
-                // GetReport throws, this line is skipped and the file handle stays open.
-                request.Report.Close();
+                GetReportResponse response;
+                try
+                {
+                    response = MWSReportService.GetReport(request);
+                }
+                finally
+                {
+                    // The stream must be closed before GetContent opens the same path for
+                    // reading, and also when GetReport throws.
+                    request.Report.Close();
+                }
                 if (response != null)
                 {
                     if (response.IsSetGetReportResult())

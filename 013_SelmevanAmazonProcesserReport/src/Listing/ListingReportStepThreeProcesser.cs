@@ -119,8 +119,13 @@ namespace Selmevan.Amazon.Processer.Report.Listing
             }
             catch (Exception ex)
             {
-                // Unlike step two, this retry has no MaxErrorCount limit.
-                MQTaskService.AddTaskInfoToMQ(new List<MQTaskInfo> { taskInfo });
+                // As in step two, each failure uses up one count, and once MaxErrorCount reaches 0
+                // the task is dropped after logging.
+                if (taskInfo.Task.MaxErrorCount > 0)
+                {
+                    taskInfo.Task.MaxErrorCount--;
+                    MQTaskService.AddTaskInfoToMQ(new List<MQTaskInfo> { taskInfo });
+                }
                 OperationsLogs log = new OperationsLogs
                 {
                     Content = ex.Message + ex.StackTrace,

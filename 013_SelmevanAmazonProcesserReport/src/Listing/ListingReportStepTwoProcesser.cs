@@ -46,6 +46,7 @@ namespace Selmevan.Amazon.Processer.Report.Listing
             try
             {
                 List<ReportRequestInfo> reportRequestInfos = new List<ReportRequestInfo>();
+                bool queuedAgain = false;
                 // When a token is set, paging is used and the id list is ignored.
                 if (!string.IsNullOrEmpty(paramsData.NextToken))
                 {
@@ -124,10 +125,13 @@ namespace Selmevan.Amazon.Processer.Report.Listing
                     }
                     if (item.ReportProcessingStatus != "_DONE_")
                     {
-                        // The task is queued again once for each unfinished request. With several
-                        // pending ids in one task, this creates duplicate polling tasks, and each
-                        // one re-checks every id.
-                        this.MQTaskService.AddTaskInfoToMQ(new List<MQTaskInfo>() { taskInfo });
+                        // The task is queued again once, however many of its requests are
+                        // unfinished, and the new copy re-checks every id.
+                        if (!queuedAgain)
+                        {
+                            queuedAgain = true;
+                            this.MQTaskService.AddTaskInfoToMQ(new List<MQTaskInfo>() { taskInfo });
+                        }
                         continue;
                     }
                     // When the request response carries no generated report id, step three looks

@@ -187,7 +187,7 @@ namespace Selmevan.Amazon.Processers.ShipmentDataUpdate
                         detail.CreateTime = System.DateTime.Now;
                         detail.UpdateTime = System.DateTime.Now;
                         detail.ShipmentId = item.ShipmentId;
-                        detail.ServerName = "192.168.8.9";
+                        detail.ServerName = AppsettingsHelper.Appsettings.Instance.GetByKey("Servers:ServerName");
                         list.Add(detail);
                     }
                     // All lines are saved in one call after the loop, so a mapping error inserts

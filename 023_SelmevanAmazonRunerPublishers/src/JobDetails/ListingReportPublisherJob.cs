@@ -27,10 +27,11 @@ namespace Selmevan.Amazon.Runer.Publishers.JobDetails
 
 
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
 
                     logger.Info("名称:" + context.JobDetail.Key.Name + "的Job执行出现异常!");
+                    logger.Info("异常信息:" + ex.Message + ex.StackTrace);
                 }
             });
 
