@@ -19,6 +19,7 @@ namespace Backend.Tests
             "<div><div>预计开船时间</div><div>2026-11-20</div></div>" +
             "<div><div><div>当前预计配送时间</div></div><div>2026年12月1日</div></div>" +
             "<section><div><kat-label>集装箱类型Container type</kat-label></div><div>FCL 40HQ</div></section>" +
+            "<section><kat-label>空箱退回Empty return</kat-label>\n —\n</section>" +
             "<kat-section-header><h3><b>已配送至亚马逊运营中心</b>LGB8</h3></kat-section-header>" +
             "</body></html>";
 
@@ -42,10 +43,20 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void AnalysisDragonBoatOrderHtmlJobLeavesAnUnreadablePageOnTheQueue()
+        public void AnalysisDragonBoatOrderHtmlJobReadsAPageWithoutKatLabels()
         {
             SeedOrder("PLAN-2");
             TestHost.Publish("PlanOrder", new List<DragonBoatOrderHtml> { new DragonBoatOrderHtml { PlanNo = "PLAN-2", Content = "<div><div>提货单编号</div><div>BL-002</div></div>" } }, "LongZhou");
+            TestHost.RunJob(typeof(DelLogJob).Assembly.GetType("Selmevan.Amazon.Runer.Processer.JobDetail.AnalysisDragonBoatOrderHtmlJob"));
+            Assert.Equal("BL-002", TestHost.Rows<DragonBoatOrder>().Single().BLNO);
+            Assert.Empty(TestHost.Drain("PlanOrder", "LongZhou"));
+        }
+
+        [Fact]
+        public void AnalysisDragonBoatOrderHtmlJobLeavesAnUnreadablePageOnTheQueue()
+        {
+            SeedOrder("PLAN-3");
+            TestHost.Publish("PlanOrder", new List<DragonBoatOrderHtml> { new DragonBoatOrderHtml { PlanNo = "PLAN-3", Content = "<div><div>提货单编号</div><div>BL-003</div></div><section><kat-label>空箱退回Empty return</kat-label>soon</section>" } }, "LongZhou");
             TestHost.RunJob(typeof(DelLogJob).Assembly.GetType("Selmevan.Amazon.Runer.Processer.JobDetail.AnalysisDragonBoatOrderHtmlJob"));
             Assert.Null(TestHost.Rows<DragonBoatOrder>().Single().BLNO);
             Assert.Single(TestHost.Drain("PlanOrder", "LongZhou"));

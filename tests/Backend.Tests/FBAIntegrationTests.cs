@@ -145,7 +145,10 @@ namespace Backend.Tests
             TestHost.Purge(QueueNameConfig.FBAIssuedList);
             TestHost.Save(new FBAIssuedList { Sku = "111111", CreateUser = "old", CreateTime = DateTime.Now });
             Erp(User("admin", "ding-admin", "0001"), User("other", "ding-other", "0002"));
+            // An empty message before the list is consumed, not fetched again on every run.
+            TestHost.Publish(QueueNameConfig.FBAIssuedList, "");
             TestHost.Publish(QueueNameConfig.FBAIssuedList, new[] { "111111", "222222", "222222" });
+            TestHost.RunJob<FBAIssuedListProcesserJob>();
             TestHost.RunJob<FBAIssuedListProcesserJob>();
 
             var rows = TestHost.Rows<FBAIssuedList>().OrderBy(x => x.Sku).ToList();

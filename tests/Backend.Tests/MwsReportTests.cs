@@ -72,6 +72,27 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void ListingStepTwoQueuesATaskWithPendingRequestsAgainOnce()
+        {
+            var shop = Shop(Report("7005", ListingType, "IN_PROGRESS", DateTime.Now, null), Report("7006", ListingType, "IN_PROGRESS", DateTime.Now, null));
+            Send(shop, QueueNameConfig.LISTINGREPORTSTEPTWO, new ReportStepTwoViewData { ReportRequestIdList = new[] { "7005", "7006" }.ToList() }, QueueNameConfig.LISTINGREPORTSTEPFOUR);
+            TestHost.RunJob<ListingReportStepTwoProcesserJob>();
+            var message = Assert.Single(TestHost.Drain(QueueNameConfig.LISTINGREPORTSTEPTWO));
+            Assert.Equal(new[] { "7005", "7006" }, Params<ReportStepTwoViewData>(message).ReportRequestIdList);
+            Assert.Empty(TestHost.Drain(QueueNameConfig.LISTINGREPORTSTEPFOUR));
+        }
+
+        [Fact]
+        public void ListingStepThreeGivesUpAfterTheTasksRetries()
+        {
+            var shop = Shop();
+            Send(shop, QueueNameConfig.LISTINGREPORTSTEPTHREE, new ReportStepThreeViewData { NextToken = "stale" }, QueueNameConfig.LISTINGREPORTSTEPFOUR);
+            for (int run = 0; run < 6; run++)
+                TestHost.RunJob<ListingReportStepThreeProcesserJob>();
+            Assert.Empty(TestHost.Drain(QueueNameConfig.LISTINGREPORTSTEPTHREE));
+        }
+
+        [Fact]
         public void ListingStepThreeListsReportsOfRequests()
         {
             var shop = Shop(Report("7002", ListingType, "DONE", DateTime.Now, "DOC-L2"), Report("7003", ListingType, "DONE", DateTime.Now, "DOC-L3"));

@@ -33,7 +33,7 @@ namespace Backend.Tests
 
         private static object ItemJson(string id, string sku, string price)
         {
-            return new { OrderItemId = id, ASIN = "B0" + id, SellerSKU = sku, Title = "new", QuantityOrdered = 1, ItemPrice = new { CurrencyCode = "USD", Amount = price } };
+            return new { OrderItemId = id, ASIN = "B0" + id, SellerSKU = sku, Title = "new", QuantityOrdered = 1, PromotionIds = (string[])null, ItemPrice = new { CurrencyCode = "USD", Amount = price } };
         }
 
         /// <summary>
@@ -145,6 +145,57 @@ namespace Backend.Tests
             TestHost.RunJob<SimpleProcesserOrderItemRestartJob>();
             Assert.Equal(new[] { "1", "2" }, Ids<OrderItem>(x => x.OrderItemId));
             Assert.Contains("AB-12", Assert.Single(File.ReadAllLines(ErpLog)));
+        }
+
+        [Fact]
+        public void OrderJobGivesUpOnAWindowTheApiRefuses()
+        {
+            Arrange("orderlist", "{}");
+            TestHost.RunJob<SimpleProcesserOrderJob>();
+
+            Assert.Empty(TestHost.Rows<Order>());
+            Assert.Contains("GetOrdersBadRequest", Assert.Single(TestHost.Rows<OperationsLogs>()).Content);
+            Assert.Single(TestHost.Drain("orderlist"));
+        }
+
+        [Fact]
+        public void OrderItemTaskWithAnOrderTheApiRefusesKeepsTheStoredItems()
+        {
+            Arrange("orderdetail", ShippedOrder.Replace("}]", "},{\"AmazonOrderId\":\"999-9\",\"OrderStatus\":\"Shipped\"}]"));
+            TestHost.Save(new OrderItem { OrderItemId = "1", AmazonOrderId = "111-1", Title = "old", ServerName = "old" });
+            TestHost.RunJob<SimpleProcesserOrderItemJob>();
+
+            Assert.Equal("old", Assert.Single(TestHost.Rows<OrderItem>()).Title);
+            Assert.Contains("GetOrderItems999-9NotFound", Assert.Single(TestHost.Rows<OperationsLogs>()).Content);
+            Assert.Single(TestHost.Drain("orderdetail"));
+        }
+
+        [Fact]
+        public void TaskWithoutShopIsLoggedByEachConsumerBase()
+        {
+            Arrange("orderlist", Window);
+            foreach (var queue in new[] { "orderlist", "orderdetail", "OrderListRestart" })
+            {
+                TestHost.Purge(queue);
+                TestHost.Publish(queue, "{}");
+            }
+            TestHost.RunJob<SimpleProcesserOrderJob>();
+            TestHost.RunJob<SimpleProcesserOrderItemJob>();
+            TestHost.RunJob<SimpleProcesserOrderReStartJob>();
+
+            Assert.Equal(3, TestHost.Rows<OperationsLogs>().Count(x => x.ShopName == null && x.Content.StartsWith("Object reference not set")));
+        }
+
+        [Fact]
+        public void TaskOfShopWithExpiredTokenStaysQueued()
+        {
+            Arrange("OrderListRestart", Window);
+            new RedisHelper(4).Set(TokenKey, JsonConvert.SerializeObject(new AmazonAccessTokenItem { AccessToken = "expired", AccessTokenExpiresData = DateTime.Now.AddMinutes(-1) }));
+            TestHost.RunJob<SimpleProcesserOrderReStartJob>();
+
+            Assert.Empty(TestHost.Rows<Order>());
+            Assert.Single(TestHost.Drain("OrderListRestart"));
+            Assert.Contains("token已过期", Assert.Single(TestHost.Rows<OperationsLogs>()).Content);
         }
 
         [Fact]

@@ -108,6 +108,8 @@ namespace Backend.Tests
             var shop = Shop("FBAStockReportStepFour");
             TestHost.Clear("FBAStocks", "FBAManageInventoryHealthReports", "FBAFeePreviewReports", "FBAManageExcessInventorys", "FBAReportRequestRecords", "AnomalySKURecords");
             TestHost.ClearErp("JXC_PlatformChannelSKU");
+            // Another shop's planning row for the same product stays beside this shop's.
+            TestHost.Save(new FBAManageInventoryHealthReport { ShopID = shop.ShopId + 1, ShopName = "Other", Sku = "123456-A", Fnsku = "X001", Asin = "B001", SnapshotDate = "2024-05-01", Available = 1, CreateDate = DateTime.Now, ServerName = "other" });
             var documents = new Dictionary<string, string>
             {
                 { "GET_FBA_MYI_UNSUPPRESSED_INVENTORY_DATA", "sku\tfnsku\tasin\tafn-fulfillable-quantity\n123456-A\tX001\tB001\t5\nAB1\tX002\tB002\t2\n123456-a\tx001\tb001\t9\n" },
@@ -126,7 +128,7 @@ namespace Backend.Tests
             Assert.Equal(5, stock[0].AfnFulfillableQuantity);
             Assert.Equal("123456", stock[0].TruncateSku);
             Assert.All(stock, x => Assert.Equal(shop.ShopId, x.ShopID));
-            Assert.Equal(5, Assert.Single(TestHost.Rows<FBAManageInventoryHealthReport>()).Available);
+            Assert.Equal(new int?[] { 5, 1 }, TestHost.Rows<FBAManageInventoryHealthReport>().OrderBy(x => x.ShopID).Select(x => x.Available));
             Assert.Equal("USD", Assert.Single(TestHost.Rows<FBAFeePreviewReport>()).Currency);
             Assert.Equal("X001", Assert.Single(TestHost.Rows<FBAManageExcessInventory>()).FNSKU);
             Assert.Equal(documents.Keys.OrderBy(x => x), TestHost.Rows<FBAReportRequestRecord>().Select(x => x.FBAReportType).OrderBy(x => x));
@@ -170,6 +172,8 @@ namespace Backend.Tests
         {
             var shop = Shop("ReportStepFour");
             TestHost.Clear("AllListingsReposts", "FBAFeePreviewReports", "InventoryLedgerReports");
+            // The ledger of an earlier month stays beside the new one.
+            TestHost.Save(new InventoryLedgerReport { ShopID = shop.ShopId, ShopName = shop.ShopName, MSKU = "123456-A", FNSKU = "X001", ASIN = "B001", Date = "03/2024", CreateDate = DateTime.Now, ServerName = "old" });
             var documents = new Dictionary<string, string>
             {
                 { "GET_MERCHANT_LISTINGS_ALL_DATA", "item-name\tseller-sku\tprice\tasin1\nWidget\t123456-A\t9.99\tB001\nWidget\t123456-a\t1.00\tB001\n" },
@@ -185,7 +189,8 @@ namespace Backend.Tests
             var listing = Assert.Single(TestHost.Rows<AllListingsRepost>());
             Assert.Equal(("123456-A", "9.99", shop.ShopId), (listing.SellerSku, listing.Price, listing.ShopID));
             Assert.Equal("USD", Assert.Single(TestHost.Rows<FBAFeePreviewReport>()).Currency);
-            var ledger = Assert.Single(TestHost.Rows<InventoryLedgerReport>());
+            Assert.Equal(new[] { "03/2024", "04/2024" }, TestHost.Rows<InventoryLedgerReport>().Select(x => x.Date).OrderBy(x => x));
+            var ledger = TestHost.Rows<InventoryLedgerReport>().Single(x => x.Date == "04/2024");
             Assert.Equal(("10", "7", "US"), (ledger.StartingWarehouseBalance, ledger.EndingWarehouseBalance, ledger.Location));
         }
 

@@ -51,6 +51,17 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void ManagersRefuseTwoRowsOfOneName()
+        {
+            TestHost.Clear("SyncJobPublish", "SyncJobProcess");
+            TestHost.Save(PublishRow("orders", "Selmevan.Amazon.Runer.Publishers.OrderPulisherJob", "0/10 * * * * ?"), PublishRow("orders", "Selmevan.Amazon.Runer.Publishers.OrderRepairJob", "0/10 * * * * ?"));
+            TestHost.Save(new SyncJob { JobName = "dellog", JobDescription = "dellog", JobDetailClassName = "Selmevan.Amazon.Runer.Processer.DelLogJob", CronString = "0 0 3 * * ?", Enable = 1, CreateDate = DateTime.Now },
+                new SyncJob { JobName = "dellog", JobDescription = "dellog", JobDetailClassName = "Selmevan.Amazon.Runer.Processer.DelLogJob", CronString = "0 0 4 * * ?", Enable = 1, CreateDate = DateTime.Now });
+            Assert.Throws<ObjectAlreadyExistsException>(() => Selmevan.Amazon.Runer.Publishers.JobManager.Instance.AddJobToScheduler(NewScheduler()));
+            Assert.Throws<ObjectAlreadyExistsException>(() => Selmevan.Amazon.Runer.Processer.JobManager.Instance.AddJobToScheduler(NewScheduler()));
+        }
+
+        [Fact]
         public void ProcessersScheduleFromSyncJobProcess()
         {
             TestHost.Clear("SyncJobProcess");

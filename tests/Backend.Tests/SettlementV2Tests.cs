@@ -99,6 +99,21 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void ParseSettlementReportInfoFromDocJobKeepsTheStoredReportForADocumentItCannotRead()
+        {
+            var shop = TestHost.SeedShop();
+            TestHost.RefreshShopToken();
+            TestHost.Clear("SettlementReport", "SettlementReportInfo");
+            TestHost.Save(new SettlementReport { ReportId = "7102", SettlementId = "S-2", ShopID = shop.ShopId, CreateDate = DateTime.Now, ServerName = "old" });
+            TestHost.WriteSellerApi("documents/DOC-7102.txt", "settlement-id\ttotal-amount\tcurrency\nS-2\tabout 120\tUSD\n");
+            TestHost.Purge("SettlementReportInfoV2");
+            TestHost.Publish("SettlementReportInfoV2", new SettlementReportItem { shopId = shop.ShopId, reportId = "7102", reportDocumentId = "DOC-7102", region = "us-east-1", url = TestHost.SellerApiUrl, shopName = TestHost.ShopName, sellerID = TestHost.SellerId, marketplaceIds = TestHost.MarketplaceId });
+            TestHost.RunJob<ParseSettlementReportInfoFromDocJob>();
+            Assert.Equal("S-2", TestHost.Rows<SettlementReport>().Single().SettlementId);
+            Assert.Equal("DOC-7102", JsonConvert.DeserializeObject<SettlementReportItem>(TestHost.Drain("SettlementReportInfoV2").Single()).reportDocumentId);
+        }
+
+        [Fact]
         public void AmazonTaskPublisherPublishesStockReportAndOrderTasksOnce()
         {
             var shop = TestHost.SeedShop();

@@ -182,7 +182,8 @@ namespace Backend.Tests
             }
             finally
             {
-                scheduler.Shutdown(true).Wait();
+                // A job that did not finish is not waited for, so the test fails instead of hanging.
+                scheduler.Shutdown(listener.Done.Task.IsCompleted).Wait();
             }
         }
 
