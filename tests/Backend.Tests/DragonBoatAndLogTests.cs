@@ -23,20 +23,21 @@ namespace Backend.Tests
             "<kat-section-header><h3><b>已配送至亚马逊运营中心</b>LGB8</h3></kat-section-header>" +
             "</body></html>";
 
-        private static void SeedOrder(string planNo)
+        /// <summary>One stored order, its page on the queue, and the parsing job run once; the order as stored then.</summary>
+        private static DragonBoatOrder Parse(string planNo, string page)
         {
             TestHost.Clear("DragonBoatOrders");
             TestHost.Save(new DragonBoatOrder { PlanNo = planNo, CreateTime = DateTime.Now, CreateUser = "test" });
             TestHost.Purge("PlanOrder", "LongZhou");
+            TestHost.Publish("PlanOrder", new List<DragonBoatOrderHtml> { new DragonBoatOrderHtml { PlanNo = planNo, Content = page } }, "LongZhou");
+            TestHost.RunJob(typeof(DelLogJob).Assembly.GetType("Selmevan.Amazon.Runer.Processer.JobDetail.AnalysisDragonBoatOrderHtmlJob"));
+            return TestHost.Rows<DragonBoatOrder>().Single();
         }
 
         [Fact]
         public void AnalysisDragonBoatOrderHtmlJobUpdatesTheOrderFromItsPage()
         {
-            SeedOrder("PLAN-1");
-            TestHost.Publish("PlanOrder", new List<DragonBoatOrderHtml> { new DragonBoatOrderHtml { PlanNo = "PLAN-1", Content = Page } }, "LongZhou");
-            TestHost.RunJob(typeof(DelLogJob).Assembly.GetType("Selmevan.Amazon.Runer.Processer.JobDetail.AnalysisDragonBoatOrderHtmlJob"));
-            var order = TestHost.Rows<DragonBoatOrder>().Single();
+            var order = Parse("PLAN-1", Page);
             Assert.Equal(("BL-001", "CONT123", "海运整箱(FCL)", "LGB8"), (order.BLNO, order.ContainerNo, order.StuffingType, order.GoalWarehouseCode));
             Assert.Equal((new DateTime(2026, 11, 20), new DateTime(2026, 12, 1)), (order.DepartureTime, order.DeliveryTime));
             Assert.Empty(TestHost.Drain("PlanOrder", "LongZhou"));
@@ -45,20 +46,16 @@ namespace Backend.Tests
         [Fact]
         public void AnalysisDragonBoatOrderHtmlJobReadsAPageWithoutKatLabels()
         {
-            SeedOrder("PLAN-2");
-            TestHost.Publish("PlanOrder", new List<DragonBoatOrderHtml> { new DragonBoatOrderHtml { PlanNo = "PLAN-2", Content = "<div><div>提货单编号</div><div>BL-002</div></div>" } }, "LongZhou");
-            TestHost.RunJob(typeof(DelLogJob).Assembly.GetType("Selmevan.Amazon.Runer.Processer.JobDetail.AnalysisDragonBoatOrderHtmlJob"));
-            Assert.Equal("BL-002", TestHost.Rows<DragonBoatOrder>().Single().BLNO);
+            var order = Parse("PLAN-2", "<div><div>提货单编号</div><div>BL-002</div></div>");
+            Assert.Equal("BL-002", order.BLNO);
             Assert.Empty(TestHost.Drain("PlanOrder", "LongZhou"));
         }
 
         [Fact]
         public void AnalysisDragonBoatOrderHtmlJobLeavesAnUnreadablePageOnTheQueue()
         {
-            SeedOrder("PLAN-3");
-            TestHost.Publish("PlanOrder", new List<DragonBoatOrderHtml> { new DragonBoatOrderHtml { PlanNo = "PLAN-3", Content = "<div><div>提货单编号</div><div>BL-003</div></div><section><kat-label>空箱退回Empty return</kat-label>soon</section>" } }, "LongZhou");
-            TestHost.RunJob(typeof(DelLogJob).Assembly.GetType("Selmevan.Amazon.Runer.Processer.JobDetail.AnalysisDragonBoatOrderHtmlJob"));
-            Assert.Null(TestHost.Rows<DragonBoatOrder>().Single().BLNO);
+            var order = Parse("PLAN-3", "<div><div>提货单编号</div><div>BL-003</div></div><section><kat-label>空箱退回Empty return</kat-label>soon</section>");
+            Assert.Null(order.BLNO);
             Assert.Single(TestHost.Drain("PlanOrder", "LongZhou"));
         }
 
