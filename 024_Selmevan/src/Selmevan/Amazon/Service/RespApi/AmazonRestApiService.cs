@@ -99,7 +99,8 @@ namespace Selmevan.Amazon.Service.RespApi
             }
             else
             {
-                logger.Info("店铺："+param.ShopName+ ",GetOrders" + response.StatusCode.ToString() + response.Content + (response.ErrorException != null ? response.ErrorMessage : ""));
+                string failure = "店铺："+param.ShopName+ ",GetOrders" + response.StatusCode.ToString() + response.Content + (response.ErrorException != null ? response.ErrorMessage : "");
+                logger.Info(failure);
                 if (response.StatusCode == HttpStatusCode.Forbidden)
                 {
                     string key = "amazon_"+param.ShopName+"_"+param.SellerId;
@@ -113,7 +114,7 @@ namespace Selmevan.Amazon.Service.RespApi
                         // throws instead of looping on the same credentials.
                         return GetOrders(param);
                     }
-                    throw new Exception("店铺：" + param.ShopName + ",GetOrders" + response.StatusCode.ToString() + response.Content + (response.ErrorException != null ? response.ErrorMessage : ""));
+                    throw new Exception(failure);
                 }
 
                 // Any other non-OK status, including 429 and transport errors with status 0, is
@@ -124,7 +125,7 @@ namespace Selmevan.Amazon.Service.RespApi
                     Thread.Sleep(500);
                     return GetOrders(param, retry + 1);
                 }
-                throw new Exception("店铺：" + param.ShopName + ",GetOrders" + response.StatusCode.ToString() + response.Content + (response.ErrorException != null ? response.ErrorMessage : ""));
+                throw new Exception(failure);
             }
         }
 
@@ -247,7 +248,8 @@ namespace Selmevan.Amazon.Service.RespApi
             }
             else
             {
-                logger.Info("店铺：" + param.ShopName + ",GetOrderItems" + param.AmazonOrderId + response.StatusCode.ToString() + response.Content + (response.ErrorException != null ? response.ErrorMessage : ""));
+                string failure = "店铺：" + param.ShopName + ",GetOrderItems" + param.AmazonOrderId + response.StatusCode.ToString() + response.Content + (response.ErrorException != null ? response.ErrorMessage : "");
+                logger.Info(failure);
                 // Throttled calls wait 5 s before retrying, longer than the 600 ms used for other
                 // failures; both count towards MaxRetryCount, after which the call throws.
                 if (response.StatusCode == HttpStatusCode.TooManyRequests && retry < MaxRetryCount)
@@ -268,14 +270,14 @@ namespace Selmevan.Amazon.Service.RespApi
                         param.AccessToken = toke;
                         return GetOrderItems(param);
                     }
-                    throw new Exception("店铺：" + param.ShopName + ",GetOrderItems" + param.AmazonOrderId + response.StatusCode.ToString() + response.Content + (response.ErrorException != null ? response.ErrorMessage : ""));
+                    throw new Exception(failure);
                 }
                 if (retry < MaxRetryCount)
                 {
                     Thread.Sleep(600);
                     return GetOrderItems(param, retry + 1);
                 }
-                throw new Exception("店铺：" + param.ShopName + ",GetOrderItems" + param.AmazonOrderId + response.StatusCode.ToString() + response.Content + (response.ErrorException != null ? response.ErrorMessage : ""));
+                throw new Exception(failure);
             }
         }
 

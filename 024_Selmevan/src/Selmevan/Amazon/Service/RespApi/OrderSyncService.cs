@@ -93,18 +93,19 @@ namespace Selmevan.Amazon.Service.RespApi
                     // Each page re-reads the access token from the cache instead of reusing the
                     // one passed in, since a long paged run can outlive a token. If the cache
                     // entry is missing, paging goes on with the token passed in.
-                    using var redisHelper = new RedisHelperNew(4);
-                    var store = redisHelper.GetStringKey("amazon_" + qTaskInfo.Shop.ShopName + "_" + qTaskInfo.Shop.SellerID);
+                    string store;
+                    using (var redisHelper = new RedisHelperNew(4))
+                    {
+                        store = redisHelper.GetStringKey("amazon_" + qTaskInfo.Shop.ShopName + "_" + qTaskInfo.Shop.SellerID);
+                    }
+                    var pageToken = accessToken;
                     if (!string.IsNullOrEmpty(store))
                     {
                         logger.Info(qTaskInfo.Shop.ShopName + "第0步 取accessToken");
                         var accessTokenResp = JsonConvert.DeserializeObject<AmazonAccessTokenItem>(store);
-                        GetList(qTaskInfo, accessTokenResp.AccessToken, serverName, apiOrder.Payload.NextToken, pageCount - 1);
+                        pageToken = accessTokenResp.AccessToken;
                     }
-                    else
-                    {
-                        GetList(qTaskInfo, accessToken, serverName, apiOrder.Payload.NextToken, pageCount - 1);
-                    }
+                    GetList(qTaskInfo, pageToken, serverName, apiOrder.Payload.NextToken, pageCount - 1);
                 }
             }
             logger.Info(qTaskInfo.Shop.ShopName + "查询订单结束");
