@@ -1,5 +1,5 @@
 // Stand-in for the SqlSugar ORM's column attribute (namespace SqlSugar), which the project's
-// entities Orders, Moneys and OrderAddress (009) carry. Only the members they set.
+// entities Orders, Moneys and OrderAddress (Selmevan.Amazon.Entity) carry. Only the members they set.
 using System;
 
 namespace SqlSugar
