@@ -1,6 +1,6 @@
 // Stand-in for the old MWS report client (Dalreto.Amazon.Service.Config.MWSReportService), whose
 // endpoint no longer exists and which no package registry serves. It has only the calls the report
-// processers make (013 Listing steps one to four, 014 settlement reports) and answers them from the
+// processers make (the listing report steps one to four and the settlement reports) and answers them from the
 // report data the seller-API stand-in uses: the folder named by the SELLERAPI_DATA environment
 // variable, or else stubs/sellerapi/data under the repository root (the folder holding
 // Backend.slnx, found by walking up from AppContext.BaseDirectory). That folder holds

@@ -1,6 +1,6 @@
 // Stand-in for the request and response models of the old MWS report client
 // (namespace Dalreto.Amazon.Service.Config.src.ReportService.Model), which no package registry
-// serves. Only the members the report processers (013 Listing, 014) use.
+// serves. Only the members the listing and settlement report processers use.
 using System;
 using System.Collections.Generic;
 using System.IO;

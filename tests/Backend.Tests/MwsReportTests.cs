@@ -139,7 +139,7 @@ namespace Backend.Tests
             Assert.Equal("DOC-S1", Params<ReportViewData>(message).ReportId);
         }
 
-        /// <summary>The job drops the last three rows of every document (014: 删除最后三行).</summary>
+        /// <summary>The job drops the last three rows of every document (SimpleProcesserSettlementReportInfo: 删除最后三行).</summary>
         [Fact]
         public void SettlementReportInfoStoresSummaryAndDetails()
         {
