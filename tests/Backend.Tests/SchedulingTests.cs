@@ -104,7 +104,7 @@ namespace Backend.Tests
             }
             File.WriteAllText(Path.Combine(folder, "appsettings.json"), settings.ToString());
 
-            var runer = Process.Start(new ProcessStartInfo("dotnet", "SelmevanAmazonRuner.dll") { WorkingDirectory = folder, RedirectStandardOutput = true });
+            var runer = Process.Start(new ProcessStartInfo("dotnet", "Selmevan.Amazon.Runer.dll") { WorkingDirectory = folder, RedirectStandardOutput = true });
             string output = "";
             runer.OutputDataReceived += (sender, e) => output += e.Data + "\n";
             runer.BeginOutputReadLine();
