@@ -12,7 +12,7 @@ namespace Selmevan.Amazon.Services.Processer
     {
         /// <summary>
         /// Shipment ids (plan numbers) of the ERP's stock-out plans that are neither ended nor
-        /// invalid. FBAWarehouseCode holds the fulfilment centre (024 FBAPlanStockOutService fills it
+        /// invalid. FBAWarehouseCode holds the fulfilment centre (FBAPlanStockOutService fills it
         /// from DestinationFulfillmentCenterId and a plan's detail PlanNo from the shipment id).
         /// </summary>
         public List<string> GetErpShipmentList()

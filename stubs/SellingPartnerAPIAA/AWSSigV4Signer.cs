@@ -4,7 +4,7 @@
 // new AWSSigV4Signer(credentials).Sign(IRestRequest request, string host).
 // Sign really signs the RestSharp 106 request with AWS Signature Version 4 (service "execute-api"),
 // as AWS documents the algorithm: it adds the x-amz-date and Authorization headers.
-// IDateHelper and RateLimitConfiguration of this namespace live in the project itself (024).
+// IDateHelper and RateLimitConfiguration of this namespace live in the project itself (Selmevan.Amazon.Service.RespApi).
 using System;
 using System.Collections.Generic;
 using System.Linq;

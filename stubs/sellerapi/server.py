@@ -4,8 +4,9 @@
 #     and the report document download (a presigned URL there, a route of this server here);
 #   - Login with Amazon's token service (POST /auth/o2/token, refresh_token grant);
 #   - the ERP's HTTP API (Servers:ErpApi + Servers:SetIrregularMapping), as any path under /erp/.
-# Only the routes the code in 024 (AmazonRestApiService, AmazonReportApiService, OrderSyncService),
-# 013 and 017 calls are served. Nothing is canned: every answer comes from the data directory,
+# Only the routes the code in Selmevan.Amazon.Service.RespApi (AmazonRestApiService,
+# AmazonReportApiService, OrderSyncService), Selmevan.Amazon.Processer.Report and
+# Selmevan.Amazon.Processers calls are served. Nothing is canned: every answer comes from the data directory,
 # read at request time, filtered and paged as the query asks.
 #
 # Routes (all but the token, download and ERP routes need a live x-amz-access-token from the token
