@@ -56,11 +56,11 @@ namespace AppsettingsHelper
             req.UseridList = string.Join(",", useridList);
             req.ToAllUser = false;
 
-            OapiMessageCorpconversationAsyncsendV2Request.MsgDomain obj1 = new OapiMessageCorpconversationAsyncsendV2Request.MsgDomain();
-            obj1.Msgtype = "text";
-            obj1.Text = new OapiMessageCorpconversationAsyncsendV2Request.TextDomain();
-            obj1.Text.Content = textContent;
-            req.Msg_ = obj1;
+            OapiMessageCorpconversationAsyncsendV2Request.MsgDomain msg = new OapiMessageCorpconversationAsyncsendV2Request.MsgDomain();
+            msg.Msgtype = "text";
+            msg.Text = new OapiMessageCorpconversationAsyncsendV2Request.TextDomain();
+            msg.Text.Content = textContent;
+            req.Msg_ = msg;
 
             // If token retrieval failed, the empty token is still sent and the send reports false.
             OapiMessageCorpconversationAsyncsendV2Response rsp = client.Execute(req, GetToken());

@@ -51,8 +51,7 @@ namespace AppsettingsHelper
 
         public string GetStringKey(string key)
         {
-            string values = db.Get(key);
-            return values;
+            return db.Get(key);
         }
 
         public T GetValueKey<T>(string key) where T : new()
@@ -61,8 +60,7 @@ namespace AppsettingsHelper
             // A missing key gives a fresh new T() instead of null, so absent and empty look the
             // same to callers.
             if (values == null) { return new T(); }
-            T t = JsonConvert.DeserializeObject<T>(values);
-            return t;
+            return JsonConvert.DeserializeObject<T>(values);
 
         }
 

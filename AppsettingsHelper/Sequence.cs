@@ -6,7 +6,7 @@ namespace AppsettingsHelper
         /// <summary>
         /// The counter lives for the process only and restarts at 0; the first value read is 1.
         /// </summary>
-        private static int _qequenceNuber = 0;
+        private static int _sequenceNumber = 0;
 
         /// <summary>
         /// 序列号
@@ -15,7 +15,7 @@ namespace AppsettingsHelper
         {
             // Interlocked makes the increment atomic, so concurrent callers get distinct numbers;
             // the value wraps negative after int.MaxValue.
-            get { return System.Threading.Interlocked.Increment(ref _qequenceNuber); }
+            get { return System.Threading.Interlocked.Increment(ref _sequenceNumber); }
         }
     }
 }
