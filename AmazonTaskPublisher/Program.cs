@@ -14,8 +14,8 @@ namespace AmazonTaskPublisher
 
 
             // The stock report is published before orders, and neither Publish result is checked.
-            var t = new Selmevan.Amazon.Publisher.Report.FBAStockReportPublisher();
-            t.Publish();
+            var stockReport = new Selmevan.Amazon.Publisher.Report.FBAStockReportPublisher();
+            stockReport.Publish();
 
 
             Selmevan.Amazon.Task.PublisherBase.TaskPublishBase order = new Selmevan.Amazon.Publisher.Order.OrderPulisher();
@@ -27,7 +27,7 @@ namespace AmazonTaskPublisher
 
             var apiService = new Selmevan.Amazon.Service.RespApi.AmazonReportApiService();
 
-            Selmevan.Amazon.Task.PublisherBase.TaskPublishBase or = new Selmevan.Amazon.Publisher.Order.OrderRepair();
+            Selmevan.Amazon.Task.PublisherBase.TaskPublishBase orderRepair = new Selmevan.Amazon.Publisher.Order.OrderRepair();
         }
     }
 }
