@@ -14,8 +14,8 @@ namespace Selmevan.Amazon.Processer.Order
     {
         public void PublishSales()
         {
-            var strNosku = new List<SalesInfo>();
-            var saleslist = new List<SalesInfo>();
+            var mskuSales = new List<SalesInfo>();
+            var fnskuSales = new List<SalesInfo>();
             List<string> statusList = new List<string>() { "Shipped", "Unshipped", "PartiallyShipped", "InvoiceUnconfirmed" };//未发货 ，部分发货
 
             var endTime = Convert.ToDateTime("2022-08-01");
@@ -33,31 +33,30 @@ namespace Selmevan.Amazon.Processer.Order
                     int.TryParse(row.Sku, out sku);
                     if (sku > 0)
                     {
-                        strNosku.Add(row);
+                        mskuSales.Add(row);
                     }
                     else
                     {
-                        saleslist.Add(row);
+                        fnskuSales.Add(row);
                     }
                 }
 
-                if (strNosku.Count > 0)
+                if (mskuSales.Count > 0)
                 {
                     // Ceiling division: 250 numeric-SKU lines give (250 + 99) / 100 = 3 batches of
                     // 100, 100 and 50.
-                    for (int i = 0; i < (strNosku.Count + 99) / 100; i++)
+                    for (int i = 0; i < (mskuSales.Count + 99) / 100; i++)
                     {
-                      var newlist =  strNosku.Skip(i * 100).Take(100).ToList();
+                      var batch =  mskuSales.Skip(i * 100).Take(100).ToList();
                         // Each batch is sent as one message to the sales queue on its own virtual
                         // host.
-                        MQTaskService MQTaskService = new MQTaskService();
-                        MQTaskService.AddTaskInfoToMQForList(AppsettingsHelper.QueueNameConfig.AmazonMskuSales, newlist, AppsettingsHelper.QueueNameConfig.SalesVirtualHost);
+                        new MQTaskService().AddTaskInfoToMQForList(AppsettingsHelper.QueueNameConfig.AmazonMskuSales, batch, AppsettingsHelper.QueueNameConfig.SalesVirtualHost);
 
                     }
                 }
-                if (saleslist.Count > 0)
+                if (fnskuSales.Count > 0)
                 {
-                    AppsettingsHelper.ErpApi.SetIrregularMapping(JsonConvert.SerializeObject(saleslist));
+                    AppsettingsHelper.ErpApi.SetIrregularMapping(JsonConvert.SerializeObject(fnskuSales));
                 }
 
             }

@@ -22,8 +22,8 @@ namespace Selmevan.Amazon.Processer.Order
 
             var list = new OrderService().GetOrderItems(orderId);
 
-            var strNosku = new List<SalesInfo>();
-            var saleslist = new List<SalesInfo>();
+            var mskuSales = new List<SalesInfo>();
+            var fnskuSales = new List<SalesInfo>();
             // An order with no items sends nothing to the queue or the ERP.
             if (list.Count() > 0)
             {
@@ -36,30 +36,28 @@ namespace Selmevan.Amazon.Processer.Order
                     int.TryParse(row.Sku, out sku);
                     if (sku > 0)
                     {
-                        strNosku.Add(row);
+                        mskuSales.Add(row);
                     }
                     else
                     {
-                        saleslist.Add(row);
+                        fnskuSales.Add(row);
                     }
                 }
-                if (strNosku.Count > 0)
+                if (mskuSales.Count > 0)
                 {
                     // Batches of at most 100, for example 101 lines give two messages of 100 and
                     // 1.
-                    for (int i = 0; i < (strNosku.Count + 99) / 100; i++)
+                    for (int i = 0; i < (mskuSales.Count + 99) / 100; i++)
                     {
-                        var newlist = strNosku.Skip(i * 100).Take(100).ToList();
-                        MQTaskService MQTaskService = new MQTaskService();
-                        MQTaskService.AddTaskInfoToMQForList(AppsettingsHelper.QueueNameConfig.AmazonMskuSales, newlist, AppsettingsHelper.QueueNameConfig.SalesVirtualHost);
+                        var batch = mskuSales.Skip(i * 100).Take(100).ToList();
+                        new MQTaskService().AddTaskInfoToMQForList(AppsettingsHelper.QueueNameConfig.AmazonMskuSales, batch, AppsettingsHelper.QueueNameConfig.SalesVirtualHost);
                     }
                 }
                 // All non-numeric lines go to the ERP in one JSON call, after every queue batch is
                 // sent.
-                if (saleslist.Count > 0)
+                if (fnskuSales.Count > 0)
                 {
-                    var listss = JsonConvert.SerializeObject(saleslist);
-                    AppsettingsHelper.ErpApi.SetIrregularMapping(listss);
+                    AppsettingsHelper.ErpApi.SetIrregularMapping(JsonConvert.SerializeObject(fnskuSales));
                 }
             }
         }

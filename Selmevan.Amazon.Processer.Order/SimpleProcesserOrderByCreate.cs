@@ -183,7 +183,7 @@ namespace Selmevan.Amazon.Processer.Order
         {
             if (ShipmentIdList.Count > 0)
             {
-                var shopList = new List<MQTaskInfo>();
+                var mqList = new List<MQTaskInfo>();
                 foreach (var item in ShipmentIdList)
                 {
                     var model = new MQTaskInfo
@@ -206,12 +206,12 @@ namespace Selmevan.Amazon.Processer.Order
                         Endpoint = this.mqTaskInfo.Endpoint,
                         AmazonMarketplaces = this.mqTaskInfo.AmazonMarketplaces
                     };
-                    shopList.Add(model);
+                    mqList.Add(model);
                 }
 
 
 
-                MQTaskService.AddTaskInfoToMQ(shopList, "/");
+                MQTaskService.AddTaskInfoToMQ(mqList, "/");
             }
         }
 
@@ -422,13 +422,13 @@ namespace Selmevan.Amazon.Processer.Order
             {
                 foreach (var item in salesInfoList)
                 {
-                    var num = 0;
+                    var skuNumber = 0;
                     // The six-character Sku decides the route: it goes to the MSKU list only if it
                     // parses as a positive int, so "123456" is MSKU while "12AB34", "000000" or
-                    // "-12345" all fall to the FNSKU list. TryParse leaves num at 0 on failure, so
-                    // the test stays valid.
-                    int.TryParse(item.Sku, out num);
-                    if (num > 0)
+                    // "-12345" all fall to the FNSKU list. TryParse leaves skuNumber at 0 on failure,
+                    // so the test stays valid.
+                    int.TryParse(item.Sku, out skuNumber);
+                    if (skuNumber > 0)
                     {
                         //记录发送到云仓库 MSku销售数量
 

@@ -16,7 +16,7 @@ namespace Selmevan.Amazon.Processer.Order
         public void SaveData()
         {
             var taskService = new LocalTaskService();
-            var nqTaskService = new MQTaskService();
+            var mqTaskService = new MQTaskService();
             var taskInfoList = taskService.GetTaskInfoList(QueueNameConfig.ORDERLIST);
             List<string> sellerIds = Appsettings.Instance.GetByKey("Order:SellerIds").Split(',').ToList();
             // Only tasks whose shop SellerID appears exactly in the comma-separated
@@ -39,11 +39,11 @@ namespace Selmevan.Amazon.Processer.Order
                         {
                             using var redisHelper = new RedisHelperNew(4);
                             var atRedisKey = "amazon_" + item.Shop.ShopName + "_" + item.Shop.SellerID;
-                            var ati=redisHelper.GetStringKey(atRedisKey);
+                            var accessTokenJson=redisHelper.GetStringKey(atRedisKey);
                             // A shop with no cached token in Redis is skipped silently.
-                            if (!String.IsNullOrEmpty(ati))
+                            if (!String.IsNullOrEmpty(accessTokenJson))
                             {
-                                var amazonToken = Newtonsoft.Json.JsonConvert.DeserializeObject<AmazonAccessTokenItem>(ati);
+                                var amazonToken = Newtonsoft.Json.JsonConvert.DeserializeObject<AmazonAccessTokenItem>(accessTokenJson);
                                 new OrderSyncService().GetList(item, amazonToken.AccessToken, Appsettings.Instance.GetByKey("Servers:ServerName"), "", int.MaxValue);
                             }
                         }
