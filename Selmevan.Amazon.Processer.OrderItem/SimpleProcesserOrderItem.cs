@@ -36,20 +36,20 @@ namespace Selmevan.Amazon.Processer.OrderItem
         /// </summary>
         protected override void SaveData()
         {
-            var appKey = mqTaskInfo;
-            if (appKey != null)
+            var taskInfo = mqTaskInfo;
+            if (taskInfo != null)
             {
                 // One logger per queue and shop. Save and the API helpers use this field, so they
                 // depend on SaveData having run first.
-                logger = LogManager.GetLogger(QueueName + appKey.Shop.ShopName);
+                logger = LogManager.GetLogger(QueueName + taskInfo.Shop.ShopName);
                 logger.Info("=======开始保存详情=======");
-                if (string.IsNullOrEmpty(appKey.Task.ParamsString))
+                if (string.IsNullOrEmpty(taskInfo.Task.ParamsString))
                 {
                     return;
                 }
-                paramList = JsonConvert.DeserializeObject<List<OrderViewData>>(appKey.Task.ParamsString);
+                paramList = JsonConvert.DeserializeObject<List<OrderViewData>>(taskInfo.Task.ParamsString);
 
-                this.Save(paramList, appKey);
+                this.Save(paramList, taskInfo);
             }
         }
 
@@ -156,7 +156,6 @@ namespace Selmevan.Amazon.Processer.OrderItem
         {
 
             logger.Info(string.Format("订单ID：{0}，amazonId:${1}", param.OrderId, param.AmazonOrderId));
-            var amazonRestApiService = AmazonRestApiServices;
             OrderItemParam orderParam = new OrderItemParam();
             orderParam.AccessToken = AccessToken;
             // On the first call this is the token the task carried in. On later calls it is the
@@ -167,7 +166,7 @@ namespace Selmevan.Amazon.Processer.OrderItem
             orderParam.Region = model.Endpoint.AWSArea;
             orderParam.SellerId = model.Shop.SellerID;
             orderParam.ShopName = model.Shop.ShopName;
-            var result = amazonRestApiService.GetOrderItems(orderParam);
+            var result = AmazonRestApiServices.GetOrderItems(orderParam);
             if (result != null && result.Payload != null)
             {
                 if (result.Payload.OrderItems != null && result.Payload.OrderItems.Count > 0)
@@ -203,8 +202,7 @@ namespace Selmevan.Amazon.Processer.OrderItem
             if (model != null)
             {
                 var m = new Entity.Money { Amount = model.Amount, CurrencyCode = model.CurrencyCode };
-                var id = service.SaveMoney(m);
-                return id;
+                return service.SaveMoney(m);
             }
             return null;
         }
@@ -260,7 +258,7 @@ namespace Selmevan.Amazon.Processer.OrderItem
                     int? MoneyCodFee = SaveMoney(model.CODFee);
                     int? MoneyCodFeeDiscount = SaveMoney(model.CODFeeDiscount);
 
-                    Entity.OrderItem order = new Entity.OrderItem
+                    Entity.OrderItem orderItem = new Entity.OrderItem
                     {
                         SellerSKU = model.SellerSKU,
                         CreateTime = DateTime.Now,
@@ -314,7 +312,7 @@ namespace Selmevan.Amazon.Processer.OrderItem
                   
 
                     // Buffered only. The insert happens in Save after all orders are processed.
-                    listDetails.Add(order);
+                    listDetails.Add(orderItem);
 
                     // Only shipped orders produce sales records. The status is trimmed, and the
                     // comparison is case-sensitive.
