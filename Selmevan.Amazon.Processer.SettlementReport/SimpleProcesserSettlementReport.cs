@@ -105,7 +105,7 @@ namespace Selmevan.Amazon.Processer.SettlementReport
                     };
                     // Each new task carries only the shop and a ReportViewData with one ReportId,
                     // which is what SimpleProcesserSettlementReportInfo deserializes.
-                    MQTaskInfo mqTair = new MQTaskInfo()
+                    MQTaskInfo reportTask = new MQTaskInfo()
                     {
                         SequenceNumber = Sequence.SequenceNuber,
                         Shop = mqTaskInfo.Shop,
@@ -124,7 +124,7 @@ namespace Selmevan.Amazon.Processer.SettlementReport
                         }
 
                     };
-                    mqTaskInfos.Add(mqTair);
+                    mqTaskInfos.Add(reportTask);
                 }
                 MQTaskService.AddTaskInfoToMQ(mqTaskInfos, "/");
             }

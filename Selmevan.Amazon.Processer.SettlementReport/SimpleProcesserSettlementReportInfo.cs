@@ -80,11 +80,11 @@ namespace Selmevan.Amazon.Processer.SettlementReport
                                 csv.Configuration.BadDataFound = null;
                                 csv.Configuration.HeaderValidated = null;
                                 csv.Configuration.MissingFieldFound = null;
-                                var dataObj = csv.GetRecords<SettlementReportV2ViewData>().ToList();
+                                var records = csv.GetRecords<SettlementReportV2ViewData>().ToList();
                                 // 删除最后三行 (all rows when there are fewer)
-                                dataObj.RemoveRange(Math.Max(dataObj.Count - 3, 0), Math.Min(dataObj.Count, 3));
+                                records.RemoveRange(Math.Max(records.Count - 3, 0), Math.Min(records.Count, 3));
 
-                        settlementReportService.AddList(dataObj, mqTaskInfo.Shop.ShopId, request.ReportId, ServerName);
+                        settlementReportService.AddList(records, mqTaskInfo.Shop.ShopId, request.ReportId, ServerName);
                             }
                             fileStream.Close();
                             // The file is deleted only after a successful save. If an exception
@@ -118,16 +118,15 @@ namespace Selmevan.Amazon.Processer.SettlementReport
         {
             // Reports are grouped in one folder per day under the configured Report:Path, for
             // example <Report:Path>/20210305.
-            string filePath = Path.Combine(Appsettings.Instance.GetByKey("Report:Path"), DateTime.Now.ToString("yyyyMMdd"));
-            if (!Directory.Exists(filePath))
+            string folderPath = Path.Combine(Appsettings.Instance.GetByKey("Report:Path"), DateTime.Now.ToString("yyyyMMdd"));
+            if (!Directory.Exists(folderPath))
             {
-                Directory.CreateDirectory(filePath);
+                Directory.CreateDirectory(folderPath);
             }
             // The name includes the shop and the time to the second, e.g.
             // Shop__20210305143000.txt. Two downloads for the same shop in the same second would
             // share one file.
-            string fileName = Path.Combine(filePath, shopName + "__" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + ".txt");
-            return fileName;
+            return Path.Combine(folderPath, shopName + "__" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + ".txt");
         }
         protected override void SetMQData()
         {
