@@ -217,8 +217,8 @@ namespace Selmevan.Amazon.Processers
                     // The address ids must be read from the old shipment rows before those rows
                     // are deleted on the next lines.
                     var addressIdList = ShipmentDataList.Select(x => x.AddressId).ToList();
-                    List<ShipFromAddress> ship = shipmentDataService.GetShipFromAddressesList(addressIdList);
-                    shipmentDataService.DelShipFromAddress(ship);
+                    List<ShipFromAddress> addresses = shipmentDataService.GetShipFromAddressesList(addressIdList);
+                    shipmentDataService.DelShipFromAddress(addresses);
                     shipmentDataService.DelShipmentData(ShipmentDataList);
                 }
                 foreach (var item in list)

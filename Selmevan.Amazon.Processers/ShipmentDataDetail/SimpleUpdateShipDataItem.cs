@@ -76,13 +76,13 @@ namespace Selmevan.Amazon.Processers.ShipmentDataDetail
             {
                 // This is the same task object, not a copy, so its parameters are overwritten in
                 // place with just the next token.
-                MQTaskInfo fetch = mqTaskInfo;
-                fetch.Task.ParamsString = JsonConvert.SerializeObject(new ShopInfoDetailViewData
+                MQTaskInfo mqInfo = mqTaskInfo;
+                mqInfo.Task.ParamsString = JsonConvert.SerializeObject(new ShopInfoDetailViewData
                 {
                     NextToken = NextToken
                 });
 
-                MQTaskService.AddTaskInfoToMQ(new List<MQTaskInfo>() { fetch },"/");
+                MQTaskService.AddTaskInfoToMQ(new List<MQTaskInfo>() { mqInfo },"/");
             }
 
            

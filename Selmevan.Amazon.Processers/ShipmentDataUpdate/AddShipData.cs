@@ -24,7 +24,7 @@ namespace Selmevan.Amazon.Processers.ShipmentDataUpdate
             AmazonAccessTokenService tokenService = new AmazonAccessTokenService();
             string token = tokenService.GetAccessToken(shopName, sellerID);
 
-            AmazonRestApiService APiService = new AmazonRestApiService();
+            AmazonRestApiService apiService = new AmazonRestApiService();
 
             
 
@@ -40,7 +40,7 @@ namespace Selmevan.Amazon.Processers.ShipmentDataUpdate
             };
 
 
-            OrderPayload<ShipmentDataViewData> Data = APiService.GetShipments(param);
+            OrderPayload<ShipmentDataViewData> Data = apiService.GetShipments(param);
 
             // A null response, a null payload or an empty shipment list leaves stored data
             // untouched.
@@ -103,8 +103,7 @@ namespace Selmevan.Amazon.Processers.ShipmentDataUpdate
                     address.CreateTime = System.DateTime.Now;
                     address.UpdateTime = System.DateTime.Now;
                     address.ServerName = AppsettingsHelper.Appsettings.Instance.GetByKey("Servers:ServerName");
-                    ShipFromAddress f = address;
-                    int addressId = ser.SaveShipFromAddress(f);
+                    int addressId = ser.SaveShipFromAddress(address);
 
                     ShipmentData data = new ShipmentData()
                     {
@@ -140,7 +139,7 @@ namespace Selmevan.Amazon.Processers.ShipmentDataUpdate
             string token = tokenService.GetAccessToken("SELMEVAN", "YOUR_SELLER_ID");
 
             
-            AmazonRestApiService APiService = new AmazonRestApiService();
+            AmazonRestApiService apiService = new AmazonRestApiService();
 
             //建立链接的参数
             ShipDataItemParam param = new ShipDataItemParam()
@@ -153,7 +152,7 @@ namespace Selmevan.Amazon.Processers.ShipmentDataUpdate
             };
 
 
-            OrderPayload<ShipmentDataItemViewData> Data = APiService.GetShipmentItems(param);
+            OrderPayload<ShipmentDataItemViewData> Data = apiService.GetShipmentItems(param);
 
             if (Data != null && Data.Payload != null)
             {
