@@ -21,14 +21,14 @@ namespace Selmevan.Amazon.Processer.Report
             string targetPath = System.IO.Path.Combine(Appsettings.Instance.GetByKey("Report:filePath"), deleteDate.ToString("yyyyMMdd"));
             if (System.IO.Directory.Exists(targetPath))
             {
-                DelectDir(targetPath);
+                DeleteDir(targetPath);
             }
         }
 
         /// <summary>
         /// Removes every entry in the folder and then the folder itself.
         /// </summary>
-        private static void DelectDir(string srcPath)
+        private static void DeleteDir(string srcPath)
         {            
             System.IO.DirectoryInfo dir = new System.IO.DirectoryInfo(srcPath);
             System.IO.FileSystemInfo[] fileinfo = dir.GetFileSystemInfos();          

@@ -74,14 +74,14 @@ namespace Selmevan.Amazon.Processer.Report
                                         info.Shop.ShopId, info.Shop.ShopName, anomalySKURecordList);
                                     this.SaveFBAStock(info.Shop.ShopId, manageInventory);
                                     this.SavePlatformChannelSKU(anomalySKURecordList);
-                                    this.SavaAnomalySKURecord(anomalySKURecordList);
+                                    this.SaveAnomalySKURecord(anomalySKURecordList);
                                     break;
                                 case "GET_FBA_INVENTORY_PLANNING_DATA":
                                     var manageInventoryHealth = this.GetFBAManageInventoryHealthContent(response.url, response.compressionAlgorithm,
                                         info.Shop.ShopId, info.Shop.ShopName, anomalySKURecordList);
                                     this.SaveFBAManageInventoryHealthReport(info.Shop.ShopId, manageInventoryHealth);
                                     this.SavePlatformChannelSKU(anomalySKURecordList);
-                                    this.SavaAnomalySKURecord(anomalySKURecordList);
+                                    this.SaveAnomalySKURecord(anomalySKURecordList);
                                     break;
                                 case "GET_FBA_ESTIMATED_FBA_FEES_TXT_DATA":
                                     this.SaveFBAFeePreview(info.Shop.ShopId, this.GetFBAFeePreviewContent(response.url, response.compressionAlgorithm,
@@ -221,10 +221,9 @@ namespace Selmevan.Amazon.Processer.Report
             DateTime now = DateTime.Now;
             foreach (var item in list)
             {
-                var temp = result.Find(x => x.Sku.Equals(item.Sku, StringComparison.InvariantCultureIgnoreCase)
+                if (result.Find(x => x.Sku.Equals(item.Sku, StringComparison.InvariantCultureIgnoreCase)
                 && x.Fnsku.Equals(item.Fnsku, StringComparison.InvariantCultureIgnoreCase)
-                && x.Asin.Equals(item.Asin, StringComparison.InvariantCultureIgnoreCase));
-                if (temp != null)
+                && x.Asin.Equals(item.Asin, StringComparison.InvariantCultureIgnoreCase)) != null)
                 {
                     continue;
                 }
@@ -236,8 +235,8 @@ namespace Selmevan.Amazon.Processer.Report
                 fBAManageInventoryHealthReport.ServerName = ServerName;
                 if (item.Sku.Length >= 6)
                 {
-                    int temp2;
-                    if (!int.TryParse(item.Sku.Substring(0, 6), out temp2))
+                    int temp;
+                    if (!int.TryParse(item.Sku.Substring(0, 6), out temp))
                     {
                         anomalySKURecordList.Add(new AnomalySKURecord()
                         {
@@ -428,8 +427,8 @@ namespace Selmevan.Amazon.Processer.Report
         }
         #endregion
 
-        #region SavaAnomalySKURecord
-        private void SavaAnomalySKURecord(List<AnomalySKURecord> anomalySKURecordList)
+        #region SaveAnomalySKURecord
+        private void SaveAnomalySKURecord(List<AnomalySKURecord> anomalySKURecordList)
         {
             // Nothing is written when no item code was flagged.
             if (anomalySKURecordList.Count == 0)

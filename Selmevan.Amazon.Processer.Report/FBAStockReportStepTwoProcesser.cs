@@ -119,7 +119,7 @@ namespace Selmevan.Amazon.Processer.Report
              var taskList = new List<MQTaskInfo>();
                foreach (var reportDocumentId in reportDocumentIdList)
                {
-                   var requte = new GetReportDocumentViewData()
+                   var viewData = new GetReportDocumentViewData()
                    {
                        EndpointUrl = getReportViewData.EndpointUrl,
                        Region = getReportViewData.Region,
@@ -129,7 +129,7 @@ namespace Selmevan.Amazon.Processer.Report
                        SubmitDate = getReportViewData.SubmitDate,
                        CompleteDate = getReportViewData.CompleteDate,
                    };
-                   var m = new MQTaskInfo()
+                   var mqTask = new MQTaskInfo()
                     {
                         SequenceNumber = AppsettingsHelper.Sequence.SequenceNuber,   
                         Shop = mqTaskInfo.Shop,
@@ -139,7 +139,7 @@ namespace Selmevan.Amazon.Processer.Report
                             ShopID = mqTaskInfo.Shop.ShopId,
                             IsEnable = true,
                             ParamsClassType = "Selmevan.Amazon.Entity.GetReportDocumentViewData",
-                            ParamsString = JsonConvert.SerializeObject(requte)
+                            ParamsString = JsonConvert.SerializeObject(viewData)
                         },
                         TaskType = new TaskType()
                         {
@@ -147,7 +147,7 @@ namespace Selmevan.Amazon.Processer.Report
                             TaskName = AppsettingsHelper.QueueNameConfig.FBASTOCKREPORTSTEPFOUR
                         }
                     };
-                    taskList.Add(m);  
+                    taskList.Add(mqTask);  
                }
                
                

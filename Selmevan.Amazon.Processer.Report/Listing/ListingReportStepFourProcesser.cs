@@ -170,8 +170,8 @@ namespace Selmevan.Amazon.Processer.Report.Listing
                 csvReader.Configuration.MissingFieldFound = null;
                 // ToList reads the whole file before the loop starts, so any read error happens
                 // here, before any entity is built.
-                var Records = csvReader.GetRecords<ListingReportViewData>().ToList();
-                foreach (var item in Records)
+                var records = csvReader.GetRecords<ListingReportViewData>().ToList();
+                foreach (var item in records)
                 {
 
                     entity = new ListingReport();
@@ -243,8 +243,7 @@ namespace Selmevan.Amazon.Processer.Report.Listing
             }
             // For example, shop "A" at 2021-03-04 05:06:07 gives
             // "A__ListingReport__20210304050607.txt".
-            var fileName = Path.Combine(dirPath, shopName + "__ListingReport__" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".txt");
-            return fileName;
+            return Path.Combine(dirPath, shopName + "__ListingReport__" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".txt");
         }
 
 

@@ -40,8 +40,8 @@ namespace Selmevan.Amazon.Processer.Report.Report
             {
                 if (string.IsNullOrEmpty(mqTaskInfo.Task.ParamsString))
                     return;
-                var reqeustEntity=JsonConvert.DeserializeObject<GetReportDocumentViewData>(mqTaskInfo.Task.ParamsString);
-                this.reportType = reqeustEntity.ReportType;
+                var requestEntity=JsonConvert.DeserializeObject<GetReportDocumentViewData>(mqTaskInfo.Task.ParamsString);
+                this.reportType = requestEntity.ReportType;
                 try
                 {
                     AmazonAccessTokenService amazonAccessTokenService = new AmazonAccessTokenService();
@@ -49,10 +49,10 @@ namespace Selmevan.Amazon.Processer.Report.Report
                     AmazonReportApiService amazonReportApiService = new AmazonReportApiService();
                     var resp=amazonReportApiService.GetReportDocument(new GetReportDocumentRequest()
                     {
-                        EndpointUrl = reqeustEntity.EndpointUrl,
+                        EndpointUrl = requestEntity.EndpointUrl,
                         AccessToken = accessToken, 
-                        Region = reqeustEntity.Region,
-                        reportDocumentId=reqeustEntity.reportDocumentId,
+                        Region = requestEntity.Region,
+                        reportDocumentId=requestEntity.reportDocumentId,
                     });
 
                     // A document without a url is skipped without error and without re-queueing.

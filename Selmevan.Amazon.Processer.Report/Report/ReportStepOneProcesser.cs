@@ -135,7 +135,7 @@ namespace Selmevan.Amazon.Processer.Report.Report
                 foreach (var item in reportIdDic)
                 {
                     var taskList = new List<MQTaskInfo>();
-                    var requte = new GetReportViewData()
+                    var viewData = new GetReportViewData()
                     {
                         EndpointUrl = endpointUrl,
                         Region = region,
@@ -143,7 +143,7 @@ namespace Selmevan.Amazon.Processer.Report.Report
                         ReportType = item.Key,
                         Guid= guid
                     };
-                    var m = new MQTaskInfo()
+                    var mqTask = new MQTaskInfo()
                     {
                         SequenceNumber = AppsettingsHelper.Sequence.SequenceNuber,
                         Shop = mqTaskInfo.Shop,
@@ -153,7 +153,7 @@ namespace Selmevan.Amazon.Processer.Report.Report
                             ShopID = mqTaskInfo.Shop.ShopId,
                             IsEnable = true,
                             ParamsClassType = "Selmevan.Amazon.Entity.GetReportViewData",
-                            ParamsString = JsonConvert.SerializeObject(requte)
+                            ParamsString = JsonConvert.SerializeObject(viewData)
                         },
                         TaskType = new TaskType()
                         {
@@ -161,7 +161,7 @@ namespace Selmevan.Amazon.Processer.Report.Report
                             TaskName = AppsettingsHelper.QueueNameConfig.REPORTSTEPTWO
                         }
                     };
-                    taskList.Add(m);
+                    taskList.Add(mqTask);
                     // Each report's polling task is sent in its own queue call.
                     this.MQTaskService.AddTaskInfoToMQ(taskList);
                 }                  

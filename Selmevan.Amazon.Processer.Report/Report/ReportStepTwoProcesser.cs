@@ -95,7 +95,7 @@ namespace Selmevan.Amazon.Processer.Report.Report
                 var taskList = new List<MQTaskInfo>();
                 foreach (var reportDocumentId in reportDocumentIdList)
                 {
-                    var requte = new GetReportDocumentViewData()
+                    var viewData = new GetReportDocumentViewData()
                     {
                         EndpointUrl = getReportViewData.EndpointUrl,
                         Region = getReportViewData.Region,
@@ -105,7 +105,7 @@ namespace Selmevan.Amazon.Processer.Report.Report
                         SubmitDate = getReportViewData.SubmitDate,
                         CompleteDate = getReportViewData.CompleteDate,
                     };
-                   var m = new MQTaskInfo()
+                   var mqTask = new MQTaskInfo()
                     {
                         SequenceNumber = AppsettingsHelper.Sequence.SequenceNuber,
                         Shop = mqTaskInfo.Shop,
@@ -115,7 +115,7 @@ namespace Selmevan.Amazon.Processer.Report.Report
                             ShopID = mqTaskInfo.Shop.ShopId,
                             IsEnable = true,
                             ParamsClassType = "Selmevan.Amazon.Entity.GetReportDocumentViewData",
-                            ParamsString = JsonConvert.SerializeObject(requte)
+                            ParamsString = JsonConvert.SerializeObject(viewData)
                         },
                         TaskType = new TaskType()
                         {
@@ -123,7 +123,7 @@ namespace Selmevan.Amazon.Processer.Report.Report
                             TaskName = AppsettingsHelper.QueueNameConfig.REPORTSTEPFOUR
                         }
                     };
-                    taskList.Add(m);
+                    taskList.Add(mqTask);
                 }
                 this.MQTaskService.AddTaskInfoToMQ(taskList);
             }
