@@ -20,13 +20,13 @@ namespace Selmevan.Amazon.Publisher.Order
             foreach (var item in listTaskInfo)
             {
                 // Each task's parameters are rewritten in place before the task is queued.
-                var noah = JsonConvert.DeserializeObject<ProcesserTaskTypeViewData>(item.Task.ParamsString);
+                var viewData = JsonConvert.DeserializeObject<ProcesserTaskTypeViewData>(item.Task.ParamsString);
                 // Formatting to a short date and parsing back drops the time, so the window runs
                 // from midnight yesterday to midnight today.
-                noah.StarTime = Convert.ToDateTime(DateTime.Now.AddDays(-1).ToString("d"));
-                noah.EndTime = Convert.ToDateTime(DateTime.Now.ToString("d"));
-                noah.IsRepair = true;
-                item.Task.ParamsString = JsonConvert.SerializeObject(noah);
+                viewData.StarTime = Convert.ToDateTime(DateTime.Now.AddDays(-1).ToString("d"));
+                viewData.EndTime = Convert.ToDateTime(DateTime.Now.ToString("d"));
+                viewData.IsRepair = true;
+                item.Task.ParamsString = JsonConvert.SerializeObject(viewData);
                 MQTaskInfoList.Add(item);
             }
         }
