@@ -23,16 +23,16 @@ namespace Selmevan.Amazon.Publishers
         {
             foreach (var item in MQTaskInfoList)
             {
-                ProcesserTaskTypeViewData paramsString = JsonConvert.DeserializeObject<ProcesserTaskTypeViewData>(item.Task.ParamsString);
-                var starttime = paramsString.EndTime;
+                ProcesserTaskTypeViewData viewData = JsonConvert.DeserializeObject<ProcesserTaskTypeViewData>(item.Task.ParamsString);
+                var starttime = viewData.EndTime;
                 // The new start is the old end and the end moves one day on, so a window from day
                 // 1 to day 2 becomes day 2 to day 3 and consecutive runs leave no gap.
-                var endtime = Convert.ToDateTime(paramsString.EndTime).AddDays(1);
-                paramsString.StarTime = starttime;
-                paramsString.EndTime = endtime;
+                var endtime = Convert.ToDateTime(viewData.EndTime).AddDays(1);
+                viewData.StarTime = starttime;
+                viewData.EndTime = endtime;
                 // Only the date fields change; the params are written back as JSON and saved per
                 // task.
-                item.Task.ParamsString = JsonConvert.SerializeObject(paramsString);
+                item.Task.ParamsString = JsonConvert.SerializeObject(viewData);
                 localTaskService.UpdateTask(item.Task);
             }
         }

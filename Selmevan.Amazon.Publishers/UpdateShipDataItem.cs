@@ -27,29 +27,29 @@ namespace Selmevan.Amazon.Publishers
             var shopList = shopService.GetAllShopList();
             logger.Info(string.Join(',', shopList.Select(x => x.DisplayName).ToList()));
             var noStatusList = shipmentDataService.GetErpShipmentList();
-            var latetime = shipmentDataService.GetShipmentDataList(noStatusList);
+            var shipmentDataList = shipmentDataService.GetShipmentDataList(noStatusList);
             var endpointList = shopService.GetAllEndpointList();
             var marketplaceList = shopService.GetAllMarketplaceList();
             foreach (var shop in shopList)
             {
                 // Shipments are matched to the shop by display name, so a shop whose display name
                 // differs from the shipment's shop name gets no items.
-                var shipmentList = latetime.Where(x => x.ShopName == shop.DisplayName).ToList();
+                var shipmentList = shipmentDataList.Where(x => x.ShopName == shop.DisplayName).ToList();
                 if (shipmentList != null)
                 {
                     // Count / 5 + 1 runs one extra pass when the count is a multiple of five, so
                     // 10 shipments give three passes and the third takes nothing.
                     for (int i = 0; i < shipmentList.Count / 5 + 1; i++)
                     {
-                        var Shipmentlist = shipmentList.Skip(i * 5).Take(5).Select(x => x.ShipmentId).ToList();
+                        var shipmentIds = shipmentList.Skip(i * 5).Take(5).Select(x => x.ShipmentId).ToList();
                         // Skips the empty trailing batch so no work item is queued without
                         // shipment ids.
-                        if (Shipmentlist == null || Shipmentlist.Count == 0)
+                        if (shipmentIds == null || shipmentIds.Count == 0)
                             continue;
-                        ShopInfoDetailViewData paramsStr = new ShopInfoDetailViewData();
+                        ShopInfoDetailViewData viewData = new ShopInfoDetailViewData();
                         // Each item carries up to five shipment ids joined by commas, so 12
                         // shipments become items of 5, 5 and 2.
-                        paramsStr.ShipmentId = string.Join(",", Shipmentlist);
+                        viewData.ShipmentId = string.Join(",", shipmentIds);
                         MQTaskInfo mQTaskInfo = new MQTaskInfo()
                         {
                             SequenceNumber = AppsettingsHelper.Sequence.SequenceNuber,
@@ -67,7 +67,7 @@ namespace Selmevan.Amazon.Publishers
                                 ShopID = shop.ShopId,
                                 IsEnable = true,
                                 ParamsClassType = "Selmevan.Amazon.Entity.ShopInfoDetailViewData",
-                                ParamsString = JsonConvert.SerializeObject(paramsStr)
+                                ParamsString = JsonConvert.SerializeObject(viewData)
                             },
                             TaskType = new TaskType()
                             {
