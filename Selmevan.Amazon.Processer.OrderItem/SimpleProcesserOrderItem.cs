@@ -15,7 +15,7 @@ using System.Linq;
 
 namespace Selmevan.Amazon.Processer.OrderItem
 {
-    public class SimpleProcesserOrderItem : TaskProcesserBaseOrderltem
+    public class SimpleProcesserOrderItem : TaskProcesserBaseOrderItem
     {
         private ILogger logger;
         private OrderService service = new OrderService();

@@ -16,12 +16,12 @@ namespace Selmevan.Amazon.Task.ProcesserBase
     /// Variant that allows only one run per shop at a time, using a running flag in cache database
     /// 5 under the same key as the token in database 4.
     /// </summary>
-    public abstract class TaskProcesserBaseOrderltem : TaskBase
+    public abstract class TaskProcesserBaseOrderItem : TaskBase
     {
         private RedisHelper redisHelper;
         private RedisHelper redis_Helper;
         private ILogger loggers = LogManager.GetLogger("TaskProcesserBase");
-        public TaskProcesserBaseOrderltem()
+        public TaskProcesserBaseOrderItem()
         { }
 
         protected MQTaskInfo mqTaskInfo;
@@ -30,7 +30,7 @@ namespace Selmevan.Amazon.Task.ProcesserBase
 
         public string ServerName { get; set; }
         public string AccessToken { get; set; }
-        public TaskProcesserBaseOrderltem(string queueName)
+        public TaskProcesserBaseOrderItem(string queueName)
         {
             this.QueueName = queueName;
             this.mqTaskInfo = new MQTaskInfo();
