@@ -41,13 +41,11 @@ namespace Selmevan.Amazon.Runer.Processer
 		/// </summary>
 		public ITrigger GetCronTrigger(SyncJob job)
 		{
-			var trigger = TriggerBuilder.Create()
+			return TriggerBuilder.Create()
 								.WithIdentity(job.JobName + "trigger")
 								.StartNow()
 								.WithCronSchedule(job.CronString)
 								.Build();
-
-			return trigger;
 
 		}
 	}
