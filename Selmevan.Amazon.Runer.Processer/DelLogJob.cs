@@ -20,22 +20,22 @@ namespace Selmevan.Amazon.Runer.Processer
         {
             // The body runs on a task started here, so Execute returns at once and Quartz treats
             // the job as finished when that task ends.
-            var tasksss = new System.Threading.Tasks.Task(() =>
+            var task = new System.Threading.Tasks.Task(() =>
             {
                 try
                 {
                     logger.Info("--正在删除日志文件--");
                     //删除日志文件
-                    string logsssDirPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"logs");
-                    foreach (var dir in Directory.GetDirectories(logsssDirPath))
+                    string logsDirPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"logs");
+                    foreach (var dir in Directory.GetDirectories(logsDirPath))
                     {
-                        DirectoryInfo dirds = new DirectoryInfo(dir);
+                        DirectoryInfo dirInfo = new DirectoryInfo(dir);
                         // Age is measured by the folder's creation time. At noon, a folder created
                         // three days earlier at noon or before is deleted with all of its
                         // contents.
-                        if (dirds.CreationTime <= DateTime.Now.AddDays(-3))
+                        if (dirInfo.CreationTime <= DateTime.Now.AddDays(-3))
                         {
-                            dirds.Delete(true);
+                            dirInfo.Delete(true);
                         }
 
                     }
@@ -50,8 +50,8 @@ namespace Selmevan.Amazon.Runer.Processer
                         // The setting is a number of days. For example, "30" keeps the last 30
                         // days. Text that is not a number makes Convert.ToInt32 throw, and the
                         // catch below handles it.
-                        DateTime strDate = DateTime.Now.AddDays(-Convert.ToInt32(Appsettings.Instance.GetByKey("Servers:DelDatabaseLog")));
-                        databaseLogService.DelLog(strDate);
+                        DateTime databaseLogDate = DateTime.Now.AddDays(-Convert.ToInt32(Appsettings.Instance.GetByKey("Servers:DelDatabaseLog")));
+                        databaseLogService.DelLog(databaseLogDate);
                         logger.Info("--删除错误日志成功--");
                         logger.Info("--正在删除记录日志--");
                         //删除记录日志
@@ -82,8 +82,8 @@ namespace Selmevan.Amazon.Runer.Processer
                     }
                 }
             });
-            tasksss.Start();
-            return tasksss;
+            task.Start();
+            return task;
         }
     }
 }

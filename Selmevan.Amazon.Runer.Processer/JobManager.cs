@@ -52,9 +52,9 @@ namespace Selmevan.Amazon.Runer.Processer
         {
             try
             {
-                ISyncScheduleService ap = new SyncScheduleService();
+                ISyncScheduleService syncScheduleService = new SyncScheduleService();
                 //从数据库里面得到所有的需要开启的任务
-                var jobs = ap.GetEnabledSyncJobs();
+                var jobs = syncScheduleService.GetEnabledSyncJobs();
 
                 if (jobs != null && jobs.Count > 0)
                 {

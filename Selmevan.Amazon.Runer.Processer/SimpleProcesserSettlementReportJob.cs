@@ -14,7 +14,7 @@ namespace Selmevan.Amazon.Runer.Processer
         public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
             // Started immediately so Execute hands Quartz a running task.
-            var tasksss = new System.Threading.Tasks.Task(() =>
+            var task = new System.Threading.Tasks.Task(() =>
             {
                 try
                 {
@@ -37,8 +37,8 @@ namespace Selmevan.Amazon.Runer.Processer
                     }
                 }
             });
-            tasksss.Start();
-            return tasksss;
+            task.Start();
+            return task;
         }
     }
 }

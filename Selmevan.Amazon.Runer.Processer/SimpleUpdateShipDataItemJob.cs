@@ -14,7 +14,7 @@ namespace Selmevan.Amazon.Runer.Processer
 
         public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
-            var tasksss = new System.Threading.Tasks.Task(() =>
+            var task = new System.Threading.Tasks.Task(() =>
             {
                 try
                 {
@@ -23,8 +23,8 @@ namespace Selmevan.Amazon.Runer.Processer
                     // empty, the job logs both messages and does nothing else.
                     if (!string.IsNullOrEmpty(Appsettings.Instance.GetByKey("Servers:DelDatabaseLog")))
                     {
-                        var processer = new UpdateShipDataItem();
-                        processer.Publish();
+                        var publisher = new UpdateShipDataItem();
+                        publisher.Publish();
                     }
                     logger.Info("成功从队列获取Listing报告--步骤三数据");
                 }
@@ -42,8 +42,8 @@ namespace Selmevan.Amazon.Runer.Processer
                     }
                 }
             });
-            tasksss.Start();
-            return tasksss;
+            task.Start();
+            return task;
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Selmevan.Amazon.Runer.Processer
         public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
             // Started immediately so Execute hands Quartz a running task.
-            var tasksss = new System.Threading.Tasks.Task(() =>
+            var task = new System.Threading.Tasks.Task(() =>
             {
                 try
                 {
@@ -39,8 +39,8 @@ namespace Selmevan.Amazon.Runer.Processer
                     logger.Info("已将异常成功记录到数据库");
                 }
             });
-            tasksss.Start();
-            return tasksss;
+            task.Start();
+            return task;
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Selmevan.Amazon.Runer.Processer.JobDetail
 
         public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
-            var tasksss = new System.Threading.Tasks.Task(() =>
+            var task = new System.Threading.Tasks.Task(() =>
             {
                 // The work runs only when SystemConfig.IsMultithreading holds text. Otherwise the
                 // task finishes without doing anything.
@@ -24,8 +24,8 @@ namespace Selmevan.Amazon.Runer.Processer.JobDetail
                     try
                     {
                         logger.Info("正在执行店铺授权信息更新");
-                        var processer = new AmazonReportApiService();
-                        processer.RefreshConfigs();
+                        var service = new AmazonReportApiService();
+                        service.RefreshConfigs();
                         logger.Info("店铺授权信息更新完成");
                     }
                     catch (Exception ex)
@@ -44,8 +44,8 @@ namespace Selmevan.Amazon.Runer.Processer.JobDetail
                     }
                 }
             });
-            tasksss.Start();
-            return tasksss;
+            task.Start();
+            return task;
         }
     }
 }

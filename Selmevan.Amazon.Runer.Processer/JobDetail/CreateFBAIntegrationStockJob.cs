@@ -15,7 +15,7 @@ namespace Selmevan.Amazon.Runer.Processer.JobDetail
 
         public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
-            var tasksss = new System.Threading.Tasks.Task(() =>
+            var task = new System.Threading.Tasks.Task(() =>
             {
                 // The work runs only when SystemConfig.IsMultithreading holds text. Otherwise the
                 // task finishes without doing anything.
@@ -44,8 +44,8 @@ namespace Selmevan.Amazon.Runer.Processer.JobDetail
                     }
                 }
             });
-            tasksss.Start();
-            return tasksss;
+            task.Start();
+            return task;
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Selmevan.Amazon.Runer.Processer.JobDetail
         public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
             // Started immediately so Execute hands Quartz a running task.
-            var tasksss = new System.Threading.Tasks.Task(() =>
+            var task = new System.Threading.Tasks.Task(() =>
             {
                 try
                 {
@@ -39,8 +39,8 @@ namespace Selmevan.Amazon.Runer.Processer.JobDetail
                     }
                 }
             });
-            tasksss.Start();
-            return tasksss;
+            task.Start();
+            return task;
         }
     }
 }

@@ -15,13 +15,13 @@ namespace Selmevan.Amazon.Runer.Processer.JobDetail
         public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
             // Started immediately so Execute hands Quartz a running task.
-            var tasksss = new System.Threading.Tasks.Task(() =>
+            var task = new System.Threading.Tasks.Task(() =>
             {
                 try
                 {
                     logger.Info("正在查询店铺Listing报告状态");
-                    var processer = new AmazonListingApiService();
-                    processer.GetListingReportStatus();
+                    var service = new AmazonListingApiService();
+                    service.GetListingReportStatus();
                     logger.Info("查询店铺Listing报告状态完成");
                 }
                 catch (Exception ex)
@@ -38,8 +38,8 @@ namespace Selmevan.Amazon.Runer.Processer.JobDetail
                     }
                 }
             });
-            tasksss.Start();
-            return tasksss;
+            task.Start();
+            return task;
         }
     }
 }
