@@ -44,12 +44,11 @@ namespace Selmevan.Amazon.Runer.Publishers
         /// <returns>trigger</returns>
         public ITrigger GetCronTrigger(SyncJobPublish job)
         {
-            ITrigger trigger = TriggerBuilder.Create()
+            return TriggerBuilder.Create()
                             .WithIdentity(job.JobName + "trigger")
                             .StartNow()
                             .WithCronSchedule(job.CronString)
                             .Build();
-            return trigger;
         }
     }
 }
