@@ -12,8 +12,7 @@ namespace Selmevan.Amazon.Services.Publisher
         /// </summary>
         public IList<TaskType> GetTaskTypeList()
         {
-            var list = DbContext.TaskType.Where(x => x.IsEnable).ToList();
-            return list;
+            return DbContext.TaskType.Where(x => x.IsEnable).ToList();
         }
 
 

@@ -11,8 +11,7 @@ namespace Selmevan.Amazon.Services.Publisher
     {
         public IList<AmazonShop> GetShopList()
         {
-            var list = DbContext.AmazonShops.Where(x => x.IsEnable).ToList();
-            return list;
+            return DbContext.AmazonShops.Where(x => x.IsEnable).ToList();
         }
 
         public bool SaveShopInfo(SaveShopInfoParam param)
@@ -29,64 +28,64 @@ namespace Selmevan.Amazon.Services.Publisher
             }
             else
             {
-                var model = new AmazonShop { SellerID = param.SellerID, IsEnable = true,ShopName=param.ShopName };
-                DbContext.AmazonShops.Add(model);
+                var newShop = new AmazonShop { SellerID = param.SellerID, IsEnable = true,ShopName=param.ShopName };
+                DbContext.AmazonShops.Add(newShop);
                 // Saved first so the database assigns ShopId, which every seeded task needs as its
                 // ShopID.
                 DbContext.SaveChanges();
-                var task = new List<TaskInfo>(); 
+                var tasks = new List<TaskInfo>(); 
                 // Start of the next hour in local time, e.g. at 13:25 on 2024-03-10 this gives
                 // "2024-03-10 14:00:00".
-                var date = DateTime.Now.AddHours(1).ToString("yyyy-MM-dd HH:") + "00:00";
+                var nextHour = DateTime.Now.AddHours(1).ToString("yyyy-MM-dd HH:") + "00:00";
                 // Midnight fourteen days back, so the first sync covers the last two weeks of
                 // history.
-                var date1 = DateTime.Now.AddDays(-14).ToString("yyyy-MM-dd") + " 00:00:00";
+                var twoWeeksAgo = DateTime.Now.AddDays(-14).ToString("yyyy-MM-dd") + " 00:00:00";
                 // Midnight tomorrow, so today is fully inside the window.
-                var date2 = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd") + " 00:00:00";
+                var tomorrow = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd") + " 00:00:00";
                 // Settlement tasks start at today's midnight instead of fourteen days back.
                 var dateStart = DateTime.Now.ToString("yyyy-MM-dd") + " 00:00:00";
                 var model1 = new TaskInfo
                 {
                     CreateData = DateTime.Now,
-                    ShopID = model.ShopId,
+                    ShopID = newShop.ShopId,
                     IsEnable = true,
                     ParamsClassType = "Selmevan.Amazon.Entity.ProcesserTaskTypeViewData",
-                    ParamsString = "{\"StarTime\":\"" + date1 + "\",\"EndTime\":\"" + date2 + "\",\"NextToken\":\"\"}",
+                    ParamsString = "{\"StarTime\":\"" + twoWeeksAgo + "\",\"EndTime\":\"" + tomorrow + "\",\"NextToken\":\"\"}",
                     TaskTypeId = 1,
                 };
                 var model7 = new TaskInfo
                 {
                     CreateData = DateTime.Now,
-                    ShopID = model.ShopId,
+                    ShopID = newShop.ShopId,
                     IsEnable = true,
                     ParamsClassType = "Selmevan.Amazon.Entity.ProcesserTaskTypeViewData",
-                    ParamsString = "{\"StarTime\":\"" + date1 + "\",\"EndTime\":\"" + date2 + "\",\"NextToken\":\"\"}",
+                    ParamsString = "{\"StarTime\":\"" + twoWeeksAgo + "\",\"EndTime\":\"" + tomorrow + "\",\"NextToken\":\"\"}",
                     TaskTypeId = 7,
                 };
                 // Type 2 ends at the next full hour rather than tomorrow's midnight.
                 var model2 = new TaskInfo
                 {
                     CreateData = DateTime.Now,
-                    ShopID = model.ShopId,
+                    ShopID = newShop.ShopId,
                     IsEnable = true,
                     ParamsClassType = "Selmevan.Amazon.Entity.ProcesserTaskTypeViewData",
-                    ParamsString = "{\"StarTime\":\"" + date1 + "\",\"EndTime\":\"" + date + "\",\"NextToken\":\"\"}",
+                    ParamsString = "{\"StarTime\":\"" + twoWeeksAgo + "\",\"EndTime\":\"" + nextHour + "\",\"NextToken\":\"\"}",
                     TaskTypeId = 2,
                 };
                 var model3 = new TaskInfo
                 {
                     CreateData = DateTime.Now,
-                    ShopID = model.ShopId,
+                    ShopID = newShop.ShopId,
                     IsEnable = true,
                     ParamsClassType = "Selmevan.Amazon.Entity.SettlementReportViewData",
-                    ParamsString = "{\"StarTime\":\"" + dateStart + "\",\"EndTime\":\"" + date2 + "\",\"NextToken\":\"\"}",
+                    ParamsString = "{\"StarTime\":\"" + dateStart + "\",\"EndTime\":\"" + tomorrow + "\",\"NextToken\":\"\"}",
                     TaskTypeId = 3,
                 };
                 // Types 4 and 5 get an empty parameter string rather than a time window.
                 var model4 = new TaskInfo
                 {
                     CreateData = DateTime.Now,
-                    ShopID = model.ShopId,
+                    ShopID = newShop.ShopId,
                     IsEnable = true,
                     ParamsClassType = "Selmevan.Amazon.Entity.ProcesserTaskTypeViewData",
                     ParamsString = "",
@@ -95,22 +94,22 @@ namespace Selmevan.Amazon.Services.Publisher
                 var model5 = new TaskInfo
                 {
                     CreateData = DateTime.Now,
-                    ShopID = model.ShopId,
+                    ShopID = newShop.ShopId,
                     IsEnable = true,
                     ParamsClassType = "Selmevan.Amazon.Entity.ProcesserTaskTypeViewData",
                     ParamsString = "",
                     TaskTypeId = 5,
                 };
                 // Task type ids are fixed literals, so they must match existing TaskType rows.
-                task.Add(model1);
-                task.Add(model2);
-                task.Add(model3); task.Add(model4);
-                task.Add(model5);
-                task.Add(model7);
+                tasks.Add(model1);
+                tasks.Add(model2);
+                tasks.Add(model3); tasks.Add(model4);
+                tasks.Add(model5);
+                tasks.Add(model7);
                 // Adding the tasks and saving them is not one transaction with the shop insert; if
                 // this later save fails, the shop exists without tasks and a retry only re-enables
                 // it.
-                DbContext.TaskInfo.AddRange(task);
+                DbContext.TaskInfo.AddRange(tasks);
             }
             DbContext.SaveChanges();
 
@@ -136,8 +135,7 @@ namespace Selmevan.Amazon.Services.Publisher
 
         public AmazonShop GetShop(int shopId)
         {
-            var shop = DbContext.AmazonShops.FirstOrDefault(x => x.ShopId == shopId);
-            return shop;
+            return DbContext.AmazonShops.FirstOrDefault(x => x.ShopId == shopId);
         }
         /// <summary>
         /// Returns null when no shop has this seller id.
@@ -151,18 +149,15 @@ namespace Selmevan.Amazon.Services.Publisher
         public IList<AmazonShop> GetAllShopList()
         {
             // Only enabled shops that already hold a refresh token are listed.
-            var list = DbContext.AmazonShops.Where(x => x.IsEnable&&x.RefreshToken!=null).ToList();
-            return list;
+            return DbContext.AmazonShops.Where(x => x.IsEnable&&x.RefreshToken!=null).ToList();
         }
         public IList<AmazonEndpoint> GetAllEndpointList()
         {
-            var list = DbContext.AmazonEndpoints.ToList();
-            return list;
+            return DbContext.AmazonEndpoints.ToList();
         }
         public IList<AmazonMarketplace> GetAllMarketplaceList()
         {
-            var list = DbContext.AmazonMarketplaces.ToList();
-            return list;
+            return DbContext.AmazonMarketplaces.ToList();
         }
     }
 }

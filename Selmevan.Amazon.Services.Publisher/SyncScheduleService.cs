@@ -19,9 +19,7 @@ namespace Selmevan.Amazon.Services.Publisher
         public IList<SyncJobPublish> GetEnabledSyncJobs()
         {
             // Enabled is stored as an integer flag; only rows with exactly 1 count as active.
-            IList<SyncJobPublish> data = DbContext.SyncJobsPublish.Where(item => item.Enable == 1).ToList();
-
-            return data;
+            return DbContext.SyncJobsPublish.Where(item => item.Enable == 1).ToList();
         }
         
     }
