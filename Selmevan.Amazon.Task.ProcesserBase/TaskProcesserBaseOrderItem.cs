@@ -18,8 +18,8 @@ namespace Selmevan.Amazon.Task.ProcesserBase
     /// </summary>
     public abstract class TaskProcesserBaseOrderItem : TaskBase
     {
-        private RedisHelper redisHelper;
-        private RedisHelper redis_Helper;
+        private RedisHelper tokenRedisHelper;
+        private RedisHelper runFlagRedisHelper;
         private ILogger loggers = LogManager.GetLogger("TaskProcesserBase");
         public TaskProcesserBaseOrderItem()
         { }
@@ -38,10 +38,10 @@ namespace Selmevan.Amazon.Task.ProcesserBase
             this.DatabaseLogService = new DatabaseLogService();
             this.FileLogService = new FileLogService();
             this.AmazonRestApiServices = new AmazonRestApiService();
-            redisHelper = new AppsettingsHelper.RedisHelper(4);
+            tokenRedisHelper = new AppsettingsHelper.RedisHelper(4);
             // Database 4 holds tokens and database 5 holds run flags; both use the same key
             // format.
-            redis_Helper = new RedisHelper(5);
+            runFlagRedisHelper = new RedisHelper(5);
         }
 
 
@@ -71,18 +71,18 @@ namespace Selmevan.Amazon.Task.ProcesserBase
                             {
                                 this.mqTaskInfo = JsonConvert.DeserializeObject<MQTaskInfo>(jsonMQTaskInfo);
                                 var key = $"amazon_{this.mqTaskInfo.Shop.ShopName}_{this.mqTaskInfo.Shop.SellerID}";
-                                var accessToken = redisHelper.Get(key);
+                                var accessToken = tokenRedisHelper.Get(key);
                                 if (!string.IsNullOrEmpty(accessToken))
                                 {
                                     // One GETSET sets the flag and reads the one before it, so
                                     // of two workers only one can see it unset and run.
-                                    string isRunning = redis_Helper.GetDB().StringGetSet(key, JsonConvert.SerializeObject(new AmazonOrderRunStatus()
+                                    string previousRunStatus = runFlagRedisHelper.GetDB().StringGetSet(key, JsonConvert.SerializeObject(new AmazonOrderRunStatus()
                                     {
                                         IsRunning = true
                                     }));
-                                    if (!string.IsNullOrEmpty(isRunning))
+                                    if (!string.IsNullOrEmpty(previousRunStatus))
                                     {
-                                        AmazonOrderRunStatus amazonOrderRunStatus = JsonConvert.DeserializeObject<AmazonOrderRunStatus>(isRunning);
+                                        AmazonOrderRunStatus amazonOrderRunStatus = JsonConvert.DeserializeObject<AmazonOrderRunStatus>(previousRunStatus);
                                         if (amazonOrderRunStatus != null && amazonOrderRunStatus.IsRunning)
                                         {
                                             // Returning while another run holds the flag leaves
@@ -135,7 +135,7 @@ namespace Selmevan.Amazon.Task.ProcesserBase
                 if (lockTaken)
                 {
                     var key = $"amazon_{this.mqTaskInfo.Shop.ShopName}_{this.mqTaskInfo.Shop.SellerID}";
-                    redis_Helper.Set(key, JsonConvert.SerializeObject(new AmazonOrderRunStatus()
+                    runFlagRedisHelper.Set(key, JsonConvert.SerializeObject(new AmazonOrderRunStatus()
                     {
                         IsRunning = false
                     }));
