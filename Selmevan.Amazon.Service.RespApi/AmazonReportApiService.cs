@@ -132,11 +132,11 @@ namespace Selmevan.Amazon.Service.RespApi
             // marketplace ID in the group as a comma-separated list. The other fields come from
             // the group's first row.
             var shopgrouplists = shopItems.GroupBy(p => p.shopId).ToList();
-            foreach (var shopids in shopgrouplists)
+            foreach (var shopGroup in shopgrouplists)
             {
                 SettlementReportItem queueItem = new SettlementReportItem();
 
-                IEnumerable<AmazonShopItem> ashopitems = shopids.AsEnumerable();
+                IEnumerable<AmazonShopItem> ashopitems = shopGroup.AsEnumerable();
                 var ashopitem = ashopitems.FirstOrDefault();
 
                 // A shop whose refresh token is missing or shorter than 20 characters is not
@@ -234,10 +234,10 @@ namespace Selmevan.Amazon.Service.RespApi
                                 // ignored.
                                 if (reportsEnumerator.MoveNext())
                                 {
-                                    var jToken = reportsEnumerator.Current.ToString();
-                                    JObject jtoken = JObject.Parse(jToken);
-                                    var reportDocumentId = jtoken.GetValue("reportDocumentId").ToString();
-                                    var reportId = jtoken.GetValue("reportId").ToString();
+                                    var reportJson = reportsEnumerator.Current.ToString();
+                                    JObject report = JObject.Parse(reportJson);
+                                    var reportDocumentId = report.GetValue("reportDocumentId").ToString();
+                                    var reportId = report.GetValue("reportId").ToString();
                                     if (!string.IsNullOrEmpty(reportId))
                                     {
                                         rabbitUtil.publishMsg("SettlementReportInfoV2",
@@ -338,11 +338,11 @@ namespace Selmevan.Amazon.Service.RespApi
                                 // The document lookup returns a download URL and an optional
                                 // compression type, not the report data itself.
                                 var path = $"/reports/2021-06-30/documents/{data.reportDocumentId}";
-                                var client1 = new RestClient(data.url);
-                                IRestRequest request1 = new RestRequest(path, Method.GET);
-                                request1.AddHeader("x-amz-access-token", accessInfoItem.AccessToken);
+                                var client = new RestClient(data.url);
+                                IRestRequest request = new RestRequest(path, Method.GET);
+                                request.AddHeader("x-amz-access-token", accessInfoItem.AccessToken);
 
-                                JObject res = GetJObjectRequest(client1, request1, data.region);
+                                JObject res = GetJObjectRequest(client, request, data.region);
 
                                 //获取URL地址
                                 var url = res.GetValue("url").ToString();

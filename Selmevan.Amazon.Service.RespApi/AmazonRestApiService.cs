@@ -104,11 +104,11 @@ namespace Selmevan.Amazon.Service.RespApi
                 if (response.StatusCode == HttpStatusCode.Forbidden)
                 {
                     string key = "amazon_"+param.ShopName+"_"+param.SellerId;
-                    var toke=GetToken(key);
-                    if(!string.IsNullOrEmpty(toke) && toke != param.AccessToken)
+                    var cachedToken=GetToken(key);
+                    if(!string.IsNullOrEmpty(cachedToken) && cachedToken != param.AccessToken)
                     {
                         Thread.Sleep(500);
-                        param.AccessToken = toke;
+                        param.AccessToken = cachedToken;
                         // A 403 is retried only when the cache holds a different, non-empty token;
                         // if the cached token is empty or equals the one just rejected, the call
                         // throws instead of looping on the same credentials.
@@ -263,11 +263,11 @@ namespace Selmevan.Amazon.Service.RespApi
                     // "amazon_{ShopName}_{SellerId}", so both methods pick up the same refreshed
                     // token.
                     string key = "amazon_" + param.ShopName + "_" + param.SellerId;
-                    var toke = GetToken(key);
-                    if (!string.IsNullOrEmpty(toke) && toke != param.AccessToken)
+                    var cachedToken = GetToken(key);
+                    if (!string.IsNullOrEmpty(cachedToken) && cachedToken != param.AccessToken)
                     {
                         Thread.Sleep(600);
-                        param.AccessToken = toke;
+                        param.AccessToken = cachedToken;
                         return GetOrderItems(param);
                     }
                     throw new Exception(failure);
@@ -426,12 +426,12 @@ namespace Selmevan.Amazon.Service.RespApi
         /// </summary>
         public string GetToken(string key)
         {
-            using RedisHelperNew radishelper = new RedisHelperNew(4);
+            using RedisHelperNew redisHelper = new RedisHelperNew(4);
             
-            string str = radishelper.GetStringKey(key);
-            if (!string.IsNullOrEmpty(str))
+            string tokenJson = redisHelper.GetStringKey(key);
+            if (!string.IsNullOrEmpty(tokenJson))
             {
-                AmazonAccessTokenItem item = JsonConvert.DeserializeObject<AmazonAccessTokenItem>(str);
+                AmazonAccessTokenItem item = JsonConvert.DeserializeObject<AmazonAccessTokenItem>(tokenJson);
                 return item.AccessToken;
             }
             return "";

@@ -61,16 +61,16 @@ namespace Selmevan.Amazon.Service.RespApi
                 param.Region = shopInfoOne.region;
                 var response = amazonRestApiService.GetShipments(param);
                 // Only the first shipment in the payload is used; an empty list yields null.
-                InboundShipmentInfo t = response.Payload.ShipmentData.FirstOrDefault();
-                if (t != null)
+                InboundShipmentInfo shipment = response.Payload.ShipmentData.FirstOrDefault();
+                if (shipment != null)
                 {
                     var viewData = new InboundShipmentAmazonViewData();
-                    viewData.FBAWarehouseCode = t.DestinationFulfillmentCenterId;
-                    viewData.ShipmentStatus = t.ShipmentStatus;
+                    viewData.FBAWarehouseCode = shipment.DestinationFulfillmentCenterId;
+                    viewData.ShipmentStatus = shipment.ShipmentStatus;
                     // The sender address is flattened in the order postal code, line 2, line 1,
                     // city, state, country, joined by commas; a null part becomes an empty field,
                     // e.g. "10001,,5 Main St,New York,NY,US".
-                    viewData.ShippingDistribution = t.ShipFromAddress.PostalCode + "," + t.ShipFromAddress.AddressLine2 + "," + t.ShipFromAddress.AddressLine1 + "," + t.ShipFromAddress.City + "," + t.ShipFromAddress.StateOrProvinceCode + "," + t.ShipFromAddress.CountryCode;
+                    viewData.ShippingDistribution = shipment.ShipFromAddress.PostalCode + "," + shipment.ShipFromAddress.AddressLine2 + "," + shipment.ShipFromAddress.AddressLine1 + "," + shipment.ShipFromAddress.City + "," + shipment.ShipFromAddress.StateOrProvinceCode + "," + shipment.ShipFromAddress.CountryCode;
 
                     return viewData;
                 }

@@ -76,7 +76,7 @@ namespace Selmevan.Amazon.Service.RespApi
                     Console.WriteLine(qTaskInfo.Shop.ShopName + "第4步 保存订单数据");
                     // Orders must be saved before items, because this call fills orderList, the
                     // list SaveItem walks.
-                    SaveShipmentDataAsync(list, qTaskInfo, serverName, orderList);
+                    SaveOrders(list, qTaskInfo, serverName, orderList);
                     logger.Info(qTaskInfo.Shop.ShopName + "第5步 保存订单详情");
                     Console.WriteLine(qTaskInfo.Shop.ShopName + "第5步 保存订单详情");
                     SaveItem(orderList, qTaskInfo, serverName, accessToken);
@@ -139,8 +139,8 @@ namespace Selmevan.Amazon.Service.RespApi
         /// <param name="list"></param>
         /// <param name="qTaskInfo"></param>
         /// <param name="serverName"></param>
-        /// <param name="orderItemList"></param>
-        private void SaveShipmentDataAsync(List<MarketplaceWebServiceOrders.Model.Order> list, MQTaskInfo qTaskInfo, string serverName, List<OrderViewData> orderItemList)
+        /// <param name="orderViewList"></param>
+        private void SaveOrders(List<MarketplaceWebServiceOrders.Model.Order> list, MQTaskInfo qTaskInfo, string serverName, List<OrderViewData> orderViewList)
         {
             // Deletes the shop's existing rows for these order ids and then inserts them fresh, so
             // re-fetched orders replace older copies instead of being duplicated.
@@ -184,7 +184,7 @@ namespace Selmevan.Amazon.Service.RespApi
                     }
 
 
-                    var orders = new Selmevan.Amazon.Entity.Orders
+                    var orderEntity = new Selmevan.Amazon.Entity.Orders
                     {
                         CbaDisplayableShippingLabel = order.CbaDisplayableShippingLabel,
                         CurrencyCode = order.OrderTotal == null ? "" : order.OrderTotal.CurrencyCode,
@@ -233,17 +233,17 @@ namespace Selmevan.Amazon.Service.RespApi
                         ServerName = serverName
                     };
 
-                    orderList.Add(orders);
-                    var orderItem = new OrderViewData
+                    orderList.Add(orderEntity);
+                    var orderView = new OrderViewData
                     {
-                        OrderId = orders.Id,
+                        OrderId = orderEntity.Id,
                         AmazonOrderId = order.AmazonOrderId,
                         PurchaseDate = order.PurchaseDate,
                         OrderStatus = order.OrderStatus,
                         SalesChannel = order.SalesChannel,
                         FulfillmentChannel = order.FulfillmentChannel
                     };
-                    orderItemList.Add(orderItem);
+                    orderViewList.Add(orderView);
                 }
                 logger.Info("订单号：" + string.Join(',', orderList.Select(x => x.AmazonOrderId).ToArray()));
                 new SqlSugarDbContext().AddOrder(orderList);
@@ -258,7 +258,7 @@ namespace Selmevan.Amazon.Service.RespApi
         public void SaveItem(List<OrderViewData> paramList, MQTaskInfo model, string serverName, string accessToken)
         {
             List<OrderItem> orderItemsFromApi = new List<OrderItem>();
-            List<SalesInfo> listIri = new List<SalesInfo>();
+            List<SalesInfo> listMskuSales = new List<SalesInfo>();
             List<SalesInfo> listReCompute = new List<SalesInfo>();
             var listDetails = new List<Selmevan.Amazon.Entity.OrderItem>();
             var salesInfoList = new List<SalesInfo>();
@@ -284,39 +284,39 @@ namespace Selmevan.Amazon.Service.RespApi
             {
                 foreach (var item in salesInfoList)
                 {
-                    var isSku = 0;
-                    // A SKU that fails to parse, or parses to zero or less, leaves isSku at zero
+                    var skuNumber = 0;
+                    // A SKU that fails to parse, or parses to zero or less, leaves skuNumber at zero
                     // and is routed to recalculation.
-                    Int32.TryParse(item.Sku, out isSku);
-                    if (isSku > 0)
+                    Int32.TryParse(item.Sku, out skuNumber);
+                    if (skuNumber > 0)
                     {
-                        listIri.Add(item);
+                        listMskuSales.Add(item);
                     }
                     else
                     {
                         listReCompute.Add(item);
                     }
                 }
-                if (listIri.Count > 0)
+                if (listMskuSales.Count > 0)
                 {
                     // Sends batches of up to 100. With exactly 100 records the loop runs twice and
                     // the second batch is empty; for example, 250 records give batches of 100, 100
                     // and 50.
-                    for (int i = 0; i < listIri.Count / 100 + 1; i++)
+                    for (int i = 0; i < listMskuSales.Count / 100 + 1; i++)
                     {
-                        var s1 = listIri.Skip(i * 100).Take(100).ToList();
-                        new MQTaskService().AddTaskInfoToMQForList(QueueNameConfig.AmazonMskuSales, s1, QueueNameConfig.SalesVirtualHost);
+                        var batch = listMskuSales.Skip(i * 100).Take(100).ToList();
+                        new MQTaskService().AddTaskInfoToMQForList(QueueNameConfig.AmazonMskuSales, batch, QueueNameConfig.SalesVirtualHost);
                     }
                 }
                 if (listReCompute.Count > 0)
                 {
-                    string result = JsonConvert.SerializeObject(listReCompute);
-                    string getResult=ErpApi.SetIrregularMapping(result);
+                    string reComputeJson = JsonConvert.SerializeObject(listReCompute);
+                    string getResult=ErpApi.SetIrregularMapping(reComputeJson);
                     // A failed recalculation call is only logged, with the payload, so it can be
                     // resent; the sync is not stopped.
                     if (getResult != "success")
                     {
-                        logger.Error("保存到重新计算失败" + result);
+                        logger.Error("保存到重新计算失败" + reComputeJson);
                     }
                 }
             }
@@ -366,7 +366,7 @@ namespace Selmevan.Amazon.Service.RespApi
         {
             if (model != null)
             {
-                var d = new Moneys
+                var money = new Moneys
                 {
                     Amount = model.Amount,
                     CurrencyCode = model.CurrencyCode
@@ -376,7 +376,7 @@ namespace Selmevan.Amazon.Service.RespApi
                 // numeric.
                 if (Convert.ToDecimal(model.Amount) > 0)
                 {
-                    return new SqlSugarDbContext().AddMoneys(d);
+                    return new SqlSugarDbContext().AddMoneys(money);
                 }
 
             }
