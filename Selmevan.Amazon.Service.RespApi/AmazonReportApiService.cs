@@ -417,8 +417,7 @@ namespace Selmevan.Amazon.Service.RespApi
 
             if (response.IsSuccessful)
             {
-                JObject jo = JObject.Parse(response.Content);
-                return jo;
+                return JObject.Parse(response.Content);
             }
             else
             {
@@ -591,8 +590,7 @@ namespace Selmevan.Amazon.Service.RespApi
             // code.
             if (response.StatusCode == HttpStatusCode.Accepted)
             {
-                CreateReportResponse res = JsonConvert.DeserializeObject<CreateReportResponse>(response.Content);
-                return res;
+                return JsonConvert.DeserializeObject<CreateReportResponse>(response.Content);
             }
             else
             {
@@ -643,8 +641,7 @@ namespace Selmevan.Amazon.Service.RespApi
             IRestResponse response = client.Execute(request);
             if (response.IsSuccessful)
             {
-                GetReportResponse res = JsonConvert.DeserializeObject<GetReportResponse>(response.Content);
-                return res;
+                return JsonConvert.DeserializeObject<GetReportResponse>(response.Content);
             }
             else
             {
@@ -694,8 +691,7 @@ namespace Selmevan.Amazon.Service.RespApi
             IRestResponse response = client.Execute(request);
             if (response.IsSuccessful)
             {
-                GetReportDocumentResponse res = JsonConvert.DeserializeObject<GetReportDocumentResponse>(response.Content);
-                return res;
+                return JsonConvert.DeserializeObject<GetReportDocumentResponse>(response.Content);
             }
             else
             {
@@ -815,8 +811,7 @@ namespace Selmevan.Amazon.Service.RespApi
             IRestResponse response = client.Execute(request);
             if (response.IsSuccessful)
             {
-                GetReportResponse res = JsonConvert.DeserializeObject<GetReportResponse>(response.Content);
-                return res;
+                return JsonConvert.DeserializeObject<GetReportResponse>(response.Content);
             }
             else
             {

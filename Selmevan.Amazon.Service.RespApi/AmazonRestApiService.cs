@@ -48,8 +48,7 @@ namespace Selmevan.Amazon.Service.RespApi
             request.AddParameter("code", code);
             request.AddParameter("client_id", AppsettingsHelper.AmazonConfig.ClientID);
             request.AddParameter("client_secret", AppsettingsHelper.AmazonConfig.Client_Secret);
-            var res = client.Execute(request);
-            return res.Content;
+            return client.Execute(request).Content;
         }
 
         /// <summary>
@@ -161,9 +160,7 @@ namespace Selmevan.Amazon.Service.RespApi
             IRestResponse response = client.Execute(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                OrderPayload<AmazonOrderViewData> res = Newtonsoft.Json.JsonConvert.DeserializeObject<OrderPayload<AmazonOrderViewData>>(response.Content);
-                
-                return res;
+                return Newtonsoft.Json.JsonConvert.DeserializeObject<OrderPayload<AmazonOrderViewData>>(response.Content);
             }
             else
                 throw new Exception(response.Content);
@@ -372,9 +369,7 @@ namespace Selmevan.Amazon.Service.RespApi
             if (response.StatusCode == HttpStatusCode.OK)
             {
 
-                OrderPayload<ShipmentDataItemViewData> res = Newtonsoft.Json.JsonConvert.DeserializeObject<OrderPayload<ShipmentDataItemViewData>>(response.Content);
-
-                return res;
+                return Newtonsoft.Json.JsonConvert.DeserializeObject<OrderPayload<ShipmentDataItemViewData>>(response.Content);
             }
             else
             {
@@ -410,8 +405,7 @@ namespace Selmevan.Amazon.Service.RespApi
             if (response.StatusCode == HttpStatusCode.OK)
             {
 
-                OrderPayload<ShipmentDataItemViewData> res = Newtonsoft.Json.JsonConvert.DeserializeObject<OrderPayload<ShipmentDataItemViewData>>(response.Content);
-                return res;
+                return Newtonsoft.Json.JsonConvert.DeserializeObject<OrderPayload<ShipmentDataItemViewData>>(response.Content);
             }
             else
                 throw new Exception(response.Content);

@@ -110,7 +110,7 @@ namespace Selmevan.Amazon.Service.RespApi
                 // cannot tell these cases apart.
                 if (response.Payload != null && response.Payload.ItemData.Any())
                 {
-                    List<FBAPlanStockOutDetail> result = response.Payload.ItemData
+                    return response.Payload.ItemData
                         .Select(item => new FBAPlanStockOutDetail()
                         {
                             PlanNo = item.ShipmentId,
@@ -118,8 +118,6 @@ namespace Selmevan.Amazon.Service.RespApi
                             FNSKU = item.FulfillmentNetworkSKU,
                             PlanQty = (int)item.QuantityShipped
                         }).ToList();
-
-                    return result;
                 }
             }
 
@@ -209,8 +207,7 @@ namespace Selmevan.Amazon.Service.RespApi
             // callers see the API's error text.
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                OrderPayload<ShipmentDataLabelViewData> ReturnResult = JsonConvert.DeserializeObject<OrderPayload<ShipmentDataLabelViewData>>(response.Content);
-                return ReturnResult;
+                return JsonConvert.DeserializeObject<OrderPayload<ShipmentDataLabelViewData>>(response.Content);
             }
             else
                 throw new Exception(response.Content);
