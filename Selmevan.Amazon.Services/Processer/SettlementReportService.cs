@@ -29,12 +29,12 @@ namespace Selmevan.Amazon.Services.Processer
         {
             // The first row of the list is taken as the settlement header and every later row as a
             // detail line, so the list must always start with the summary row.
-            int reportInfo = 1;
+            int rowNumber = 1;
             List<SettlementReport> reportList = new List<SettlementReport>();
             List<SettlementReportInfo> reportInfoList = new List<SettlementReportInfo>();
             foreach (SettlementReportV2ViewData item in list)
             {
-                if (reportInfo == 1)
+                if (rowNumber == 1)
                 {
                     SettlementReport settlement = new SettlementReport();
                     settlement.ShopID = shopID;
@@ -48,7 +48,7 @@ namespace Selmevan.Amazon.Services.Processer
                     settlement.Currency = item.Currency;
                     settlement.ServerName = serverName;
                     reportList.Add(settlement);
-                    reportInfo++;
+                    rowNumber++;
                 }
                 else
                 {
@@ -56,44 +56,44 @@ namespace Selmevan.Amazon.Services.Processer
                     // silently rather than failing the bulk load.
                     if (item.TransactionType.Length > 50)
                         continue;
-                    SettlementReportInfo listOrderInfo = new SettlementReportInfo();
-                    listOrderInfo.SettlementId = item.SettlementId;
-                    listOrderInfo.TransactionType = item.TransactionType;
-                    listOrderInfo.OrderId = item.OrderId;
-                    listOrderInfo.MerchantOrderId = item.MerchantOrderId;
-                    listOrderInfo.AdjustmentId = item.AdjustmentId;
-                    listOrderInfo.ShipmentId = item.ShipmentId;
-                    listOrderInfo.MarketplaceName = item.MarketplaceName;
-                    listOrderInfo.ShipmentFeeType = item.ShipmentFeeType;
-                    listOrderInfo.ShipmentFeeAmount = item.ShipmentFeeAmount;
-                    listOrderInfo.OrderFeeType = item.OrderFeeType;
-                    listOrderInfo.OrderFeeAmount = item.OrderFeeAmount;
-                    listOrderInfo.FulfillmentId = item.FulfillmentId;
-                    listOrderInfo.PostedDate = item.PostedDate;
-                    listOrderInfo.OrderItemCode = item.OrderItemCode;
-                    listOrderInfo.MerchantOrderItemId = item.MerchantOrderItemId;
-                    listOrderInfo.MerchantAdjustmentItemId = item.MerchantAdjustmentItemId;
-                    listOrderInfo.Sku = item.Sku;
-                    listOrderInfo.QuantityPurchased = item.QuantityPurchased;
-                    listOrderInfo.PriceType = item.PriceType;
+                    SettlementReportInfo reportInfo = new SettlementReportInfo();
+                    reportInfo.SettlementId = item.SettlementId;
+                    reportInfo.TransactionType = item.TransactionType;
+                    reportInfo.OrderId = item.OrderId;
+                    reportInfo.MerchantOrderId = item.MerchantOrderId;
+                    reportInfo.AdjustmentId = item.AdjustmentId;
+                    reportInfo.ShipmentId = item.ShipmentId;
+                    reportInfo.MarketplaceName = item.MarketplaceName;
+                    reportInfo.ShipmentFeeType = item.ShipmentFeeType;
+                    reportInfo.ShipmentFeeAmount = item.ShipmentFeeAmount;
+                    reportInfo.OrderFeeType = item.OrderFeeType;
+                    reportInfo.OrderFeeAmount = item.OrderFeeAmount;
+                    reportInfo.FulfillmentId = item.FulfillmentId;
+                    reportInfo.PostedDate = item.PostedDate;
+                    reportInfo.OrderItemCode = item.OrderItemCode;
+                    reportInfo.MerchantOrderItemId = item.MerchantOrderItemId;
+                    reportInfo.MerchantAdjustmentItemId = item.MerchantAdjustmentItemId;
+                    reportInfo.Sku = item.Sku;
+                    reportInfo.QuantityPurchased = item.QuantityPurchased;
+                    reportInfo.PriceType = item.PriceType;
                     //USD1.52
-                    string Temping = item.PriceAmount.Replace("USD", "").Replace("RMB", "");
+                    string priceAmountText = item.PriceAmount.Replace("USD", "").Replace("RMB", "");
                     // An amount that is empty once the prefix is stripped is stored as 0.
-                    listOrderInfo.PriceAmount = string.IsNullOrEmpty(Temping) ? 0 : Convert.ToDecimal(Temping);
-                    listOrderInfo.ItemRelatedFeeType = item.ItemRelatedFeeType;
+                    reportInfo.PriceAmount = string.IsNullOrEmpty(priceAmountText) ? 0 : Convert.ToDecimal(priceAmountText);
+                    reportInfo.ItemRelatedFeeType = item.ItemRelatedFeeType;
                     //RMB698.56
-                    string Tempdtl = item.ItemRelatedFeeAmount.Replace("USD", "").Replace("RMB", "");
-                    listOrderInfo.ItemRelatedFeeAmount = string.IsNullOrEmpty(Tempdtl) ? 0 : Convert.ToDecimal(Tempdtl);
-                    listOrderInfo.MiscFeeAmount = item.MiscFeeAmount;
-                    listOrderInfo.OtherFeeAmount = item.OtherFeeAmount;
-                    listOrderInfo.OtherFeeReasonDescription = item.OtherFeeReasonDescription;
-                    listOrderInfo.PromotionId = item.PromotionId;
-                    listOrderInfo.PromotionType = item.PromotionType;
-                    listOrderInfo.PromotionAmount = item.PromotionAmount;
-                    listOrderInfo.DirectPaymentType = item.DirectPaymentType;
-                    listOrderInfo.DirectPaymentAmount = item.DirectPaymentAmount;
-                    listOrderInfo.OtherAmount = item.OtherAmount;
-                    reportInfoList.Add(listOrderInfo);
+                    string itemRelatedFeeAmountText = item.ItemRelatedFeeAmount.Replace("USD", "").Replace("RMB", "");
+                    reportInfo.ItemRelatedFeeAmount = string.IsNullOrEmpty(itemRelatedFeeAmountText) ? 0 : Convert.ToDecimal(itemRelatedFeeAmountText);
+                    reportInfo.MiscFeeAmount = item.MiscFeeAmount;
+                    reportInfo.OtherFeeAmount = item.OtherFeeAmount;
+                    reportInfo.OtherFeeReasonDescription = item.OtherFeeReasonDescription;
+                    reportInfo.PromotionId = item.PromotionId;
+                    reportInfo.PromotionType = item.PromotionType;
+                    reportInfo.PromotionAmount = item.PromotionAmount;
+                    reportInfo.DirectPaymentType = item.DirectPaymentType;
+                    reportInfo.DirectPaymentAmount = item.DirectPaymentAmount;
+                    reportInfo.OtherAmount = item.OtherAmount;
+                    reportInfoList.Add(reportInfo);
                 }
             }
 
@@ -110,11 +110,11 @@ namespace Selmevan.Amazon.Services.Processer
                     using (SqlConnection con = new SqlConnection(AppsettingsHelper.AmazonConfig.AmazonSqlConStr))
                     {
                         con.Open();
-                        SqlTransaction sqlransaction = con.BeginTransaction();
+                        SqlTransaction sqlTransaction = con.BeginTransaction();
                         try
                         {
                             //批量操作
-                            using (SqlBulkCopy sqlbulkcopy = new SqlBulkCopy(con, SqlBulkCopyOptions.Default, sqlransaction))
+                            using (SqlBulkCopy sqlbulkcopy = new SqlBulkCopy(con, SqlBulkCopyOptions.Default, sqlTransaction))
                             {
                                 //批量处理数据主要是这个批处理数量
                                 sqlbulkcopy.BatchSize = 10000;
@@ -130,12 +130,12 @@ namespace Selmevan.Amazon.Services.Processer
                                 // The detail rows are committed here, before the outer
                                 // transaction; if the outer commit fails afterwards, the headers
                                 // roll back but the details stay.
-                                sqlransaction.Commit();
+                                sqlTransaction.Commit();
                             }
                         }
                         catch (Exception ex)
                         {
-                            sqlransaction.Rollback();
+                            sqlTransaction.Rollback();
                             throw new Exception(ex.Message);
                         }
                     }
@@ -184,8 +184,7 @@ namespace Selmevan.Amazon.Services.Processer
         {
             // Also returns tokens that have already expired, since any expiry time up to ten
             // minutes ahead matches. Only enabled shops are included.
-            var list = DbContext.AmazonShops.Where(p => p.AccessTokenExpiresData <= DateTime.Now.AddMinutes(10) && p.IsEnable == true).ToList();
-            return list;
+            return DbContext.AmazonShops.Where(p => p.AccessTokenExpiresData <= DateTime.Now.AddMinutes(10) && p.IsEnable == true).ToList();
         }
 
         /// <summary>
