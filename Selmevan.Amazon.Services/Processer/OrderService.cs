@@ -105,13 +105,12 @@ namespace Selmevan.Amazon.Services.Processer
             List<SqlParameter> parameters = new List<SqlParameter>();
             // Only parameter names are spliced into the SQL text; ids and seller travel as
             // parameters. With ids "A" and "B" the clause reads "in (@id0,@id1)".
-            string selectStr = $"delete [Orders] where AmazonOrderId in ({BuildInClause(idList, "id", parameters)}) and SellerId=@SellerId  ";
+            string deleteSql = $"delete [Orders] where AmazonOrderId in ({BuildInClause(idList, "id", parameters)}) and SellerId=@SellerId  ";
             // A null seller becomes an empty string because SqlParameter treats a null value as
             // not supplied rather than as SQL NULL.
             parameters.Add(new SqlParameter("@SellerId", (object)sellerId ?? string.Empty));
-            logger.Info("删除sql" + selectStr);
-            int i = db.Database.ExecuteSqlRaw(selectStr, parameters.ToArray());
-            return i > 0;
+            logger.Info("删除sql" + deleteSql);
+            return db.Database.ExecuteSqlRaw(deleteSql, parameters.ToArray()) > 0;
         }
 
 
@@ -171,17 +170,14 @@ namespace Selmevan.Amazon.Services.Processer
             List<SqlParameter> parameters = new List<SqlParameter>();
             // An empty list still yields a valid "in (@id0)" clause, bound to an empty string,
             // instead of the invalid "in ()".
-            int i = db.Database.ExecuteSqlRaw($"delete [OrderItem] where OrderItemId in ({BuildInClause(list.Select(x => x.OrderItemId), "id", parameters)})", parameters.ToArray());
-            return i > 0;
+            return db.Database.ExecuteSqlRaw($"delete [OrderItem] where OrderItemId in ({BuildInClause(list.Select(x => x.OrderItemId), "id", parameters)})", parameters.ToArray()) > 0;
         }
 
         public bool DelOrderItem(List<string> list)
         {
             AmazomDatabaseContext db = new AmazomDatabaseContext();
             List<SqlParameter> parameters = new List<SqlParameter>();
-            int i = db.Database.ExecuteSqlRaw($"delete [OrderItem] where OrderItemId in ({BuildInClause(list, "id", parameters)})", parameters.ToArray());
-
-            return i > 0;
+            return db.Database.ExecuteSqlRaw($"delete [OrderItem] where OrderItemId in ({BuildInClause(list, "id", parameters)})", parameters.ToArray()) > 0;
         }
 
         /// <summary>
@@ -190,12 +186,12 @@ namespace Selmevan.Amazon.Services.Processer
         /// </summary>
         public void GetTaskInfo(int id,string json)
         {
-            AmazomDatabaseContext DbContext = new AmazomDatabaseContext();
-            TaskInfo info= DbContext.TaskInfo.Where(x => x.TaskInfoId == id).FirstOrDefault();
+            AmazomDatabaseContext db = new AmazomDatabaseContext();
+            TaskInfo info= db.TaskInfo.Where(x => x.TaskInfoId == id).FirstOrDefault();
             if (info != null)
             {
                 info.ParamsString = json;
-                DbContext.SaveChanges();
+                db.SaveChanges();
             }
 
         }
