@@ -73,9 +73,7 @@ namespace Selmevan.Amazon.Services.Processer
         {
             if (shopId <= 0)
             {
-                var result = new List<FBAStockReportBaseViewData>();
-
-                return result;
+                return new List<FBAStockReportBaseViewData>();
             }
 
             // A shop id of zero or below returns an empty list above instead of querying.
@@ -341,17 +339,17 @@ namespace Selmevan.Amazon.Services.Processer
 
             // Every matching row is loaded into memory before it is removed, so a large disabled
             // shop costs one load of all its rows.
-            var list = DbContext.FBAStockReport.Where(w => shopNames.Contains(w.ShopName)).ToList();
+            var stockList = DbContext.FBAStockReport.Where(w => shopNames.Contains(w.ShopName)).ToList();
 
-            DbContext.FBAStockReport.RemoveRange(list);
+            DbContext.FBAStockReport.RemoveRange(stockList);
 
-            var list2 = DbContext.FBAManageInventoryHealthReports.Where(w => shopNames.Contains(w.ShopName)).ToList();
+            var healthReportList = DbContext.FBAManageInventoryHealthReports.Where(w => shopNames.Contains(w.ShopName)).ToList();
 
-            DbContext.FBAManageInventoryHealthReports.RemoveRange(list2);
+            DbContext.FBAManageInventoryHealthReports.RemoveRange(healthReportList);
 
-            var list3 = DbContext.FBAIntegrationStocks.Where(w => shopNames.Contains(w.ShopName)).ToList();
+            var integrationStockList = DbContext.FBAIntegrationStocks.Where(w => shopNames.Contains(w.ShopName)).ToList();
 
-            DbContext.FBAIntegrationStocks.RemoveRange(list3);
+            DbContext.FBAIntegrationStocks.RemoveRange(integrationStockList);
 
             // The first save removes the disabled shops' rows before the age-based purge below
             // runs.
