@@ -76,8 +76,8 @@ namespace Selmevan.Amazon.Services.Processer
             //提单编号
             // SelectNodes gives null when the page has no such element, as a partial or error
             // page may not; an empty collection then stands in for it.
-            HtmlNodeCollection divhtmlnodes = node.SelectNodes("//div");
-            foreach (var htmlnode in divhtmlnodes ?? new HtmlNodeCollection(node))
+            HtmlNodeCollection htmlNodes = node.SelectNodes("//div");
+            foreach (var htmlnode in htmlNodes ?? new HtmlNodeCollection(node))
             {
                 var BLNO = GetStr(htmlnode, "提货单编号");
                 if (!string.IsNullOrEmpty(BLNO))
@@ -105,13 +105,13 @@ namespace Selmevan.Amazon.Services.Processer
                     }
                 }
                 //到达时间
-                var tideTimeStr = GetStr(htmlnode, "预计到港时间");
-                if (!string.IsNullOrEmpty(tideTimeStr))
+                var portOfDischargeTimeStr = GetStr(htmlnode, "预计到港时间");
+                if (!string.IsNullOrEmpty(portOfDischargeTimeStr))
                 {
-                    DateTime tideTimeTime = new DateTime();
-                    if (DateTime.TryParse(tideTimeStr, out tideTimeTime))
+                    DateTime portOfDischargeTime = new DateTime();
+                    if (DateTime.TryParse(portOfDischargeTimeStr, out portOfDischargeTime))
                     {
-                        dragonBoatOrder.PortOfDischargeTime = tideTimeTime;
+                        dragonBoatOrder.PortOfDischargeTime = portOfDischargeTime;
                     }
                 }
                 //配送时间
@@ -119,8 +119,7 @@ namespace Selmevan.Amazon.Services.Processer
                 if (!string.IsNullOrEmpty(DeliveryTimeStr))
                 {
 
-                    var DeliveryTime = GetDateTime(DeliveryTimeStr);
-                    dragonBoatOrder.DeliveryTime = DeliveryTime;
+                    dragonBoatOrder.DeliveryTime = GetDateTime(DeliveryTimeStr);
                    
                 }
                 //仓库验货体积
@@ -161,8 +160,8 @@ namespace Selmevan.Amazon.Services.Processer
             }
             
             //空箱时间
-            divhtmlnodes = node.SelectNodes("//kat-label");
-            foreach (var htmlnode in divhtmlnodes ?? new HtmlNodeCollection(node))
+            htmlNodes = node.SelectNodes("//kat-label");
+            foreach (var htmlnode in htmlNodes ?? new HtmlNodeCollection(node))
             {
                 var returnTimeStr = GetStr(htmlnode, "空箱退回Empty return");
                 if (!string.IsNullOrEmpty(returnTimeStr))
@@ -181,9 +180,9 @@ namespace Selmevan.Amazon.Services.Processer
                 {
                     // The route text is split into lines, and the last line that maps to a known
                     // port wins.
-                    foreach (var Temp in PortOfDeparture.Trim().Split("\r\n"))
+                    foreach (var routeLine in PortOfDeparture.Trim().Split("\r\n"))
                     {
-                        PortOfDeparture = SwitchPortOfDeparture(Temp.Trim());
+                        PortOfDeparture = SwitchPortOfDeparture(routeLine.Trim());
                         if (!string.IsNullOrEmpty(PortOfDeparture))
                         {
                             dragonBoatOrder.PortOfDeparture = PortOfDeparture;
@@ -227,10 +226,10 @@ namespace Selmevan.Amazon.Services.Processer
 
             }
             //仓库编号
-            divhtmlnodes = node.SelectNodes("//kat-section-header");
-            if (divhtmlnodes!=null)
+            htmlNodes = node.SelectNodes("//kat-section-header");
+            if (htmlNodes!=null)
             {
-                foreach (var htmlnode in divhtmlnodes)
+                foreach (var htmlnode in htmlNodes)
                 {
                     string str = htmlnode.OuterHtml;
                     if (str.Contains("已配送至亚马逊运营中心"))
@@ -239,11 +238,11 @@ namespace Selmevan.Amazon.Services.Processer
                         {
                             // The warehouse code is the text node directly under the header's
                             // first child. The last text node found wins.
-                            foreach (var Tempnode in htmlnode.ChildNodes[0].ChildNodes)
+                            foreach (var childNode in htmlnode.ChildNodes[0].ChildNodes)
                             {
-                                if (Tempnode.Name == "#text")
+                                if (childNode.Name == "#text")
                                 {
-                                    dragonBoatOrder.GoalWarehouseCode = Tempnode.InnerText;
+                                    dragonBoatOrder.GoalWarehouseCode = childNode.InnerText;
                                 }
                             }
                         }
@@ -268,8 +267,8 @@ namespace Selmevan.Amazon.Services.Processer
             HtmlAgilityPack.HtmlDocument doc = new HtmlAgilityPack.HtmlDocument();
             doc.LoadHtml(item.Content);
             HtmlAgilityPack.HtmlNode node = doc.DocumentNode;
-            HtmlNodeCollection divhtmlnodes = node.SelectNodes("//p");
-            foreach (var htmlnode in divhtmlnodes)
+            HtmlNodeCollection htmlNodes = node.SelectNodes("//p");
+            foreach (var htmlnode in htmlNodes)
             {
                 //提单号
                 var BLNO = GetStr(htmlnode, "提货单编号", 2);
@@ -281,11 +280,11 @@ namespace Selmevan.Amazon.Services.Processer
                 var ContainerNo = GetStr(htmlnode, "集装箱箱号和类型", 2);
                 if (!string.IsNullOrEmpty(ContainerNo))
                 {
-                    var Tempstr = ContainerNo.Split('｜');
+                    var containerParts = ContainerNo.Split('｜');
                     // Split always returns at least one element, so the else branch never runs.
-                    if (Tempstr.Count() > 0)
+                    if (containerParts.Count() > 0)
                     {
-                        dragonBoatOrder.ContainerNo = Tempstr[0];
+                        dragonBoatOrder.ContainerNo = containerParts[0];
                     }
                     else
                     {
@@ -293,44 +292,44 @@ namespace Selmevan.Amazon.Services.Processer
                     }
                 }
                 //到达卸货港
-                var PortOfDeparture = GetDateTime(htmlnode, "已到达卸货港");
-                if (PortOfDeparture != null)
+                var PortOfDischargeTime = GetDateTime(htmlnode, "已到达卸货港");
+                if (PortOfDischargeTime != null)
                 {
-                    dragonBoatOrder.PortOfDischargeTime = PortOfDeparture;
+                    dragonBoatOrder.PortOfDischargeTime = PortOfDischargeTime;
                 }
                 //配送站
-                var DeliveryCase = GetDateTime(htmlnode, "货物已送达 FC 场地");
-                if (DeliveryCase != null)
+                var ArriveWarehouseTime = GetDateTime(htmlnode, "货物已送达 FC 场地");
+                if (ArriveWarehouseTime != null)
                 {
-                    dragonBoatOrder.ArriveWarehouseTime = DeliveryCase;
+                    dragonBoatOrder.ArriveWarehouseTime = ArriveWarehouseTime;
                 }
                 //如果已经被FBA检测需要赋值
-                var ShopIdstr = GetStr(htmlnode, "已与承运商确认",1);
-                if (!string.IsNullOrEmpty(ShopIdstr))
+                var confirmedStr = GetStr(htmlnode, "已与承运商确认",1);
+                if (!string.IsNullOrEmpty(confirmedStr))
                 {
-                    if(ShopIdstr.Contains("总重量"))
+                    if(confirmedStr.Contains("总重量"))
                     {
-                        var ShopIdx = ShopIdstr.IndexOf("总重量");
-                        var Tempstr = ShopIdstr.Substring(ShopIdx).Replace("总重量", "").Replace("KG","").Trim();
-                        decimal num;
-                        if (decimal.TryParse(Tempstr, out num))
+                        var weightIndex = confirmedStr.IndexOf("总重量");
+                        var weightStr = confirmedStr.Substring(weightIndex).Replace("总重量", "").Replace("KG","").Trim();
+                        decimal weight;
+                        if (decimal.TryParse(weightStr, out weight))
                         {
-                            dragonBoatOrder.WarehousingGrossWeight = Convert.ToDecimal(Tempstr);
+                            dragonBoatOrder.WarehousingGrossWeight = Convert.ToDecimal(weightStr);
                         }
                     }
                    
-                    if (ShopIdstr.Contains("总体积"))
+                    if (confirmedStr.Contains("总体积"))
                     {
-                        var ShopIdx = ShopIdstr.IndexOf("总体积");
-                        var ShopIdx2 = ShopIdstr.IndexOf("总包裹");
+                        var volumeIndex = confirmedStr.IndexOf("总体积");
+                        var packageIndex = confirmedStr.IndexOf("总包裹");
                         // Substring's second argument is a length, not an end index. The value
-                        // ShopIdx2 - ShopIdx was probably intended. It also throws when "总包裹" is
+                        // packageIndex - volumeIndex was probably intended. It also throws when "总包裹" is
                         // missing (-1) or the length runs past the end.
-                        var Tempstr = ShopIdstr.Substring(ShopIdx, ShopIdx2).Replace("总体积", "").Replace("CBM", "").Trim();
-                        decimal num;
-                        if (decimal.TryParse(Tempstr, out num))
+                        var volumeStr = confirmedStr.Substring(volumeIndex, packageIndex).Replace("总体积", "").Replace("CBM", "").Trim();
+                        decimal volume;
+                        if (decimal.TryParse(volumeStr, out volume))
                         {
-                            dragonBoatOrder.WarehousingVolume = Convert.ToDecimal(Tempstr);
+                            dragonBoatOrder.WarehousingVolume = Convert.ToDecimal(volumeStr);
                         }
                     }
                    
@@ -339,14 +338,14 @@ namespace Selmevan.Amazon.Services.Processer
                 var GoalWarehouseCodeStr = GetStr(htmlnode, "配送地点", 4);
                 if (!string.IsNullOrEmpty(GoalWarehouseCodeStr))
                 {
-                    foreach (var Tempstr in GoalWarehouseCodeStr.Trim().Split("\r\n"))
+                    foreach (var line in GoalWarehouseCodeStr.Trim().Split("\r\n"))
                     {
-                        var PortOfDepartureTemp = SwitchPortOfDeparture(Tempstr.Trim());
+                        var PortOfDepartureTemp = SwitchPortOfDeparture(line.Trim());
                         if (!string.IsNullOrEmpty(PortOfDepartureTemp))
                         {
                             dragonBoatOrder.PortOfDeparture = PortOfDepartureTemp;
                         }
-                        var GoalWarehouseCodeTemp = SwitchGoalWarehouseCode(Tempstr.Trim());
+                        var GoalWarehouseCodeTemp = SwitchGoalWarehouseCode(line.Trim());
                         if (!string.IsNullOrEmpty(GoalWarehouseCodeTemp))
                         {
                             dragonBoatOrder.GoalWarehouseCode = GoalWarehouseCodeTemp;
@@ -384,17 +383,17 @@ namespace Selmevan.Amazon.Services.Processer
                 if (!string.IsNullOrEmpty(EstimatedAmountStr))
                 {
                     var EstimatedAmountArray = EstimatedAmountStr.Replace("&nbsp;", " ").Split(' ');
-                    decimal num;
+                    decimal amount;
                     // The Length>0 check does not protect index 1, so single-token text throws.
-                    if (EstimatedAmountArray.Length>0 && decimal.TryParse(EstimatedAmountArray[1], out num))
+                    if (EstimatedAmountArray.Length>0 && decimal.TryParse(EstimatedAmountArray[1], out amount))
                     {
                         dragonBoatOrder.EstimatedAmount = Convert.ToDecimal(EstimatedAmountArray[1]);
                     }
                     
                 }
             }
-            divhtmlnodes = node.SelectNodes("//h2");
-            foreach (var htmlnode in divhtmlnodes)
+            htmlNodes = node.SelectNodes("//h2");
+            foreach (var htmlnode in htmlNodes)
             {
                 //离开时间
                 var DepartureTime = GetDateTime(htmlnode, "运输途中", 3);
@@ -403,12 +402,12 @@ namespace Selmevan.Amazon.Services.Processer
                 var DeliveryTime = GetDateTime(htmlnode, "正在配送", 3);
                 if(DeliveryTime!=null) dragonBoatOrder.DeliveryTime = DeliveryTime;
                 //仓库编号
-                var BLNO = GetStr(htmlnode, "已配送至亚马逊运营中心");
-                if (!string.IsNullOrEmpty(BLNO))
+                var GoalWarehouseCode = GetStr(htmlnode, "已配送至亚马逊运营中心");
+                if (!string.IsNullOrEmpty(GoalWarehouseCode))
                 {
                     // Only the text before the first '-' is kept as the warehouse code.
-                    BLNO = BLNO.Split('-')[0].Trim();
-                    dragonBoatOrder.GoalWarehouseCode = BLNO;
+                    GoalWarehouseCode = GoalWarehouseCode.Split('-')[0].Trim();
+                    dragonBoatOrder.GoalWarehouseCode = GoalWarehouseCode;
                 }
             }
 
@@ -425,8 +424,8 @@ namespace Selmevan.Amazon.Services.Processer
             HtmlAgilityPack.HtmlDocument doc = new HtmlAgilityPack.HtmlDocument();
             doc.LoadHtml(item.Content);
             HtmlAgilityPack.HtmlNode node = doc.DocumentNode;
-            HtmlNodeCollection divhtmlnodes = node.SelectNodes("//h4");
-            foreach (var htmlnode in divhtmlnodes)
+            HtmlNodeCollection htmlNodes = node.SelectNodes("//h4");
+            foreach (var htmlnode in htmlNodes)
             {
                 //提单号
                 var BLNO = GetStr(htmlnode, "提单编号");
@@ -447,10 +446,10 @@ namespace Selmevan.Amazon.Services.Processer
                     dragonBoatOrder.DepartureTime = DepartureTime;
                 }
                 //到达时间
-                var ArriveWarehouseTime = GetDateTime(htmlnode, "已到达卸货港");
-                if (ArriveWarehouseTime!=null)
+                var PortOfDischargeTime = GetDateTime(htmlnode, "已到达卸货港");
+                if (PortOfDischargeTime!=null)
                 {
-                    dragonBoatOrder.PortOfDischargeTime = ArriveWarehouseTime;
+                    dragonBoatOrder.PortOfDischargeTime = PortOfDischargeTime;
                 }
                 //配送时间
                 var DeliveryTime = GetDateTime(htmlnode, "从卸货港出发");
@@ -459,14 +458,14 @@ namespace Selmevan.Amazon.Services.Processer
                     dragonBoatOrder.DeliveryTime = DeliveryTime;
                 }
                 //配送站
-                var DeliveryCase = GetDateTime(htmlnode, "货物已交付");
-                if (DeliveryCase != null)
+                var ArriveWarehouseTime = GetDateTime(htmlnode, "货物已交付");
+                if (ArriveWarehouseTime != null)
                 {
-                    dragonBoatOrder.ArriveWarehouseTime = DeliveryCase;
+                    dragonBoatOrder.ArriveWarehouseTime = ArriveWarehouseTime;
                 }
             }
-            divhtmlnodes = node.SelectNodes("//h3");
-            foreach (var htmlnode in divhtmlnodes)
+            htmlNodes = node.SelectNodes("//h3");
+            foreach (var htmlnode in htmlNodes)
             {
                 //启运港
                 var PortOfDeparture = GetStr(htmlnode, "启运港", 3);
@@ -483,8 +482,8 @@ namespace Selmevan.Amazon.Services.Processer
                     dragonBoatOrder.EstimatedAmount =Convert.ToDecimal(EstimatedAmountstr.Replace("&nbsp;", " ").Split(' ')[1]);
                 }
             }
-            divhtmlnodes = node.SelectNodes("//h6");
-            foreach (var htmlnode in divhtmlnodes)
+            htmlNodes = node.SelectNodes("//h6");
+            foreach (var htmlnode in htmlNodes)
             {
                 //装箱类型
                 var StuffingType = GetStr(htmlnode, "货运方式");
@@ -508,8 +507,8 @@ namespace Selmevan.Amazon.Services.Processer
                     dragonBoatOrder.GoalWarehouseCode = GoalWarehouseCode;
                 }
             }
-            divhtmlnodes = node.SelectNodes("//p");
-            foreach (var htmlnode in divhtmlnodes)
+            htmlNodes = node.SelectNodes("//p");
+            foreach (var htmlnode in htmlNodes)
             {
                 var WarehousingGrossWeight = GetStr(htmlnode, "总重量");
                 if (!string.IsNullOrEmpty(WarehousingGrossWeight))
@@ -575,19 +574,19 @@ namespace Selmevan.Amazon.Services.Processer
                 {
                     try
                     {
-                        var idnex = parent.InnerText.IndexOf("年");
-                        if(idnex<0)
+                        var index = parent.InnerText.IndexOf("年");
+                        if(index<0)
                         {
                             return null;
                         }
                         // Steps back four characters to take in a four-digit year. When "年"
                         // appears within the first four characters, Substring throws and the
                         // rethrow aborts the batch.
-                        var Temp = parent.InnerText.Substring(idnex - 4);
+                        var dateText = parent.InnerText.Substring(index - 4);
                         // The regex needs year, month and day at the start. For example,
                         // "2023年5月8日 …" gives the match "2023年5月8日", which Convert.ToDateTime then
                         // parses using the current culture.
-                        var match = System.Text.RegularExpressions.Regex.Match(Temp, @"^(?<year>\d{2,4})年(?<month>\d{1,2})月(?<day>\d{1,2})日");
+                        var match = System.Text.RegularExpressions.Regex.Match(dateText, @"^(?<year>\d{2,4})年(?<month>\d{1,2})月(?<day>\d{1,2})日");
                         if (string.IsNullOrEmpty(match.Value))
                         {
                             return null;
@@ -630,8 +629,8 @@ namespace Selmevan.Amazon.Services.Processer
         private string SwitchGoalWarehouseCode(string str)
         {
             var result = string.Empty;
-            var portCodeList = Enum.GetValues(typeof(GoalWarehouseCode));
-            foreach (var item in portCodeList)
+            var warehouseCodeList = Enum.GetValues(typeof(GoalWarehouseCode));
+            foreach (var item in warehouseCodeList)
             {
                 if (str.Contains(item.ToString()))
                 {
@@ -649,13 +648,13 @@ namespace Selmevan.Amazon.Services.Processer
         /// </summary>
         private DateTime? GetDateTime(string str)
         {
-            var idnex = str.IndexOf("年");
-            if (idnex < 0)
+            var index = str.IndexOf("年");
+            if (index < 0)
             {
                return null;
             }
-            var Temp = str.Substring(idnex - 4);
-            var match = System.Text.RegularExpressions.Regex.Match(Temp, @"^(?<year>\d{2,4})年(?<month>\d{1,2})月(?<day>\d{1,2})日");
+            var dateText = str.Substring(index - 4);
+            var match = System.Text.RegularExpressions.Regex.Match(dateText, @"^(?<year>\d{2,4})年(?<month>\d{1,2})月(?<day>\d{1,2})日");
             if (string.IsNullOrEmpty(match.Value))
             {
                 return null;
