@@ -71,9 +71,9 @@ namespace Selmevan.Amazon.Services.Processer
                     if (taskInfo == null)
                     {
                         var taskInfoList = new List<TaskInfo>();
-                        // Despite its name, lastHour is the start of the next hour. For example,
-                        // at 14:25 it is "…14:00:00" for currentHour and "…15:00:00" for lastHour.
-                        string lastHour = DateTime.Now.AddHours(1).ToString("yyyy-MM-dd HH:") + "00:00";
+                        // nextHour is the start of the next hour. For example, at 14:25 it is
+                        // "…14:00:00" for currentHour and "…15:00:00" for nextHour.
+                        string nextHour = DateTime.Now.AddHours(1).ToString("yyyy-MM-dd HH:") + "00:00";
                         string currentHour = DateTime.Now.ToString("yyyy-MM-dd HH:") + "00:00";
                         // nextDay is midnight at the start of tomorrow, and startDay is midnight
                         // today.
@@ -99,7 +99,7 @@ namespace Selmevan.Amazon.Services.Processer
                             ShopID = model.ShopId,
                             IsEnable = true,
                             ParamsClassType = "Selmevan.Amazon.Entity.ProcesserTaskTypeViewData",
-                            ParamsString = "{\"StarTime\":\"" + currentHour + "\",\"EndTime\":\"" + lastHour + "\",\"NextToken\":\"\"}",
+                            ParamsString = "{\"StarTime\":\"" + currentHour + "\",\"EndTime\":\"" + nextHour + "\",\"NextToken\":\"\"}",
                             TaskTypeId = 3
                         };
                         // Task type 4 covers the whole of today and uses a different params class
@@ -133,7 +133,7 @@ namespace Selmevan.Amazon.Services.Processer
                             TaskTypeId = 6
                         };
                         // Task type 8 uses the same window as type 2.
-                        TaskInfo orderSearc = new TaskInfo
+                        TaskInfo orderSearch = new TaskInfo
                         {
                             CreateData = DateTime.Now,
                             ShopID = model.ShopId,
@@ -147,7 +147,7 @@ namespace Selmevan.Amazon.Services.Processer
                         taskInfoList.Add(settlementReport);
                         taskInfoList.Add(inventoryReport);
                         taskInfoList.Add(trafficReport);
-                        taskInfoList.Add(orderSearc);
+                        taskInfoList.Add(orderSearch);
                         DbContext.TaskInfo.AddRange(taskInfoList);
                         // This is a second save, so when it fails the token update is already
                         // committed and no tasks exist. The next authorisation will then try to

@@ -15,8 +15,8 @@ namespace Selmevan.Amazon.Services.Processer
             // Keeps one record per shop name and report type; names are matched ignoring case, so
             // a new request for the same pair overwrites the existing row instead of adding
             // another.
-            var s = DbContext.FBAReportRequestRecords.Where(x => x.ShopName.ToUpper() == item.ShopName.ToUpper() && x.FBAReportType == item.FBAReportType).FirstOrDefault();
-            if (s == null)
+            var record = DbContext.FBAReportRequestRecords.Where(x => x.ShopName.ToUpper() == item.ShopName.ToUpper() && x.FBAReportType == item.FBAReportType).FirstOrDefault();
+            if (record == null)
             {
                 DbContext.FBAReportRequestRecords.Add(item);
             }
@@ -24,10 +24,10 @@ namespace Selmevan.Amazon.Services.Processer
             {
                 // Only these four fields are refreshed; other values of the stored record stay as
                 // they were.
-                s.Guid = item.Guid;
-                s.Status = item.Status;
-                s.SubmitDate = item.SubmitDate;
-                s.CompleteDate = item.CompleteDate;
+                record.Guid = item.Guid;
+                record.Status = item.Status;
+                record.SubmitDate = item.SubmitDate;
+                record.CompleteDate = item.CompleteDate;
             }
             DbContext.SaveChanges();
         }
