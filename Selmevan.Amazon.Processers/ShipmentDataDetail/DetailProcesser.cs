@@ -56,7 +56,7 @@ namespace Selmevan.Amazon.Processers.ShipmentDataDetail
             {
                 // Only shipments that returned at least one item are cleared and rewritten; a
                 // requested shipment whose call returned no items keeps its old detail rows.
-                var sids = Enumerable.ToList(Enumerable.Distinct(items.Select(x => x.ShipmentId)));
+                var sids = items.Select(x => x.ShipmentId).Distinct().ToList();
                 var oldShipmentDatas = service.GetShipmentDataDetailList(sids);
                 if(oldShipmentDatas!=null&& oldShipmentDatas.Count>0)
                 {
